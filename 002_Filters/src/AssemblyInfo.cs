@@ -1,0 +1,7 @@
+using System.Reflection;
+
+#region Assembly Attributes
+
+[assembly: AssemblyVersion("2.2.4.7")]
+
+#endregion

@@ -1,0 +1,64 @@
+using System.Windows.Input;
+using RalnoVan.Infrastructure.ViewModels;
+
+namespace Filters.Models
+{
+	/// <summary>
+	/// One removable filter tab; ItsInclusiveFilterFlag chooses between keeping and excluding
+	/// packets that match ItsQueryString.
+	/// </summary>
+	public class FilterElement : NotificationObject, ITabElement
+	{
+		private bool flag;
+
+		private string query;
+
+		private FilterElementType ftype;
+
+		private Key key;
+
+		private ICommand remover;
+
+		private object tag;
+
+		public FilterElementType ItsFilterElementType
+		{
+			get;
+			set;
+		}
+
+		public bool ItsInclusiveFilterFlag
+		{
+			get;
+			set;
+		}
+
+		public Key ItsKey
+		{
+			get;
+			set;
+		}
+
+		public string ItsQueryString
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// The setter is private, so the remove command can only be assigned from inside this
+		/// class.
+		/// </summary>
+		public ICommand ItsRemoveCommand
+		{
+			get;
+			private set;
+		}
+
+		public object ItsTag
+		{
+			get;
+			set;
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using Filters.Annotations;
+using Filters.Models;
+using Filters.ViewModels;
+
+namespace Filters.Views
+{
+	public partial class FilterDropDown : UserControl
+	{
+		/// <summary>
+		/// Not readonly, unlike the FilterTextBox properties, so it can be reassigned.
+		/// </summary>
+		public static DependencyProperty LabelTextProperty;
+
+		public string LabelText
+		{
+			get;
+			set;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using System.ComponentModel.Composition;
+using RalnoVan.Infrastructure.Events;
+using RalnoVan.Infrastructure.Interfaces;
+using RalnoVan.PacketCapture.Events;
+using RalnoVan.PacketCapture.Interfaces;
+using RalnoVan.PacketCapture.ViewModels;
+using Microsoft.Practices.Prism.Regions;
+
+namespace RalnoVan.PacketCapture.Services
+{
+    /// <summary>
+    /// Exported under both the interface and the concrete type, so imports of either contract
+    /// resolve to this class.
+    /// </summary>
+    [Export(typeof(ICaptureFileSaver))]
+    [Export(typeof(CaptureFileSaver))]
+    public class CaptureFileSaver : IApplicationCloseHandler, ICaptureFileSaver
+    {
+        private bool _temporaryFile;
+        private readonly IEventAggregator _eventAggregator;
+        private string _captureFilePath;
+        private bool _handledFlag;
+
+        private bool ItsTemporaryFileActiveFlag { get; set; }
+    }
+}

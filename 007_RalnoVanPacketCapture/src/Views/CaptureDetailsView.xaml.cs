@@ -1,0 +1,20 @@
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using RalnoVan.PacketCapture.ViewModels;
+
+namespace RalnoVan.PacketCapture.Views
+{
+    [Export]
+    public partial class CaptureDetailsView : UserControl
+    {
+        /// <summary>
+        /// Set by MEF after construction, so it is null inside the constructor.
+        /// </summary>
+        [Import] private CaptureDetailsViewModel ItsViewModel { set; get; }
+
+        /// <summary>
+        /// Records that content was loaded, so loading is not repeated.
+        /// </summary>
+        private bool _contentLoadedFlag;
+    }
+}

@@ -1,0 +1,53 @@
+using System.ComponentModel.Composition;
+using RalnoVan.Infrastructure.Constants;
+using RalnoVan.Infrastructure.Events;
+using RalnoVan.Infrastructure.ViewModels;
+using Infrastructure.Enums;
+using RalnoVan.Infrastructure.Windows.Interfaces;
+
+namespace VisualizeModule.ViewModels
+{
+    [Export]
+    class AnalyzeDashboardViewModel : NotificationObject, IDashboardView
+    {
+        #region Public Variables
+
+        #region Properties
+
+        public bool ItsCanBecomeActiveFlag { get; set; }
+        public string ItsTabTag { get; set; }
+
+        public string ItsTitle
+        {
+            get { return "Analyze"; }
+        }
+
+        #endregion
+
+        #region Consts
+
+        private const string ANALYZE = "_analyze";
+
+        #endregion
+
+        #endregion
+
+        #region Private Variables
+
+        #region Fields
+
+        private bool _processingActiveFlag;
+
+        #endregion
+
+        #region Services / Aggregators
+
+        private readonly IEventAggregator _EventAggregator;
+
+        private string _titlebarModifier;
+
+        #endregion
+
+        #endregion
+    }
+}

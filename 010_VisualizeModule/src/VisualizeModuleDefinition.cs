@@ -1,0 +1,76 @@
+using Infrastructure;
+using RalnoVan.Analyzer;
+using RalnoVan.Infrastructure;
+using RalnoVan.Infrastructure.Events;
+using RalnoVan.Infrastructure.Interfaces;
+using RalnoVan.Infrastructure.Windows;
+using RalnoVan.Infrastructure.Windows.Bootup;
+using RalnoVan.Infrastructure.Windows.Services;
+using RalnoVan.ReportBuilder.Models;
+using Microsoft.Practices.Prism.Modularity;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.ServiceLocation;
+using SharedVisualizationModule;
+using SharedVisualizationModule.ViewModel;
+using System;
+using System.ComponentModel.Composition;
+using System.Windows;
+using VisualizeModule.ViewModels;
+using VisualizeModule.Views;
+
+namespace VisualizeModule
+{
+    /// <summary>
+    /// The module dependencies make Prism load the shared visualization and analyzer modules before
+    /// this one. The Guid identifies this module to the host, so keep it unchanged.
+    /// </summary>
+    [RalnoVanModule(typeof(VisualizeModuleDefinition), Guid = "B9680801-B2F4-4F83-B6BF-E7A68DA8DE0A")]
+    [ModuleDependency("SharedVisualizationModuleDefinition")]
+    [ModuleDependency("AnalyzerModuleDefinition")]
+    public class VisualizeModuleDefinition : IModule, IDisposable
+    {
+        /// <summary>
+        /// MEF fills these private fields when the module is composed, so each is null until then.
+        /// Without AllowDefault, a missing export makes that composition fail.
+        /// </summary>
+        [Import]
+        private IAppSettingsAccessor _settings;
+        [Import]
+        private IEventAggregator _eventAggregator;
+        [Import]
+        private VisualizeDashboardView _visualizeDashboardView;
+        [Import]
+        private ChannelObservationsView _channelObservationsView;
+        [Import]
+        private IRegionManager _regionManager;
+        [Import]
+        private AssociatedDataTableViewModel _dataTableViewModel;
+        [Import]
+        private TreepiesView _treepiesView;
+        [Import]
+        private SharedViewsDistributor _sharedViewsLoader;
+        [Import]
+        private IReportBuilderService _reportBuilderService;
+        [Import]
+        private ParentActiveSelectionViewModel _parentActiveSelectionViewModel;
+        [Import]
+        private FileDetailsView _fileDetailsView;
+        [Import]
+        private FileDetailsViewModel _fileDetailsViewModel;
+        [Import]
+        private NetworkListView _networkListView;
+        [Import]
+        private AnalyzeDashboardView _analyzeDashboardView;
+        [Import]
+        private VisualizeDashboardViewModel _visualizeDashboardViewModel;
+        [Import]
+        private AnalyzeDashboardViewModel _analyzeDashboardViewModel;
+        [Import]
+        private CrashRecoveryDashboardNavigator _crashRecoveryService;
+
+        /// <summary>
+        /// Starts false when the module is constructed.
+        /// </summary>
+        private bool _resamplingFileStarting;
+    }
+}
