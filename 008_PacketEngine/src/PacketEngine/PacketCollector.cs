@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.ComponentModel.Composition;
 using System.Threading;
+using System.Threading.Tasks;
 using PacketEngine.Interfaces;
 using PacketEngine.Services;
 
@@ -31,5 +32,22 @@ namespace PacketEngine
         }
 
         internal bool Running { get; set; }
+
+        public Task CollectFromFileAsync(string capturefilePath, string databasePath, IDatabase database = null)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Dispose()
+        {
+            if (_wasDisposed)
+            {
+                return;
+            }
+            _wasDisposed = true;
+            _itsCancellationToken.Cancel();
+            _itsCancellationToken.Dispose();
+            _itsNoDatabase = null;
+        }
     }
 }

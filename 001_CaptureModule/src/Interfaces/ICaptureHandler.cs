@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace CaptureModule.Interfaces
+{
+    /// <summary>
+    /// One kind of capture adapter: lists its devices and captures from one of them into a file.
+    /// </summary>
+    public interface ICaptureHandler
+    {
+        List<CaptureDevice> ItsAdapterList { get; }
+        int ItsBondingValue { get; set; }
+        bool ItsBondingSupportedFlag { get; }
+        bool ItsAutoChannelWidthFlag { get; }
+        int ItsPriority { get; }
+        bool ItsSupportsMultipleCaptureStreamsFlag { get; }
+        string ItsCaptureFileName { get; }
+        bool ItsCaptureActiveFlag { get; }
+        bool ItsTrimmingSupportedFlag { get; }
+        bool ItsTrimDataPacketsFlag { get; set; }
+
+    }
+}

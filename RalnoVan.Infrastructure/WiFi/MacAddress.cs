@@ -1,0 +1,89 @@
+using System;
+
+namespace RalnoVan.WiFi.Interfaces
+{
+    /// <summary>
+    /// A 48-bit hardware address.
+    /// </summary>
+    public interface IMacAddress
+    {
+        /// <summary>
+        /// The six bytes as one number, the first byte sent in the lowest byte.
+        /// </summary>
+        long ItsValue { get; }
+    }
+}
+
+namespace RalnoVan.WiFi
+{
+    using RalnoVan.WiFi.Interfaces;
+
+    public class MacAddress : IMacAddress, IEquatable<MacAddress>
+    {
+        public MacAddress(long value)
+        {
+            ItsValue = value & 0xFFFFFFFFFFFFL;
+        }
+
+        public MacAddress(byte[] bytes)
+            : this(ToLong(bytes, 0))
+        {
+        }
+
+        public long ItsValue { get; private set; }
+
+        /// <summary>
+        /// Reads six bytes at offset as an address, the first byte in the lowest byte of the result.
+        /// </summary>
+        public static long ToLong(byte[] bytes, int offset)
+        {
+            long value = 0;
+            for (var i = 5; i >= 0; i--)
+            {
+                value = (value << 8) | bytes[offset + i];
+            }
+            return value;
+        }
+
+        public bool Equals(MacAddress other)
+        {
+            return other != null && other.ItsValue == ItsValue;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as MacAddress);
+        }
+
+        public override int GetHashCode()
+        {
+            return ItsValue.GetHashCode();
+        }
+
+        /// <summary>
+        /// The address as six colon-separated hex pairs, e.g. 00:11:22:AA:BB:CC.
+        /// </summary>
+        public override string ToString()
+        {
+            var parts = new string[6];
+            for (var i = 0; i < 6; i++)
+            {
+                parts[i] = ((ItsValue >> (8 * i)) & 0xFF).ToString("X2");
+            }
+            return string.Join(":", parts);
+        }
+    }
+}
+
+namespace RalnoVan.WiFi.PHYInfoTypes
+{
+    /// <summary>
+    /// Where a 40 MHz capture puts its second 20 MHz channel, relative to the configured one.
+    /// </summary>
+    public enum ChannelBondValuesEnum
+    {
+        None,
+        Above,
+        Below
+    }
+}
