@@ -24,5 +24,24 @@ namespace PacketEngine
         public bool ItsWpsFlag { get; set; }
 
         public byte[] ItsInformationElementBytes { get; set; }
+
+        /// <summary>
+        /// Sets ItsSupportedRates from the supported and extended supported rates elements (1 and
+        /// 50) of ItsInformationElementBytes.
+        /// </summary>
+        internal void ReadSupportedRates()
+        {
+            var rates = new System.Collections.Generic.List<byte>();
+            var elements = ItsInformationElementBytes;
+            for (var offset = 0; offset + 2 <= elements.Length; offset += 2 + elements[offset + 1])
+            {
+                var size = System.Math.Min(elements[offset + 1], elements.Length - offset - 2);
+                if (elements[offset] == 1 || elements[offset] == 50)
+                {
+                    rates.AddRange(new System.ArraySegment<byte>(elements, offset + 2, size));
+                }
+            }
+            ItsSupportedRates = rates.ToArray();
+        }
     }
 }

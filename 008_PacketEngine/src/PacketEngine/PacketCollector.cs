@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using PacketEngine.Interfaces;
@@ -33,9 +35,92 @@ namespace PacketEngine
 
         internal bool Running { get; set; }
 
-        public Task CollectFromFileAsync(string capturefilePath, string databasePath, IDatabase database = null)
+        [ImportingConstructor]
+        public PacketCollector([Import(AllowDefault = true)] IProgressNotifier progressNotifier)
         {
-            throw new NotImplementedException();
+            _itsProgressNotifier = progressNotifier;
+            _itsCancellationToken = new CancellationTokenSource();
+        }
+
+        /// <summary>
+        /// Reads the capture file's frames into Packet rows and its beacons and probe responses
+        /// into Bssid rows, in the database handed in or else in a SQLite database at
+        /// databasePath, and keeps them in memory for the retriever. Progress goes from 0 to 1.
+        /// </summary>
+        public Task CollectFromFileAsync(string capturefilePath,
+                                         string databasePath, IDatabase database = null)
+        {
+            var token = _itsCancellationToken.Token;
+            return Task.Run(() => Collect(capturefilePath, databasePath, database, token), token);
+        }
+
+        private void Collect(string capturefilePath, string databasePath, IDatabase database, CancellationToken token)
+        {
+            Running = true;
+            var ownDatabase = database == null;
+            try
+            {
+                using (var stream = File.OpenRead(capturefilePath))
+                {
+                    var reader = new PcapReader(stream);
+                    if (ownDatabase)
+                    {
+                        database = new SqliteDatabase(databasePath);
+                    }
+                    _itsNoDatabase = new NoDatabase();
+                    new PacketRetriever().Clear();
+                    _itsId = 0;
+
+                    var packets = new List<Packet>();
+                    var bssids = new Dictionary<long, Bssid>();
+                    Report(0);
+                    foreach (var record in reader.ReadRecords())
+                    {
+                        token.ThrowIfCancellationRequested();
+                        Bssid bssid;
+                        var packet = FrameDecoder.Decode(reader.LinkType, record, out bssid);
+                        packet.ItsId = (int)_itsId++;
+                        packets.Add(packet);
+                        if (bssid != null && !bssids.ContainsKey(bssid.ItsBssid))
+                        {
+                            bssid.ItsId = bssids.Count;
+                            bssids.Add(bssid.ItsBssid, bssid);
+                        }
+                        if (packets.Count == 1000)
+                        {
+                            Store(database, packets);
+                            Report(stream.Length == 0 ? 1 : (float)stream.Position / stream.Length);
+                        }
+                    }
+                    Store(database, packets);
+                    database.InsertBssids(bssids.Values);
+                    _itsNoDatabase.InsertBssids(bssids.Values);
+                    Report(1);
+                }
+            }
+            finally
+            {
+                if (ownDatabase && database != null)
+                {
+                    database.Close();
+                }
+                Running = false;
+            }
+        }
+
+        private void Store(IDatabase database, List<Packet> packets)
+        {
+            database.InsertPackets(packets);
+            _itsNoDatabase.InsertPackets(packets);
+            packets.Clear();
+        }
+
+        private void Report(float value)
+        {
+            if (_itsProgressNotifier != null)
+            {
+                _itsProgressNotifier.Report(value);
+            }
         }
 
         public void Dispose()
