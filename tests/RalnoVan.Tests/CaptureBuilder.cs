@@ -16,10 +16,10 @@ namespace RalnoVan.Tests
 
         public static long Mac(int last)
         {
-            return 0x0000_5544_3322_1100L | (long)last << 40;
+            return 0x0000_0044_3322_1100L | (long)last << 40;
         }
 
-        public CaptureBuilder Beacon(long bssid, string ssid, int channel, bool wpa2 = true)
+        public CaptureBuilder Beacon(long bssid, string ssid, int channel, bool wpa2 = true, int heardOn = 0)
         {
             var body = new List<byte>();
             body.AddRange(new byte[8]);
@@ -32,7 +32,7 @@ namespace RalnoVan.Tests
             {
                 body.AddRange(new byte[] { 48, 2, 1, 0 });
             }
-            return Frame(0x80, 0x00, -1L, bssid, bssid, body.ToArray(), channel);
+            return Frame(0x80, 0x00, -1L, bssid, bssid, body.ToArray(), heardOn == 0 ? channel : heardOn);
         }
 
         public CaptureBuilder Data(long receiver, long transmitter, long bssid, bool toDs, int channel,

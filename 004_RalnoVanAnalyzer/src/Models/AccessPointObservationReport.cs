@@ -28,6 +28,20 @@ namespace RalnoVan.Analyzer.Models
         private List<Observation> itsObservations;
         private WiFiAccessPoint itsWiFiAccessPoint;
 
+        public AccessPointObservationReport(WiFiAccessPoint accessPoint, List<Observation> observations, IEventAggregator eventAggregator)
+        {
+            itsEventAggregator = eventAggregator;
+            ItsWiFiAccessPoint = accessPoint;
+            ItsObservations = observations;
+            ItsAccessPointName = string.Format("{0} ({1})", accessPoint.ItsSsid, accessPoint.ItsBssid);
+            ItsReportName = string.Format("{0} {1}.pdf", accessPoint.ItsSsid, accessPoint.ItsBssid.ToString().Replace(':', '-'));
+            ItsTlDrExpandedCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(() =>
+            {
+                ItsTlDrExpandedFlag = !ItsTlDrExpandedFlag;
+                RaisePropertyChanged("ItsTlDrExpandedFlag");
+            });
+        }
+
         /// <summary>
         /// The ssid, bssid, and vendor, pretty printed.
         /// </summary>

@@ -72,5 +72,10 @@ namespace RalnoVan.Analyzer.Models
         /// false: There are no packets, obviously.
         /// </summary>
         public bool ItsPercentagesArePossibleFlag { get; private set; }
+
+        internal AirTimeBreakdownData(bool percentagesArePossible)
+        {
+            ItsPercentagesArePossibleFlag = percentagesArePossible;
+        }
     }
 }

@@ -20,6 +20,11 @@ namespace RalnoVan.Analyzer.Models
         /// </summary>
         private int itsChannel;
 
+        internal ChannelObservationReport(int channel)
+        {
+            ItsChannel = channel;
+        }
+
         /// <summary>
         /// The collection of AP observation reports for the channel.
         /// </summary>

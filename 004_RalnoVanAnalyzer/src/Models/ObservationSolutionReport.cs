@@ -11,6 +11,11 @@ namespace RalnoVan.Analyzer.Models
         /// </summary>
         private ObservationReport itsIssue;
 
+        public ObservationSolutionReport()
+        {
+            ItsObservationType = ObservationType.Solution;
+        }
+
         /// <summary>
         /// The issue that this observation report was based upon, to be used to cross-reference a collection
         /// of ObservationReports and find its solutions and issues.

@@ -43,6 +43,29 @@ namespace RalnoVan.Analyzer.Services
         /// </summary>
         internal AirTimeBreakdownData AirTime { get; private set; }
 
+        internal AnalysisState()
+        {
+            ClientChannelCounts = new Dictionary<ulong, Dictionary<ulong, int>>();
+            AccessPointChannelCounts = new Dictionary<ulong, Dictionary<ulong, int>>();
+            PacketDescriptors = new Dictionary<ulong, IPacketDescriptor>();
+        }
+
+        /// <summary>
+        /// Adds one packet on the channel to the count of the access point or client.
+        /// </summary>
+        internal static void Count(Dictionary<ulong, Dictionary<ulong, int>> counts, ulong address, ulong channel)
+        {
+            Dictionary<ulong, int> perChannel;
+            if (!counts.TryGetValue(address, out perChannel))
+            {
+                perChannel = new Dictionary<ulong, int>();
+                counts.Add(address, perChannel);
+            }
+            int count;
+            perChannel.TryGetValue(channel, out count);
+            perChannel[channel] = count + 1;
+        }
+
         /// <summary>
         /// Packet counts gathered for the clients.
         /// </summary>

@@ -14,6 +14,11 @@ namespace RalnoVan.Analyzer.Services
         /// objects inside it can still be changed.
         /// </summary>
         private ReadOnlyCollection<ChannelObservationReport> itsReports;
+
+        public ObservationReportEventArgs(System.Collections.Generic.IList<ChannelObservationReport> reports)
+        {
+            ItsReports = new ReadOnlyCollection<ChannelObservationReport>(reports);
+        }
         
         /// <summary>
         /// A sorted list of channel observation reports based upon their environmental usage and possible observations.

@@ -1,0 +1,18 @@
+using System;
+
+namespace RalnoVan.Infrastructure.Events
+{
+    /// <summary>
+    /// Published before a new capture is loaded: every view drops the data it shows.
+    /// </summary>
+    public class ClearAllDataEvent : CompositePresentationEvent<EventArgs>
+    {
+    }
+
+    /// <summary>
+    /// Published when the packets and access points of a capture have been loaded.
+    /// </summary>
+    public class PacketsUpdatedEvent : CompositePresentationEvent<EventArgs>
+    {
+    }
+}
