@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace RalnoVan.Airpcap
 {
@@ -42,5 +45,152 @@ namespace RalnoVan.Airpcap
         public bool ItsCaptureActiveFlag { get; private set; }
         public bool ItsTrimmingSupportedFlag { get; }
         public bool ItsTrimDataPacketsFlag { get; set; }
+
+        private const uint PcapLinkTypeRadiotap = 127;
+        private readonly Capture capture = new Capture();
+        private Task captureTask;
+        private BinaryWriter captureWriter;
+
+        [ImportingConstructor]
+        public AirpcapCaptureHandler(CaptureModule.Services.LivePacketCounter packetCounter)
+        {
+            this.packetCounter = packetCounter;
+            captureFileNames = new List<string>();
+            captureDirectory = Path.Combine(Path.GetTempPath(), "RalnoVan", "Captures");
+            ItsBondingSupportedFlag = true;
+            ItsTrimmingSupportedFlag = true;
+            adapters = new List<CaptureModule.CaptureDevice>();
+            try
+            {
+                foreach (var device in Capture.GetDevices())
+                {
+                    if (device.Key == AnyAdapterName || !capture.Open(device.Key))
+                    {
+                        continue;
+                    }
+                    var channels = capture.GetSupportedChannels();
+                    WiFi.PHYInfoTypes.ChannelBondValuesEnum bonding;
+                    adapters.Add(new CaptureModule.CaptureDevice
+                    {
+                        ItsDeviceIndex = adapters.Count,
+                        ItsName = device.Key,
+                        ItsDescription = device.Value,
+                        ItsMacAddress = capture.GetMacAddress(),
+                        ItsSupportedChannels = channels,
+                        ItsSupportFiveGHzFlag = channels.Exists(channel => channel > 14),
+                        ItsConfiguredChannel = capture.GetChannel(out bonding),
+                        ItsConfiguredBonding = bonding
+                    });
+                    capture.Close();
+                }
+            }
+            catch (DllNotFoundException)
+            {
+                // No AirPcap library: no AirPcap adapters.
+            }
+            hasAdapters = adapters.Count > 0;
+            ItsAdapterList = adapters;
+            isInitialized = true;
+        }
+
+        /// <summary>
+        /// Opens the device on its configured channel and bonding and writes its frames to a new
+        /// pcap file (radiotap link type) in the capture directory until StopCapture.
+        /// </summary>
+        public bool StartCapture(CaptureModule.CaptureDevice device)
+        {
+            if (ItsCaptureActiveFlag || !capture.Open(device.ItsName))
+            {
+                return false;
+            }
+            if (!capture.SetChannel(device.ItsConfiguredChannel, device.ItsConfiguredBonding) || !capture.StartReading())
+            {
+                capture.Close();
+                return false;
+            }
+            adapterIndex = device.ItsDeviceIndex;
+            Directory.CreateDirectory(captureDirectory);
+            ItsCaptureFileName = Path.Combine(captureDirectory, "capture_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".pcap");
+            captureFileNames.Add(ItsCaptureFileName);
+            captureWriter = new BinaryWriter(File.Create(ItsCaptureFileName));
+            captureWriter.Write(0xA1B2C3D4u);
+            captureWriter.Write((ushort)2);
+            captureWriter.Write((ushort)4);
+            captureWriter.Write(0L);
+            captureWriter.Write(65535u);
+            captureWriter.Write(PcapLinkTypeRadiotap);
+
+            packetCounter.Reset();
+            stopRequested = false;
+            captureCancellation = new CancellationTokenSource();
+            var token = captureCancellation.Token;
+            captureTask = Task.Run(() => CaptureFrames(token), token);
+            ItsCaptureActiveFlag = true;
+            return true;
+        }
+
+        public void StopCapture()
+        {
+            if (!ItsCaptureActiveFlag)
+            {
+                return;
+            }
+            stopRequested = true;
+            captureCancellation.Cancel();
+            try
+            {
+                captureTask.Wait();
+            }
+            catch (AggregateException)
+            {
+                // The task ends by cancellation.
+            }
+            captureCancellation.Dispose();
+            capture.Close();
+            captureWriter.Dispose();
+            ItsCaptureActiveFlag = false;
+        }
+
+        private void CaptureFrames(CancellationToken token)
+        {
+            while (!token.IsCancellationRequested)
+            {
+                long timestamp;
+                uint originalLength;
+                if (!capture.Read(out timestamp, out originalLength))
+                {
+                    Thread.Sleep(10);
+                    continue;
+                }
+                var frame = Capture.ItsCurrentPacketData;
+                var length = ItsTrimDataPacketsFlag ? TrimmedLength(frame) : frame.Length;
+                captureWriter.Write((uint)(timestamp / 1000000));
+                captureWriter.Write((uint)(timestamp % 1000000));
+                captureWriter.Write((uint)length);
+                captureWriter.Write(originalLength);
+                captureWriter.Write(frame, 0, length);
+                packetCounter.Count();
+            }
+        }
+
+        /// <summary>
+        /// A data frame keeps its radiotap and MAC headers; any other frame keeps all its bytes.
+        /// </summary>
+        private static int TrimmedLength(byte[] frame)
+        {
+            if (frame.Length < 4)
+            {
+                return frame.Length;
+            }
+            int radiotapLength = BitConverter.ToUInt16(frame, 2);
+            if (frame.Length < radiotapLength + 2 || ((frame[radiotapLength] >> 2) & 0x03) != 2)
+            {
+                return frame.Length;
+            }
+            var flags = frame[radiotapLength + 1];
+            var qos = (frame[radiotapLength] & 0x80) != 0;
+            var headerLength = 24 + ((flags & 0x03) == 0x03 ? 6 : 0) + (qos ? 2 : 0) + (qos && (flags & 0x80) != 0 ? 4 : 0);
+            return Math.Min(frame.Length, radiotapLength + headerLength);
+        }
     }
 }

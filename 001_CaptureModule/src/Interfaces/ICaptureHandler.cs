@@ -18,5 +18,15 @@ namespace CaptureModule.Interfaces
         bool ItsTrimmingSupportedFlag { get; }
         bool ItsTrimDataPacketsFlag { get; set; }
 
+        /// <summary>
+        /// Starts capturing on the device's configured channel and bonding into a new capture file.
+        /// </summary>
+        /// <returns>False when the device could not be opened or a capture is already running.</returns>
+        bool StartCapture(CaptureDevice device);
+
+        /// <summary>
+        /// Ends the running capture and closes its file.
+        /// </summary>
+        void StopCapture();
     }
 }

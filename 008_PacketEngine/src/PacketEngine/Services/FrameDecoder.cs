@@ -170,7 +170,7 @@ namespace PacketEngine.Services
 
         private static void ReadChannel(ushort frequency, ushort flags, Packet packet)
         {
-            packet.ItsPlcpChannelNumber = ChannelFromFrequency(frequency);
+            packet.ItsPlcpChannelNumber = RalnoVan.WiFi.Channels.FromFrequency(frequency);
             if ((flags & ChannelFlagOfdm) != 0)
             {
                 packet.ItsPhyType = PhyType.Ofdm;
@@ -179,23 +179,6 @@ namespace PacketEngine.Services
             {
                 packet.ItsPhyType = PhyType.Dsss;
             }
-        }
-
-        public static int ChannelFromFrequency(int frequency)
-        {
-            if (frequency == 2484)
-            {
-                return 14;
-            }
-            if (frequency >= 2412 && frequency < 2484)
-            {
-                return (frequency - 2407) / 5;
-            }
-            if (frequency >= 5000 && frequency < 5900)
-            {
-                return (frequency - 5000) / 5;
-            }
-            return 0;
         }
 
         /// <summary>
