@@ -1,12 +1,9 @@
 using RalnoVan.Infrastructure.Enums;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.Interfaces;
-using RalnoVan.Infrastructure.Utilities;
 using RalnoVan.License.Windows.Services;
 using RalnoVan.LicenseModule.Interfaces;
 using RalnoVan.LicenseModule.Models;
-using RalnoVan.PacketCapture.Events;
-using RalnoVan.PacketCapture.Helpers;
 using RalnoVan.PacketCapture.Properties;
 using Microsoft.Practices.Prism.Regions;
 using System.ComponentModel.Composition;

@@ -1,11 +1,8 @@
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.Interfaces;
-using RalnoVan.Infrastructure.Utilities;
-using RalnoVan.PacketCapture.Helpers;
 using RalnoVan.PacketCapture.Interfaces;
 using RalnoVan.PacketCapture.Services;
 using RalnoVan.PacketCapture.Views;
-using Microsoft.Practices.Prism.MefExtensions;
 using Microsoft.Practices.Prism.Regions;
 using System.ComponentModel.Composition;
 using System.Windows;

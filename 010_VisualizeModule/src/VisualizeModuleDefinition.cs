@@ -9,7 +9,6 @@ using RalnoVan.Infrastructure.Windows.Services;
 using RalnoVan.ReportBuilder.Models;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.ServiceLocation;
 using SharedVisualizationModule;
 using SharedVisualizationModule.ViewModel;
 using System;
@@ -72,5 +71,13 @@ namespace VisualizeModule
         /// Starts false when the module is constructed.
         /// </summary>
         private bool _resamplingFileStarting;
+    
+
+        /// <summary>
+        /// Holds no subscription or cancellation source of its own yet.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

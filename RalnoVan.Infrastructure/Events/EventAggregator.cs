@@ -37,10 +37,26 @@ namespace RalnoVan.Infrastructure.Events
     }
 
     /// <summary>
-    /// Identifies one subscription, so that it can be removed again.
+    /// Identifies one subscription; disposing it removes the subscription.
     /// </summary>
-    public class SubscriptionToken
+    public class SubscriptionToken : IDisposable
     {
+        private Action<SubscriptionToken> itsUnsubscribe;
+
+        internal SubscriptionToken(Action<SubscriptionToken> unsubscribe)
+        {
+            itsUnsubscribe = unsubscribe;
+        }
+
+        public void Dispose()
+        {
+            var unsubscribe = itsUnsubscribe;
+            itsUnsubscribe = null;
+            if (unsubscribe != null)
+            {
+                unsubscribe(this);
+            }
+        }
     }
 
     public class CompositePresentationEvent<TPayload> : EventBase
@@ -50,7 +66,7 @@ namespace RalnoVan.Infrastructure.Events
 
         public SubscriptionToken Subscribe(Action<TPayload> action)
         {
-            var token = new SubscriptionToken();
+            var token = new SubscriptionToken(Unsubscribe);
             lock (itsSubscriptions)
             {
                 itsSubscriptions.Add(new KeyValuePair<SubscriptionToken, Action<TPayload>>(token, action));

@@ -77,6 +77,11 @@ namespace Filters.Annotations
 	{
 		private Type[] baseTypes;
 
+		public BaseTypeRequiredAttribute(Type baseType)
+		{
+			BaseTypes = new[] { baseType };
+		}
+
 		public Type[] BaseTypes
 		{
 			get;
@@ -208,5 +213,24 @@ namespace Filters.Annotations
 			get;
 			private set;
 		}
+	}
+
+	[Flags]
+	public enum ImplicitUseKindFlags
+	{
+		Default = Access | Assign | InstantiatedWithFixedConstructorSignature,
+		Access = 1,
+		Assign = 2,
+		InstantiatedWithFixedConstructorSignature = 4,
+		InstantiatedNoFixedConstructorSignature = 8
+	}
+
+	[Flags]
+	public enum ImplicitUseTargetFlags
+	{
+		Default = Itself,
+		Itself = 1,
+		Members = 2,
+		WithMembers = Itself | Members
 	}
 }

@@ -1,7 +1,6 @@
 using System.ComponentModel.Composition;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.Interfaces;
-using RalnoVan.PacketCapture.Events;
 using RalnoVan.PacketCapture.Interfaces;
 using RalnoVan.PacketCapture.ViewModels;
 using Microsoft.Practices.Prism.Regions;
@@ -22,5 +21,27 @@ namespace RalnoVan.PacketCapture.Services
         private bool _handledFlag;
 
         private bool ItsTemporaryFileActiveFlag { get; set; }
+    
+
+        // Saving the capture file is the save prompt's job, which comes with its own issue.
+        public bool CanContinueWithCaptureDestroyingOperation()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public void ReleaseResponsibilityForSavingCurrentCaptureFile()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public void NotifyThatPacketCaptureWasStopped()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public void NotifyThatPacketCaptureWasStarted(string filename)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

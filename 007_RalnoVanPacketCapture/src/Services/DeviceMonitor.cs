@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using RalnoVan.Infrastructure.Events;
-using RalnoVan.PacketCaptureCommon;
 
 namespace RalnoVan.PacketCapture.Services
 {

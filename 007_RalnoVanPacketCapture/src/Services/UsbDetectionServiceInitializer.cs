@@ -1,5 +1,4 @@
 using System.ComponentModel.Composition;
-using RalnoVan.Ndis;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.WiFi;
 

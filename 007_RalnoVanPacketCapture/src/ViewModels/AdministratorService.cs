@@ -1,9 +1,6 @@
 using System.ComponentModel.Composition;
-using RalnoVan.Infrastructure.Logging;
-using RalnoVan.PacketCaptureCommon;
 using System.Security.Principal;
 using CaptureModule.Interfaces;
-using CaptureModule.BackgroundCaptureControl;
 
 namespace RalnoVan.PacketCapture.ViewModels
 {

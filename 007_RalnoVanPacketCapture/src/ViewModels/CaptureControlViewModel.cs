@@ -2,10 +2,7 @@ using CaptureModule;
 using CaptureModule.Interfaces;
 using RalnoVan.Infrastructure.Enums;
 using RalnoVan.Infrastructure.Events;
-using RalnoVan.Infrastructure.GraphModels;
 using RalnoVan.Infrastructure.Interfaces;
-using RalnoVan.Infrastructure.Utilities;
-using RalnoVan.PacketCapture.Events;
 using RalnoVan.PacketCapture.Interfaces;
 using RalnoVan.PacketCapture.Properties;
 using Microsoft.Practices.Prism.ViewModel;
@@ -132,5 +129,17 @@ namespace RalnoVan.PacketCapture.ViewModels
         /// to 44.
         /// </summary>
         public const string PREFERRED_CAPTURE_CHANNEL_SETTINGS_KEY = "preferredCaptureChannel";
+    
+
+        public void Dispose()
+        {
+            if (_disposedFlag)
+            {
+                return;
+            }
+            _disposedFlag = true;
+            _captureStoppedToken?.Dispose();
+            _fileSavedToken?.Dispose();
+        }
     }
 }

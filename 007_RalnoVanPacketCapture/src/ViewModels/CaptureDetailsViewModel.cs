@@ -1,6 +1,4 @@
 using RalnoVan.Infrastructure.Events;
-using RalnoVan.Infrastructure.Utilities;
-using RalnoVan.PacketCapture.Events;
 using System;
 using System.ComponentModel.Composition;
 using System.Threading;
@@ -59,5 +57,19 @@ namespace RalnoVan.PacketCapture.ViewModels
         private TimeSpan _duration;
 
         private readonly IProcessInterCommunication _iProcessInterCommunication;
+    
+
+        public void Dispose()
+        {
+            if (_isDisposed)
+            {
+                return;
+            }
+            _isDisposed = true;
+            _captureStopperToken?.Dispose();
+            _fileSavedToken?.Dispose();
+            _durationCancellationTokenSource?.Cancel();
+            _durationCancellationTokenSource?.Dispose();
+        }
     }
 }

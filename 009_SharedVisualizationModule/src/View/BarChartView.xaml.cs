@@ -1,4 +1,3 @@
-using RalnoVan.Infrastructure.Constants;
 using RalnoVan.Shared.CoreWiFi;
 using RalnoVan.WiFi;
 using Microsoft.Practices.Prism;

@@ -1,12 +1,10 @@
 using RalnoVan.Infrastructure.Windows.Services;
-using RalnoVan.Shared.CoreWiFi.Comparers;
 using RalnoVan.WiFi;
 using SharedVisualizationModule.ViewModel;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using RalnoVan.Infrastructure.Constants.UIConstants;
 
 namespace SharedVisualizationModule.View
 {

@@ -1,22 +1,14 @@
 using RalnoVan.WiFi;
 using PacketModel;
-using PacketModel.Enums;
-using PacketModel.Helpers;
 using PacketModel.Interfaces;
 using PacketModel.Services;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
-using RalnoVan.Infrastructure.Constants;
 using System.Windows;
 using Microsoft.Win32;
-using RalnoVan.Infrastructure.ApplicationConsts;
 using System.Windows.Controls.Primitives;
 using Microsoft.Practices.Prism.Commands;
-using RalnoVan.Infrastructure.Commands;
-using RalnoVan.Infrastructure.ValueConverters;
 using RalnoVan.Infrastructure.Windows.Services;
-using RalnoVan.Shared.CoreWiFi.Comparers;
-using SharedVisualizationModule.Helpers;
 using SharedVisualizationModule.ViewModel;
 
 namespace SharedVisualizationModule.View

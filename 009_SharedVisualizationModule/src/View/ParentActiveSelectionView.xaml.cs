@@ -9,8 +9,6 @@ using RalnoVan.Shared.CoreWiFi.Interfaces;
 using RalnoVan.WiFi;
 using RalnoVan.WiFi.Enums;
 using PacketModel;
-using PacketModel.Elements.Interfaces;
-using PacketModel.Enums;
 using PacketModel.Interfaces;
 using SharedVisualizationModule.ViewModel;
 using Filters.Services;

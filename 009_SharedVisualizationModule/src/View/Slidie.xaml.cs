@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using RalnoVan.Infrastructure;
-using RalnoVan.Infrastructure.Extensions;
 using SharedVisualizationModule.ViewModel;
 
 namespace SharedVisualizationModule.View

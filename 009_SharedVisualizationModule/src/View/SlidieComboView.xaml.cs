@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
-using RalnoVan.Infrastructure.Helpers;
-using RalnoVan.Infrastructure.Windows.Constants;
 using Microsoft.Practices.Prism;
 using SharedVisualizationModule.ViewModel;
 

@@ -7,8 +7,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using Infrastructure.Enums;
-using Infrastructure.Extensions;
-using SharedVisualizationModule.Services;
 using Console = System.Console;
 
 namespace SharedVisualizationModule.View

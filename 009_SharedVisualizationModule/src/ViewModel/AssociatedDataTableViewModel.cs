@@ -17,7 +17,6 @@ using RalnoVan.ReportBuilder.Models;
 using RalnoVan.UnilyticsLogger;
 using RalnoVan.WiFi;
 using RalnoVan.WiFi.Enums;
-using RalnoVan.WiFi.Infocell;
 using RalnoVan.WiFi.Interfaces;
 using PacketModel;
 using PacketModel.Interfaces;

@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Practices.Prism.ViewModel;
 using SharedVisualizationModule.View;
-using RalnoVan.WiFi.Extensions;
 
 namespace SharedVisualizationModule.ViewModel
 {

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Infrastructure.Enums;
-using RalnoVan.WiFi.Extensions;
 using PacketModel;
 using SharedVisualizationModule.View;
 
@@ -55,5 +54,17 @@ namespace SharedVisualizationModule.ViewModel
         public TreepieTypeEnum ItsType { get; set; }
 
         public Typeface ItsTypeface { get; protected set; }
+    
+
+        // Drawing is the time slider's job, which comes with its own issue.
+        public override void ClearBitmap()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public override BitmapSource GetBitmap(Size size)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using RalnoVan.Infrastructure.Commands;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Shared.CoreWiFi;
 using RalnoVan.WiFi.Enums;

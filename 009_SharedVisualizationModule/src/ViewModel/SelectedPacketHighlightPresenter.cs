@@ -1,8 +1,8 @@
+using System.Windows;
 using System;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using RalnoVan.Infrastructure;
-using PacketModel.Elements.Tags.Interfaces;
 
 namespace SharedVisualizationModule.ViewModel
 {
@@ -34,5 +34,17 @@ namespace SharedVisualizationModule.ViewModel
         private BitmapSource _bitmapSource;
 
         private readonly Pen _pen;
+    
+
+        // Drawing is the time slider's job, which comes with its own issue.
+        public override void ClearBitmap()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public override BitmapSource GetBitmap(Size size)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

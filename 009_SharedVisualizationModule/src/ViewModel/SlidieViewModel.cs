@@ -3,7 +3,6 @@ using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.Interfaces;
 using RalnoVan.Infrastructure.ViewModels;
 using Microsoft.Practices.Prism.Commands;
-using PacketModel.Enums;
 using PacketModel.Interfaces;
 using PacketModel.Services;
 using System;
@@ -11,10 +10,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Windows.Input;
 using System.Windows;
-using RalnoVan.Infrastructure.Constants;
-using RalnoVan.Infrastructure.Extensions;
 using PacketModel;
-using SharedVisualizationModule.Interfaces;
 
 namespace SharedVisualizationModule.ViewModel
 {

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
@@ -22,5 +23,17 @@ namespace SharedVisualizationModule.ViewModel
         private BitmapSource _bitmapSource;
         private readonly Pen _tickPen;
         private readonly Pen _itsLinePen;
+    
+
+        // Drawing is the time slider's job, which comes with its own issue.
+        public override void ClearBitmap()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public override BitmapSource GetBitmap(Size size)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

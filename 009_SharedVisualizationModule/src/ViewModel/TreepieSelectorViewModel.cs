@@ -6,9 +6,7 @@ using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.Interfaces;
 using RalnoVan.Infrastructure.ViewModels;
 using Microsoft.Practices.Prism.Commands;
-using PacketModel.Enums;
 using PacketModel.Interfaces;
-using SharedVisualizationModule.EventAggregatorEvents;
 using Filters.Services;
 using Infrastructure.Enums;
 

@@ -1,5 +1,4 @@
 using System.ComponentModel.Composition;
-using RalnoVan.Infrastructure.Constants;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.ViewModels;
 using Infrastructure.Enums;

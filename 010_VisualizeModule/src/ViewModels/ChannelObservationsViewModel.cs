@@ -8,7 +8,6 @@ using Microsoft.Practices.Prism.Regions;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
-using RalnoVan.UnilyticsLogger.Events;
 
 namespace VisualizeModule.ViewModels
 {
@@ -58,5 +57,13 @@ namespace VisualizeModule.ViewModels
 
         #endregion
 
+    
+
+        /// <summary>
+        /// Holds no subscription or cancellation source of its own yet.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -5,13 +5,9 @@ using System.Windows;
 using System.Windows.Threading;
 using ParserLibInterface;
 using PacketModel.Interfaces;
-using RalnoVan.Infrastructure.Constants;
 using RalnoVan.Infrastructure.Events;
-using RalnoVan.Infrastructure.Services.Interfaces;
 using RalnoVan.Infrastructure.ViewModels;
-using RalnoVan.Infrastructure.Windows.Resources;
 using RalnoVan.ReportBuilder.Models;
-using RalnoVan.UnilyticsLogger.Events;
 using Microsoft.Practices.Prism.Regions;
 using RalnoVan.UnilyticsLogger.Interfaces;
 
@@ -76,5 +72,13 @@ namespace VisualizeModule.ViewModels
         }
 
         #endregion
+    
+
+        /// <summary>
+        /// Holds no subscription or cancellation source of its own yet.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -8,20 +8,13 @@ using System.Windows;
 using System.Windows.Input;
 using PacketModel;
 using PacketModel.Interfaces;
-using PacketModel.PacketDescriptors;
-using Filters.Services.Interfaces;
-using Infrastructure.Util;
 using RalnoVan.Analyzer.Services;
-using RalnoVan.Infrastructure.Commands;
-using RalnoVan.Infrastructure.Constants;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.ViewModels;
-using RalnoVan.UnilyticsLogger.Events;
 using RalnoVan.UnilyticsLogger.Interfaces;
 using RalnoVan.WiFi;
 using Filters.Services;
 using RalnoVan.Shared.CoreWiFi;
-using RalnoVan.Shared.WiFi;
 
 
 namespace VisualizeModule.ViewModels
@@ -100,5 +93,13 @@ namespace VisualizeModule.ViewModels
         #endregion
 
         #endregion Private Variables
+    
+
+        /// <summary>
+        /// Holds no subscription or cancellation source of its own yet.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -56,5 +56,13 @@ namespace VisualizeModule.ViewModels
         #endregion
 
         #endregion
+    
+
+        /// <summary>
+        /// Holds no subscription or cancellation source of its own yet.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

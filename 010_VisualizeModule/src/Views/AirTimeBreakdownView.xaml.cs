@@ -1,5 +1,4 @@
 using System.Windows;
-using RalnoVan.Infrastructure.Constants;
 using System.Diagnostics.CodeAnalysis;
 using RalnoVan.ReportBuilder.Models;
 

@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel.Composition;
 using System.Windows;
-using Infrastructure.Constants;
 using Infrastructure.Enums;
 using Infrastructure.Services;
-using Infrastructure.Util;
 using VisualizeModule.ViewModels;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Regions;

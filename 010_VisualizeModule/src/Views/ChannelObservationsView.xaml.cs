@@ -1,4 +1,3 @@
-using RalnoVan.ReportBuilder.Services;
 using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Threading;
 using VisualizeModule.ViewModels;
 using VisualizeModule.Views;
-using RalnoVan.Infrastructure.Constants;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.ViewModels;
 using RalnoVan.Infrastructure.Windows;

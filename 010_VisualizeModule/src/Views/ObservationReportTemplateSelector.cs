@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
-using RalnoVan.Infrastructure.Persistence;
 using VisualizeModule.ViewModels;
 
 namespace VisualizeModule.Views

@@ -2,13 +2,11 @@ using System;
 using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using Infrastructure.Constants;
 using Infrastructure.Enums;
 using Infrastructure.Services;
 using Infrastructure.Views;
 using VisualizeModule.ViewModels;
 using VisualizeModule.Views;
-using RalnoVan.Infrastructure.Constants;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.Interfaces;
 using Microsoft.Practices.Prism;
@@ -69,5 +67,19 @@ namespace VisualizeModule.Views
         #endregion
 
         #endregion
+    
+
+        public void OnImportsSatisfied()
+        {
+            _visualizeDashboardViewModel = _viewModel;
+            DataContext = _viewModel;
+        }
+
+        /// <summary>
+        /// Holds no subscription or cancellation source of its own yet.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }
