@@ -22,6 +22,14 @@ namespace RalnoVan.PacketCapture
         private const string SETTINGS_UPGRADE_KEY = "settingsUpgradeRequired";
     }
 
+    /// <summary>
+    /// Describes this program to the licence module, which imports it.
+    /// </summary>
+    [Export(typeof(IAppInfoBase))]
+    public class PacketCaptureAppInfo : IAppInfoBase
+    {
+    }
+
     [Export]
     public class PacketCaptureUIComposer
     {

@@ -107,6 +107,8 @@ namespace RalnoVan.Tests
             Assert.Empty(byChannel[11].ItsObservations);
             Assert.Empty(byChannel[40].ItsObservations);
             Assert.Equal("Three (00:11:22:33:44:03)", byChannel[3].ItsAccessPointName);
+            byChannel[3].ItsTlDrExpandedCommand.Execute(null);
+            Assert.True(byChannel[3].ItsTlDrExpandedFlag);
         }
 
         [Fact]

@@ -28,20 +28,20 @@ namespace RalnoVan.Tests
                 .Beacon(ApOne, "One", 1);
         }
 
-        private static async Task<string> Collect(CaptureBuilder capture, string databasePath)
+        private static async Task<global::Infrastructure.ViewModels.ProcessingProgressNotifier> Collect(CaptureBuilder capture, string databasePath)
         {
-            var file = capture.Write(CaptureBuilder.TempPath(".pcap"));
-            using (var collector = new PacketCollector(null))
+            var progress = new global::Infrastructure.ViewModels.ProcessingProgressNotifier();
+            using (var collector = new PacketCollector(progress))
             {
-                await collector.CollectFromFileAsync(file, databasePath);
+                await collector.CollectFromFileAsync(capture.Write(CaptureBuilder.TempPath(".pcap")), databasePath);
             }
-            return file;
+            return progress;
         }
 
         [Fact]
         public async Task CollectsEachFrameAsAPacketAndEachAccessPointOnce()
         {
-            await Collect(TwoAccessPoints(), CaptureBuilder.TempPath(".db"));
+            var progress = await Collect(TwoAccessPoints(), CaptureBuilder.TempPath(".db"));
             var retriever = new PacketRetriever();
             var packets = retriever.GetAllPacketsIndexed();
             var bssids = retriever.GetBssidCollection();
@@ -73,6 +73,8 @@ namespace RalnoVan.Tests
             Assert.False(bssids[0].ItsWepFlag);
             Assert.True(bssids[1].ItsWepFlag);
             Assert.Equal(new byte[] { 0x82, 0x84, 0x8B, 0x96 }, bssids[0].ItsSupportedRates);
+            Assert.Equal(1f, progress.ItsValue);
+            Assert.False(progress.ItsActiveFlag);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Prism 4's regions (Microsoft.Practices.Prism.Regions), which no registry serves:
 // the members this program names.
 using System;
+using System.ComponentModel.Composition;
 
 namespace Microsoft.Practices.Prism.Regions
 {
@@ -8,6 +9,14 @@ namespace Microsoft.Practices.Prism.Regions
     /// Places views into the named regions of the shell.
     /// </summary>
     public interface IRegionManager
+    {
+    }
+
+    /// <summary>
+    /// The program's one region manager, as Prism's MEF bootstrapper exports it.
+    /// </summary>
+    [Export(typeof(IRegionManager))]
+    public class RegionManager : IRegionManager
     {
     }
 
