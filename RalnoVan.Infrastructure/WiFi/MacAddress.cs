@@ -1,5 +1,3 @@
-using System;
-
 namespace RalnoVan.WiFi.Interfaces
 {
     /// <summary>
@@ -18,7 +16,7 @@ namespace RalnoVan.WiFi
 {
     using RalnoVan.WiFi.Interfaces;
 
-    public class MacAddress : IMacAddress, IEquatable<MacAddress>
+    public class MacAddress : IMacAddress
     {
         public MacAddress(long value)
         {
@@ -43,21 +41,6 @@ namespace RalnoVan.WiFi
                 value = (value << 8) | bytes[offset + i];
             }
             return value;
-        }
-
-        public bool Equals(MacAddress other)
-        {
-            return other != null && other.ItsValue == ItsValue;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return Equals(obj as MacAddress);
-        }
-
-        public override int GetHashCode()
-        {
-            return ItsValue.GetHashCode();
         }
 
         /// <summary>

@@ -6,12 +6,13 @@ namespace PacketEngine.Services
 {
     /// <summary>
     /// Keeps what is inserted in PacketStore, in memory, for the retriever; it runs no queries.
+    /// The collector hands it OutPackets, which the retriever hands back.
     /// </summary>
     public class NoDatabase : IDatabase
     {
         public int InsertPackets(IEnumerable<Packet> packets)
         {
-            var added = packets.Select(ToOutPacket).ToList();
+            var added = packets.Cast<OutPacket>().ToList();
             lock (typeof(PacketStore))
             {
                 if (PacketStore.OutPackets == null)
@@ -44,21 +45,6 @@ namespace PacketEngine.Services
 
         public void Close()
         {
-        }
-
-        private static OutPacket ToOutPacket(Packet packet)
-        {
-            var outPacket = packet as OutPacket;
-            if (outPacket != null)
-            {
-                return outPacket;
-            }
-            outPacket = new OutPacket();
-            foreach (var property in typeof(Packet).GetProperties())
-            {
-                property.SetValue(outPacket, property.GetValue(packet));
-            }
-            return outPacket;
         }
     }
 }

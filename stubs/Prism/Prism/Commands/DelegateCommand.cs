@@ -16,7 +16,11 @@ namespace Microsoft.Practices.Prism.Commands
             _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged
+        {
+            add { }
+            remove { }
+        }
 
         public bool CanExecute(T parameter)
         {
@@ -26,15 +30,6 @@ namespace Microsoft.Practices.Prism.Commands
         public void Execute(T parameter)
         {
             _execute(parameter);
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            var handler = CanExecuteChanged;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
         }
 
         bool ICommand.CanExecute(object parameter)
