@@ -20,13 +20,14 @@ namespace PacketModel
     /// Loads a capture file through the packet engine into packet descriptors and access points.
     /// </summary>
     [Export(typeof(IPacketCollectionContainer))]
-    public class PacketCollectionContainer : IPacketCollectionContainer
+    public class PacketCollectionContainer : IPacketCollectionContainer, IDisposable
     {
         private readonly IEventAggregator _eventAggregator;
         private readonly PacketCollector _collector;
         private readonly IRetriever _retriever;
         private readonly WiFiAccessPointContainer _accessPoints;
         private IReadOnlyList<IPacketDescriptor> _packets = new List<IPacketDescriptor>();
+        private string _databasePath;
 
         [ImportingConstructor]
         public PacketCollectionContainer(IEventAggregator eventAggregator, PacketCollector collector,
@@ -49,12 +50,13 @@ namespace PacketModel
             _packets = new List<IPacketDescriptor>();
             _accessPoints.ItsAccessPoints.Clear();
 
-            var databasePath = Path.Combine(Path.GetTempPath(), Path.GetFileName(captureFilePath) + "." + Guid.NewGuid().ToString("N") + ".db");
+            DeleteDatabase();
+            var databasePath = _databasePath = Path.Combine(Path.GetTempPath(), Path.GetFileName(captureFilePath) + "." + Guid.NewGuid().ToString("N") + ".db");
             await _collector.CollectFromFileAsync(captureFilePath, databasePath);
 
             var descriptors = _retriever.GetAllPacketsIndexed().Select(ToDescriptor).ToList();
             var accessPoints = _retriever.GetBssidCollection().Select(ToAccessPoint).ToDictionary(ap => ap.ItsBssid.ItsValue);
-            foreach (var packet in descriptors.Where(p => p.ItsFrameType == FrameType.Data))
+            foreach (var packet in descriptors.Where(p => p.ItsFrameType == FrameType.Data && p.ItsValidFlag))
             {
                 WiFiAccessPoint accessPoint;
                 if (!accessPoints.TryGetValue(packet.ItsBssid, out accessPoint))
@@ -73,6 +75,20 @@ namespace PacketModel
             _packets = descriptors;
             _accessPoints.ItsAccessPoints.AddRange(accessPoints.Values);
             _eventAggregator.GetEvent<PacketsUpdatedEvent>().Publish(EventArgs.Empty);
+        }
+
+        private void DeleteDatabase()
+        {
+            if (_databasePath != null)
+            {
+                File.Delete(_databasePath);
+                _databasePath = null;
+            }
+        }
+
+        public void Dispose()
+        {
+            DeleteDatabase();
         }
 
         private static IPacketDescriptor ToDescriptor(OutPacket packet)

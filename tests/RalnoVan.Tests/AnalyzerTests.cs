@@ -74,10 +74,17 @@ namespace RalnoVan.Tests
             var packets = new PacketCollectionContainer(aggregator, new PacketEngine.PacketCollector(null),
                 new PacketEngine.Services.PacketRetriever(), accessPoints);
 
-            await packets.LoadAsync(Capture().Write(CaptureBuilder.TempPath(".pcap")));
+            var path = Capture().Data(ApThree, Client ^ 1L << 41, ApThree, toDs: true, channel: 3, radioFlags: CaptureBuilder.BadFcs)
+                .Write(CaptureBuilder.TempPath(".pcap"));
+            await packets.LoadAsync(path);
+            await packets.LoadAsync(path);
 
-            Assert.Equal(new[] { "clear", "updated 5" }, published);
-            Assert.Equal(10, packets.ItsPackets.Count);
+            Assert.Equal(new[] { "clear", "updated 5", "clear", "updated 5" }, published);
+            Assert.Equal(11, packets.ItsPackets.Count);
+            var databases = System.IO.Path.GetFileName(path) + ".*.db";
+            Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.GetTempPath(), databases));
+            packets.Dispose();
+            Assert.Empty(System.IO.Directory.GetFiles(System.IO.Path.GetTempPath(), databases));
             var clients = accessPoints.ItsAccessPoints.ToDictionary(ap => ap.ItsBssid.ItsValue, ap => ap.ItsClients.Select(c => c.ItsMacAddress.ItsValue).ToArray());
             Assert.Equal(new[] { Client }, clients[ApThree]);
             Assert.Equal(new[] { Client }, clients[ApEleven]);
@@ -88,21 +95,23 @@ namespace RalnoVan.Tests
         [Fact]
         public async Task AccessPointsOnOverlappingChannelsGetTheIssueAndTheQuietestChannelAsSolution()
         {
-            var reports = await Analyze(Capture());
+            var reports = await Analyze(Capture().Data(Other, Client, Other, toDs: true, channel: 6));
 
             Assert.Equal(new[] { 3, 11, 1, 40 }, reports.Select(r => r.ItsChannel));
             var byChannel = reports.ToDictionary(r => r.ItsChannel, r => r.ItsAccessPointObservationReports.Single());
-            foreach (var (channel, overlapping) in new[] { (1, 3), (3, 1) })
+            foreach (var (channel, overlapping, quietest) in new[] { (1, 3, 6), (3, 1, 1) })
             {
                 var observation = byChannel[channel].ItsObservations.Single();
                 var issue = observation.ItsIssues.Single();
-                var solution = (ObservationSolutionReport)observation.ItsSolutions.Single();
+                var solution = observation.ItsSolutions.OfType<ObservationSolutionReport>().Single();
+                var table = observation.ItsSolutions.OfType<ObservationTableReport>().Single();
+                Assert.Equal(new[] { "Channel\tAirtime (µs)", "1\t8", "6\t19", "11\t28" }, table.ItsRows);
                 Assert.Equal(ObservationType.Issue, issue.ItsObservationType);
                 Assert.Equal("channel " + overlapping, issue.ItsAction);
                 Assert.Contains("overlapping channel, channel " + overlapping, issue.ItsInfo);
                 Assert.Equal(ObservationType.Solution, solution.ItsObservationType);
                 Assert.Same(issue, solution.ItsIssue);
-                Assert.Equal("channel 6", solution.ItsAction);
+                Assert.Equal("channel " + quietest, solution.ItsAction);
             }
             Assert.Empty(byChannel[11].ItsObservations);
             Assert.Empty(byChannel[40].ItsObservations);
@@ -114,8 +123,10 @@ namespace RalnoVan.Tests
         [Fact]
         public async Task AirtimeSharesFollowTheirDefinitionsAndAnEmptyChannelHasNone()
         {
-            var reports = await Analyze(Capture());
+            var probeRequest = new byte[] { 0, 4, 0x41, 0x42, 0x43, 0x44 };
+            var reports = await Analyze(Capture().Frame(0x40, 0, -1L, Client, -1L, probeRequest, 11));
 
+            Assert.Equal(0, reports.Single(r => r.ItsChannel == 11).ItsAirTimeBreakdownData.ItsOtherNetworksPercent);
             // Channel 3: Three's beacon (9 us) and three data frames (19 us each), Other's beacon
             // and one retried data frame.
             var shares = reports.Single(r => r.ItsChannel == 3).ItsAirTimeBreakdownData;

@@ -43,7 +43,7 @@ namespace RalnoVan.Tests
         }
 
         public CaptureBuilder Frame(byte frameControl, byte flags, long address1, long address2, long address3,
-            byte[] body, int channel, byte radioFlags = 0, byte rate = 108)
+            byte[] body, int channel, byte radioFlags = 0, byte rate = 108, byte[] radiotapHeader = null)
         {
             var frame = new List<byte> { frameControl, flags, 0x2C, 0x00 };
             foreach (var address in new[] { address1, address2, address3 })
@@ -57,6 +57,10 @@ namespace RalnoVan.Tests
             radiotap.AddRange(BitConverter.GetBytes(frequency));
             radiotap.AddRange(BitConverter.GetBytes((ushort)0x00C0));
             radiotap.Add(unchecked((byte)-50));
+            if (radiotapHeader != null)
+            {
+                radiotap = new List<byte>(radiotapHeader);
+            }
             radiotap.AddRange(frame);
             _records.Add(radiotap.ToArray());
             return this;

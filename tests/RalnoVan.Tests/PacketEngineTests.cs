@@ -101,6 +101,58 @@ namespace RalnoVan.Tests
         }
 
         [Fact]
+        public async Task RadiotapRtsRetriesAndXChannelAreReadAtTheirSizes()
+        {
+            // Flags, rate, channel, signal and RTS retries (bit 16), ending the header; then the
+            // same with XChannel (bit 18, 8 bytes aligned to 4) and MCS 7 behind it.
+            byte[] rtsLast = { 0, 0, 16, 0, 0x2E, 0, 1, 0, 0, 108, 0x85, 0x09, 0xC0, 0, unchecked((byte)-50), 3 };
+            var xChannel = new byte[27];
+            new byte[] { 0, 0, 27, 0, 0x2E, 0, 0x0D, 0, 0, 108, 0x85, 0x09, 0xC0, 0, unchecked((byte)-50), 3 }.CopyTo(xChannel, 0);
+            new byte[] { 0x03, 0, 7 }.CopyTo(xChannel, 24);
+            var capture = new CaptureBuilder()
+                .Frame(0x08, 0x01, ApOne, Client, ApOne, new byte[100], 6, radiotapHeader: rtsLast)
+                .Frame(0x08, 0x01, ApOne, Client, ApOne, new byte[100], 6, radiotapHeader: xChannel);
+            await Collect(capture, CaptureBuilder.TempPath(".db"));
+            var packets = new PacketRetriever().GetAllPacketsIndexed();
+
+            Assert.All(packets, p => Assert.True(p.ItsValidFlag));
+            Assert.All(packets, p => Assert.Equal(6, p.ItsPlcpChannelNumber));
+            Assert.Equal(new[] { 124u, 124u }, packets.Select(p => p.ItsPacketLength));
+            Assert.Equal(new[] { 54f, 65f }, packets.Select(p => p.ItsDataRateMbps));
+        }
+
+        [Fact]
+        public async Task AFailedOrCancelledCollectionEndsInactiveWithNoPacketsLeft()
+        {
+            await Collect(TwoAccessPoints(), CaptureBuilder.TempPath(".db"));
+            var progress = new global::Infrastructure.ViewModels.ProcessingProgressNotifier();
+            using (var collector = new PacketCollector(progress))
+            {
+                progress.ItsActiveFlag = true;
+                await Assert.ThrowsAsync<FileNotFoundException>(
+                    () => collector.CollectFromFileAsync(CaptureBuilder.TempPath(".pcap"), CaptureBuilder.TempPath(".db")));
+            }
+            Assert.Empty(new PacketRetriever().GetAllPacketsIndexed());
+            Assert.False(progress.ItsActiveFlag);
+
+            var large = new CaptureBuilder();
+            for (var i = 0; i < 30000; i++)
+            {
+                large.Data(ApOne, Client, ApOne, toDs: true, channel: 1);
+            }
+            var path = large.Write(CaptureBuilder.TempPath(".pcap"));
+            for (var i = 0; i < 5; i++)
+            {
+                var collector = new PacketCollector(progress);
+                var collection = collector.CollectFromFileAsync(path, CaptureBuilder.TempPath(".db"));
+                await Task.Delay(i * 5);
+                collector.Dispose();
+                await Assert.ThrowsAnyAsync<System.OperationCanceledException>(() => collection);
+                Assert.False(progress.ItsActiveFlag);
+            }
+        }
+
+        [Fact]
         public async Task TheDatabaseSelectsWhatWasInserted()
         {
             var databasePath = CaptureBuilder.TempPath(".db");

@@ -20,6 +20,8 @@ namespace RalnoVan.Analyzer.Services
         /// </summary>
         private static readonly int[] NonOverlappingChannels = { 1, 6, 11 };
 
+        private const long BroadcastAddress = 0xFFFFFFFFFFFFL;
+
         private SubscriptionToken itsPacketsUpdatedToken;
         private List<WiFiAccessPoint> itsWatchedAccessPoints = new List<WiFiAccessPoint>();
 
@@ -152,7 +154,7 @@ namespace RalnoVan.Analyzer.Services
                 return new AirTimeBreakdownData(false);
             }
             Func<IPacketDescriptor, bool> ofSelected = p => selectedAddresses.Contains(p.ItsBssid)
-                || (p.ItsBssid == 0 && (selectedAddresses.Contains(p.ItsTransmitterAddress) || selectedAddresses.Contains(p.ItsReceiverAddress)));
+                || ((p.ItsBssid == 0 || p.ItsBssid == BroadcastAddress) && (selectedAddresses.Contains(p.ItsTransmitterAddress) || selectedAddresses.Contains(p.ItsReceiverAddress)));
             Func<Func<IPacketDescriptor, bool>, double> percent = which => 100.0 * packets.Where(which).Sum(p => (long)p.ItsAirTimeUs) / total;
             return new AirTimeBreakdownData(true)
             {
@@ -180,7 +182,13 @@ namespace RalnoVan.Analyzer.Services
                 .Select(other => other.ItsChannel)
                 .Where(channel => channel != accessPoint.ItsChannel && Math.Abs(channel - accessPoint.ItsChannel) < 5)
                 .Distinct().OrderBy(channel => channel);
-            var quietest = NonOverlappingChannels.OrderBy(channel => AirTimeOn(airTimeByChannel, channel)).First();
+            var quietest = NonOverlappingChannels.Where(channel => channel != accessPoint.ItsChannel)
+                .OrderBy(channel => AirTimeOn(airTimeByChannel, channel)).First();
+            var table = new ObservationTableReport
+            {
+                ItsRows = new[] { "Channel\tAirtime (µs)" }
+                    .Concat(NonOverlappingChannels.Select(channel => channel + "\t" + AirTimeOn(airTimeByChannel, channel))).ToList()
+            };
             foreach (var channel in overlapping)
             {
                 var issue = new ObservationReport
@@ -199,7 +207,7 @@ namespace RalnoVan.Analyzer.Services
                 observations.Add(new Observation
                 {
                     ItsIssues = new List<ObservationReport> { issue },
-                    ItsSolutions = new List<ObservationReport> { solution }
+                    ItsSolutions = new List<ObservationReport> { solution, table }
                 });
             }
             return observations;

@@ -58,6 +58,8 @@ namespace PacketEngine
         {
             Running = true;
             var ownDatabase = database == null;
+            new PacketRetriever().Clear();
+            var noDatabase = _itsNoDatabase = new NoDatabase();
             try
             {
                 using (var stream = File.OpenRead(capturefilePath))
@@ -67,8 +69,6 @@ namespace PacketEngine
                     {
                         database = new SqliteDatabase(databasePath);
                     }
-                    _itsNoDatabase = new NoDatabase();
-                    new PacketRetriever().Clear();
                     _itsId = 0;
 
                     var packets = new List<Packet>();
@@ -81,20 +81,20 @@ namespace PacketEngine
                         var packet = FrameDecoder.Decode(reader.LinkType, record, out bssid);
                         packet.ItsId = (int)_itsId++;
                         packets.Add(packet);
-                        if (bssid != null && !bssids.ContainsKey(bssid.ItsBssid))
+                        if (bssid != null && packet.ItsValidFlag && !bssids.ContainsKey(bssid.ItsBssid))
                         {
                             bssid.ItsId = bssids.Count;
                             bssids.Add(bssid.ItsBssid, bssid);
                         }
                         if (packets.Count == 1000)
                         {
-                            Store(database, packets);
+                            Store(database, noDatabase, packets);
                             Report(stream.Length == 0 ? 1 : (float)stream.Position / stream.Length);
                         }
                     }
-                    Store(database, packets);
+                    Store(database, noDatabase, packets);
                     database.InsertBssids(bssids.Values);
-                    _itsNoDatabase.InsertBssids(bssids.Values);
+                    noDatabase.InsertBssids(bssids.Values);
                     Report(1);
                 }
             }
@@ -105,13 +105,17 @@ namespace PacketEngine
                     database.Close();
                 }
                 Running = false;
+                if (_itsProgressNotifier != null)
+                {
+                    _itsProgressNotifier.ItsActiveFlag = false;
+                }
             }
         }
 
-        private void Store(IDatabase database, List<Packet> packets)
+        private static void Store(IDatabase database, NoDatabase noDatabase, List<Packet> packets)
         {
             database.InsertPackets(packets);
-            _itsNoDatabase.InsertPackets(packets);
+            noDatabase.InsertPackets(packets);
             packets.Clear();
         }
 

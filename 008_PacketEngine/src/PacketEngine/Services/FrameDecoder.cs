@@ -98,8 +98,8 @@ namespace PacketEngine.Services
             }
             var present = BitConverter.ToUInt32(data, 4);
             // Field sizes and alignments for bits 0 to 21.
-            int[] sizes = { 8, 1, 1, 4, 2, 1, 1, 2, 2, 2, 1, 1, 1, 1, 2, 2, 2, 1, 1, 3, 8, 12 };
-            int[] aligns = { 8, 1, 1, 2, 2, 1, 1, 2, 2, 2, 1, 1, 1, 1, 2, 2, 2, 1, 1, 1, 4, 2 };
+            int[] sizes = { 8, 1, 1, 4, 2, 1, 1, 2, 2, 2, 1, 1, 1, 1, 2, 2, 1, 1, 8, 3, 8, 12 };
+            int[] aligns = { 8, 1, 1, 2, 2, 1, 1, 2, 2, 2, 1, 1, 1, 1, 2, 2, 1, 1, 4, 1, 4, 2 };
             for (var bit = 0; bit < sizes.Length; bit++)
             {
                 if ((present & (1u << bit)) == 0)
