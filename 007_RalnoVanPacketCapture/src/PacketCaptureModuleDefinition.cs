@@ -22,5 +22,16 @@ namespace RalnoVan.PacketCapture
 
         [Import]
         TraceTextFileLoggerHandler m_traceFileHandler;
+
+        [ImportingConstructor]
+        public PacketCaptureModuleDefinition(PacketCaptureUIComposer composer)
+        {
+            m_composer = composer;
+        }
+
+        public void Initialize()
+        {
+            m_composer.Compose();
+        }
     }
 }

@@ -71,7 +71,24 @@ namespace VisualizeModule
         /// Starts false when the module is constructed.
         /// </summary>
         private bool _resamplingFileStarting;
-    
+
+        /// <summary>
+        /// The two dashboards into the workflow tabs, and the views into their regions.
+        /// </summary>
+        public void Initialize()
+        {
+            _regionManager.AddToRegion(ShellRegionNames.WorkflowTabRegion, _visualizeDashboardView);
+            _regionManager.AddToRegion(ShellRegionNames.WorkflowTabRegion, _analyzeDashboardView);
+            _regionManager.AddToRegion(VisualizeDashboardRegionNames.VisualizeFiltersViewRegion, _sharedViewsLoader.ItsFiltersView);
+            _regionManager.AddToRegion(VisualizeDashboardRegionNames.VisualizeProgressViewRegion, _sharedViewsLoader.ItsProgressView);
+            _regionManager.AddToRegion(VisualizeDashboardRegionNames.VisualizeTreepiesRegion, _treepiesView);
+            _regionManager.AddToRegion(VisualizeDashboardRegionNames.VisualizeSlidieComboRegion, _sharedViewsLoader.ItsSlidieComboView);
+            _regionManager.AddToRegion(VisualizeDashboardRegionNames.VisualizeRingInfoRegion, _sharedViewsLoader.ItsActiveSelectionView);
+            _regionManager.AddToRegion(VisualizeDashboardRegionNames.VisualizeDataTableRegion, _sharedViewsLoader.ItsAssociatedDataTableView);
+            _regionManager.AddToRegion(AnalyzeDashboardRegionNames.AnalyzeFileInfoRegion, _fileDetailsView);
+            _regionManager.AddToRegion(AnalyzeDashboardRegionNames.AnalyzeNetworksTableRegion, _networkListView);
+            _regionManager.AddToRegion(AnalyzeDashboardRegionNames.AnalyzeObservationsRegion, _channelObservationsView);
+        }
 
         /// <summary>
         /// Holds no subscription or cancellation source of its own yet.

@@ -12,6 +12,15 @@ namespace RalnoVan.Infrastructure.Interfaces
     /// </summary>
     public interface IAppSettingsAccessor
     {
+        /// <summary>
+        /// The saved value of the setting, or its default.
+        /// </summary>
+        object GetSetting(string key);
+
+        /// <summary>
+        /// Changes the setting and saves it for the next run.
+        /// </summary>
+        void SetSetting(string key, object value);
     }
 }
 
@@ -31,6 +40,14 @@ namespace Infrastructure.Services
     /// Tells whether the program is busy with a workflow step, such as loading a capture.
     /// </summary>
     public interface IWorkflowStatusProvider
+    {
+    }
+
+    /// <summary>
+    /// The program's one workflow status; no caller asks it anything yet.
+    /// </summary>
+    [System.ComponentModel.Composition.Export(typeof(IWorkflowStatusProvider))]
+    public class WorkflowStatusProvider : IWorkflowStatusProvider
     {
     }
 
@@ -121,6 +138,10 @@ namespace RalnoVan.Infrastructure.Interfaces
     /// </summary>
     public interface IApplicationCloseHandler
     {
+        /// <summary>
+        /// False keeps the program open.
+        /// </summary>
+        bool CanApplicationClose();
     }
 }
 

@@ -30,6 +30,18 @@ namespace RalnoVan.Infrastructure.Windows.Bootup
     }
 }
 
+namespace RalnoVan.Infrastructure.Windows
+{
+    /// <summary>
+    /// The regions of the shell window.
+    /// </summary>
+    public static class ShellRegionNames
+    {
+        public const string CaptureDashboardRegion = "CaptureDashboardRegion";
+        public const string WorkflowTabRegion = "WorkflowTabRegion";
+    }
+}
+
 namespace RalnoVan.Infrastructure.Windows.Interfaces
 {
     /// <summary>

@@ -7,3 +7,14 @@ namespace CaptureModule.Interfaces
     {
     }
 }
+
+namespace CaptureModule.Services
+{
+    /// <summary>
+    /// The program's link to the capture process; no caller asks it anything yet.
+    /// </summary>
+    [System.ComponentModel.Composition.Export(typeof(Interfaces.IProcessInterCommunication))]
+    public class ProcessInterCommunication : Interfaces.IProcessInterCommunication
+    {
+    }
+}

@@ -29,6 +29,11 @@ namespace RalnoVan.PacketCapture.Services
             throw new System.NotImplementedException();
         }
 
+        public bool CanApplicationClose()
+        {
+            return CanContinueWithCaptureDestroyingOperation();
+        }
+
         public void ReleaseResponsibilityForSavingCurrentCaptureFile()
         {
             throw new System.NotImplementedException();

@@ -21,5 +21,10 @@ namespace RalnoVan.PacketCapture.Views
         /// Records that content was loaded, so loading is not repeated.
         /// </summary>
         private bool _contentLoadedFlag;
+
+        public CaptureDashboardView()
+        {
+            InitializeComponent();
+        }
     }
 }

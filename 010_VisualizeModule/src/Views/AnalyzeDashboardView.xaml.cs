@@ -35,6 +35,11 @@ namespace VisualizeModule.Views
         #endregion
         #endregion Public Variables
 
+        public AnalyzeDashboardView()
+        {
+            InitializeComponent();
+        }
+
         #region Private Variables
 
         #region Fields

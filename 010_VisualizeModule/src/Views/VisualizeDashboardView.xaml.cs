@@ -50,6 +50,11 @@ namespace VisualizeModule.Views
         #endregion
         #endregion Public Variables
 
+        public VisualizeDashboardView()
+        {
+            InitializeComponent();
+        }
+
         #region Private Variables
 
         #region Fields

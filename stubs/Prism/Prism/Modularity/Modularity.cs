@@ -9,6 +9,7 @@ namespace Microsoft.Practices.Prism.Modularity
     /// </summary>
     public interface IModule
     {
+        void Initialize();
     }
 
     /// <summary>
