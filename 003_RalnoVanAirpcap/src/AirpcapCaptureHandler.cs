@@ -31,7 +31,51 @@ namespace RalnoVan.Airpcap
         private string captureDirectory;
         private bool hasAdapters;
 
-        public List<CaptureModule.CaptureDevice> ItsAdapterList { get; }
+        /// <summary>
+        /// The adapters as the library lists them now; while a capture runs, the last list.
+        /// </summary>
+        public List<CaptureModule.CaptureDevice> ItsAdapterList
+        {
+            get
+            {
+                if (ItsCaptureActiveFlag)
+                {
+                    return adapters;
+                }
+                adapters = new List<CaptureModule.CaptureDevice>();
+                try
+                {
+                    foreach (var device in Capture.GetDevices())
+                    {
+                        if (device.Key == AnyAdapterName || !capture.Open(device.Key))
+                        {
+                            continue;
+                        }
+                        var channels = capture.GetSupportedChannels();
+                        WiFi.PHYInfoTypes.ChannelBondValuesEnum bonding;
+                        adapters.Add(new CaptureModule.CaptureDevice
+                        {
+                            ItsDeviceIndex = adapters.Count,
+                            ItsName = device.Key,
+                            ItsDescription = device.Value,
+                            ItsMacAddress = capture.GetMacAddress(),
+                            ItsSupportedChannels = channels,
+                            ItsSupportFiveGHzFlag = channels.Exists(channel => channel > 14),
+                            ItsConfiguredChannel = capture.GetChannel(out bonding),
+                            ItsConfiguredBonding = bonding
+                        });
+                        capture.Close();
+                    }
+                }
+                catch (DllNotFoundException)
+                {
+                    // No AirPcap library: no AirPcap adapters.
+                }
+                hasAdapters = adapters.Count > 0;
+                return adapters;
+            }
+        }
+
         public int ItsBondingValue { get; set; }
         public bool ItsBondingSupportedFlag { get; }
         public bool ItsAutoChannelWidthFlag { get; }
@@ -49,7 +93,7 @@ namespace RalnoVan.Airpcap
         private const uint PcapLinkTypeRadiotap = 127;
         private readonly Capture capture = new Capture();
         private Task captureTask;
-        private BinaryWriter captureWriter;
+        private CaptureModule.Services.CaptureFileWriter captureWriter;
 
         [ImportingConstructor]
         public AirpcapCaptureHandler(CaptureModule.Services.LivePacketCounter packetCounter)
@@ -60,36 +104,6 @@ namespace RalnoVan.Airpcap
             ItsBondingSupportedFlag = true;
             ItsTrimmingSupportedFlag = true;
             adapters = new List<CaptureModule.CaptureDevice>();
-            try
-            {
-                foreach (var device in Capture.GetDevices())
-                {
-                    if (device.Key == AnyAdapterName || !capture.Open(device.Key))
-                    {
-                        continue;
-                    }
-                    var channels = capture.GetSupportedChannels();
-                    WiFi.PHYInfoTypes.ChannelBondValuesEnum bonding;
-                    adapters.Add(new CaptureModule.CaptureDevice
-                    {
-                        ItsDeviceIndex = adapters.Count,
-                        ItsName = device.Key,
-                        ItsDescription = device.Value,
-                        ItsMacAddress = capture.GetMacAddress(),
-                        ItsSupportedChannels = channels,
-                        ItsSupportFiveGHzFlag = channels.Exists(channel => channel > 14),
-                        ItsConfiguredChannel = capture.GetChannel(out bonding),
-                        ItsConfiguredBonding = bonding
-                    });
-                    capture.Close();
-                }
-            }
-            catch (DllNotFoundException)
-            {
-                // No AirPcap library: no AirPcap adapters.
-            }
-            hasAdapters = adapters.Count > 0;
-            ItsAdapterList = adapters;
             isInitialized = true;
         }
 
@@ -99,7 +113,14 @@ namespace RalnoVan.Airpcap
         /// </summary>
         public bool StartCapture(CaptureModule.CaptureDevice device)
         {
-            if (ItsCaptureActiveFlag || !capture.Open(device.ItsName))
+            try
+            {
+                if (ItsCaptureActiveFlag || !capture.Open(device.ItsName))
+                {
+                    return false;
+                }
+            }
+            catch (DllNotFoundException)
             {
                 return false;
             }
@@ -109,16 +130,9 @@ namespace RalnoVan.Airpcap
                 return false;
             }
             adapterIndex = device.ItsDeviceIndex;
-            Directory.CreateDirectory(captureDirectory);
-            ItsCaptureFileName = Path.Combine(captureDirectory, "capture_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".pcap");
+            captureWriter = new CaptureModule.Services.CaptureFileWriter(captureDirectory, PcapLinkTypeRadiotap);
+            ItsCaptureFileName = captureWriter.ItsFileName;
             captureFileNames.Add(ItsCaptureFileName);
-            captureWriter = new BinaryWriter(File.Create(ItsCaptureFileName));
-            captureWriter.Write(0xA1B2C3D4u);
-            captureWriter.Write((ushort)2);
-            captureWriter.Write((ushort)4);
-            captureWriter.Write(0L);
-            captureWriter.Write(65535u);
-            captureWriter.Write(PcapLinkTypeRadiotap);
 
             packetCounter.Reset();
             stopRequested = false;
@@ -162,35 +176,9 @@ namespace RalnoVan.Airpcap
                     Thread.Sleep(10);
                     continue;
                 }
-                var frame = Capture.ItsCurrentPacketData;
-                var length = ItsTrimDataPacketsFlag ? TrimmedLength(frame) : frame.Length;
-                captureWriter.Write((uint)(timestamp / 1000000));
-                captureWriter.Write((uint)(timestamp % 1000000));
-                captureWriter.Write((uint)length);
-                captureWriter.Write(originalLength);
-                captureWriter.Write(frame, 0, length);
+                captureWriter.Write(timestamp, Capture.ItsCurrentPacketData, originalLength, ItsTrimDataPacketsFlag);
                 packetCounter.Count();
             }
-        }
-
-        /// <summary>
-        /// A data frame keeps its radiotap and MAC headers; any other frame keeps all its bytes.
-        /// </summary>
-        private static int TrimmedLength(byte[] frame)
-        {
-            if (frame.Length < 4)
-            {
-                return frame.Length;
-            }
-            int radiotapLength = BitConverter.ToUInt16(frame, 2);
-            if (frame.Length < radiotapLength + 2 || ((frame[radiotapLength] >> 2) & 0x03) != 2)
-            {
-                return frame.Length;
-            }
-            var flags = frame[radiotapLength + 1];
-            var qos = (frame[radiotapLength] & 0x80) != 0;
-            var headerLength = 24 + ((flags & 0x03) == 0x03 ? 6 : 0) + (qos ? 2 : 0) + (qos && (flags & 0x80) != 0 ? 4 : 0);
-            return Math.Min(frame.Length, radiotapLength + headerLength);
         }
     }
 }

@@ -1,4 +1,7 @@
+using System.IO;
 using System.Linq;
+using System.Threading;
+using CaptureModule.Services;
 using System.Runtime.InteropServices;
 using RalnoVan.Realtek;
 using Xunit;
@@ -52,6 +55,34 @@ namespace RalnoVan.Tests
             UnsetNativeEnvironment("REALTEK_STUB_ADAPTERS");
 
             Assert.False(new RealtekNative().OpenDriver());
+            Assert.Empty(new RealtekCaptureHandler(new RealtekNative(), new LivePacketCounter()).ItsAdapterList);
+        }
+
+        [Fact]
+        public void CapturesEveryFrameOfTheAdapterToAFileThatGrowsWhileCounting()
+        {
+            var source = AirpcapCaptureTests.Plug("REALTEK_STUB_ADAPTERS", "3,Realtek 8812AU,00:E0:4C:12:34:56,1 6 11 36 40", "REALTEK_STUB_CAPTURE");
+            var counter = new LivePacketCounter();
+            var handler = new RealtekCaptureHandler(new RealtekNative(), counter);
+            var device = handler.ItsAdapterList.Single();
+            Assert.Equal("Realtek 8812AU", device.ItsName);
+            Assert.Equal("00:E0:4C:12:34:56", device.ItsMacAddress.ToString());
+            Assert.True(device.ItsSupportFiveGHzFlag);
+            Assert.Equal(new[] { 1, 6, 11, 36, 40 }, device.ItsSupportedChannels);
+
+            device.ItsConfiguredChannel = 36;
+            Assert.True(handler.StartCapture(device));
+            Assert.True(handler.ItsCaptureActiveFlag);
+            for (var wait = 0; wait < 500 && counter.ItsCapturedPacketCount < source.Count; wait++)
+            {
+                Thread.Sleep(10);
+            }
+            Assert.Equal(24 + source.Sum(r => 16 + r.Data.Length), new FileInfo(handler.ItsCaptureFileName).Length);
+            handler.StopCapture();
+
+            Assert.False(handler.ItsCaptureActiveFlag);
+            Assert.Equal(source.Select(r => r.Data), AirpcapCaptureTests.ReadPcap(handler.ItsCaptureFileName).Records.Select(r => r.Data));
+            Assert.Equal(source.Count, counter.ItsCapturedPacketCount);
         }
     }
 }

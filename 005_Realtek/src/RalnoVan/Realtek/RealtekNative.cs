@@ -7,6 +7,7 @@ using Microsoft.Win32.SafeHandles;
 
 namespace RalnoVan.Realtek {
 	[Export]
+	[Export(typeof(IRealtekNative))]
 	public partial class RealtekNative : IRealtekNative {
 		/// <summary>
 		/// Explicit 20-byte layout with 32-bit offsets; Pointer shares offset 8 with Offset, and
