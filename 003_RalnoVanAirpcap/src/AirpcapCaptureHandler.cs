@@ -38,41 +38,45 @@ namespace RalnoVan.Airpcap
         {
             get
             {
-                if (ItsCaptureActiveFlag)
+                lock (capture)
                 {
-                    return adapters;
-                }
-                adapters = new List<CaptureModule.CaptureDevice>();
-                try
-                {
-                    foreach (var device in Capture.GetDevices())
+                    if (ItsCaptureActiveFlag)
                     {
-                        if (device.Key == AnyAdapterName || !capture.Open(device.Key))
-                        {
-                            continue;
-                        }
-                        var channels = capture.GetSupportedChannels();
-                        WiFi.PHYInfoTypes.ChannelBondValuesEnum bonding;
-                        adapters.Add(new CaptureModule.CaptureDevice
-                        {
-                            ItsDeviceIndex = adapters.Count,
-                            ItsName = device.Key,
-                            ItsDescription = device.Value,
-                            ItsMacAddress = capture.GetMacAddress(),
-                            ItsSupportedChannels = channels,
-                            ItsSupportFiveGHzFlag = channels.Exists(channel => channel > 14),
-                            ItsConfiguredChannel = capture.GetChannel(out bonding),
-                            ItsConfiguredBonding = bonding
-                        });
-                        capture.Close();
+                        return adapters;
                     }
+                    adapters = new List<CaptureModule.CaptureDevice>();
+                    try
+                    {
+                        foreach (var device in Capture.GetDevices())
+                        {
+                            if (device.Key == AnyAdapterName || !capture.Open(device.Key))
+                            {
+                                continue;
+                            }
+                            var channels = capture.GetSupportedChannels();
+                            WiFi.PHYInfoTypes.ChannelBondValuesEnum bonding;
+                            adapters.Add(new CaptureModule.CaptureDevice
+                            {
+                                ItsDeviceIndex = adapters.Count,
+                                ItsName = device.Key,
+                                ItsDescription = device.Value,
+                                ItsMacAddress = capture.GetMacAddress(),
+                                ItsSupportedChannels = channels,
+                                ItsSupportFiveGHzFlag = channels.Exists(channel => channel > 14),
+                                ItsConfiguredChannel = capture.GetChannel(out bonding),
+                                ItsConfiguredBonding = bonding
+                            });
+                            capture.Close();
+                        }
+                    }
+                    catch (DllNotFoundException)
+                    {
+                        // No AirPcap library: no AirPcap adapters.
+                    }
+                    hasAdapters = adapters.Count > 0;
+                    return adapters;
+            
                 }
-                catch (DllNotFoundException)
-                {
-                    // No AirPcap library: no AirPcap adapters.
-                }
-                hasAdapters = adapters.Count > 0;
-                return adapters;
             }
         }
 
@@ -113,34 +117,38 @@ namespace RalnoVan.Airpcap
         /// </summary>
         public bool StartCapture(CaptureModule.CaptureDevice device)
         {
-            try
+            lock (capture)
             {
-                if (ItsCaptureActiveFlag || !capture.Open(device.ItsName))
+                try
+                {
+                    if (ItsCaptureActiveFlag || !capture.Open(device.ItsName))
+                    {
+                        return false;
+                    }
+                }
+                catch (DllNotFoundException)
                 {
                     return false;
                 }
-            }
-            catch (DllNotFoundException)
-            {
-                return false;
-            }
-            if (!capture.SetChannel(device.ItsConfiguredChannel, device.ItsConfiguredBonding) || !capture.StartReading())
-            {
-                capture.Close();
-                return false;
-            }
-            adapterIndex = device.ItsDeviceIndex;
-            captureWriter = new CaptureModule.Services.CaptureFileWriter(captureDirectory, PcapLinkTypeRadiotap);
-            ItsCaptureFileName = captureWriter.ItsFileName;
-            captureFileNames.Add(ItsCaptureFileName);
+                if (!capture.SetChannel(device.ItsConfiguredChannel, device.ItsConfiguredBonding) || !capture.StartReading())
+                {
+                    capture.Close();
+                    return false;
+                }
+                adapterIndex = device.ItsDeviceIndex;
+                captureWriter = new CaptureModule.Services.CaptureFileWriter(captureDirectory, PcapLinkTypeRadiotap);
+                ItsCaptureFileName = captureWriter.ItsFileName;
+                captureFileNames.Add(ItsCaptureFileName);
 
-            packetCounter.Reset();
-            stopRequested = false;
-            captureCancellation = new CancellationTokenSource();
-            var token = captureCancellation.Token;
-            captureTask = Task.Run(() => CaptureFrames(token), token);
-            ItsCaptureActiveFlag = true;
-            return true;
+                packetCounter.Reset();
+                stopRequested = false;
+                captureCancellation = new CancellationTokenSource();
+                var token = captureCancellation.Token;
+                captureTask = Task.Run(() => CaptureFrames(token), token);
+                ItsCaptureActiveFlag = true;
+                return true;
+        
+            }
         }
 
         public void StopCapture()

@@ -23,15 +23,19 @@ namespace RalnoVan.PacketCapture
         [Import]
         TraceTextFileLoggerHandler m_traceFileHandler;
 
+        readonly Services.UsbDetectionServiceInitializer m_usbDetection;
+
         [ImportingConstructor]
-        public PacketCaptureModuleDefinition(PacketCaptureUIComposer composer)
+        public PacketCaptureModuleDefinition(PacketCaptureUIComposer composer, Services.UsbDetectionServiceInitializer usbDetection)
         {
             m_composer = composer;
+            m_usbDetection = usbDetection;
         }
 
         public void Initialize()
         {
             m_composer.Compose();
+            m_usbDetection.Initialize();
         }
     }
 }

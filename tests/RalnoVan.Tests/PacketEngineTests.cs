@@ -145,7 +145,7 @@ namespace RalnoVan.Tests
             {
                 var collector = new PacketCollector(progress);
                 var collection = collector.CollectFromFileAsync(path, CaptureBuilder.TempPath(".db"));
-                await Task.Delay(i * 5);
+                System.Threading.Thread.Sleep(i);
                 collector.Dispose();
                 await Assert.ThrowsAnyAsync<System.OperationCanceledException>(() => collection);
                 Assert.False(progress.ItsActiveFlag);

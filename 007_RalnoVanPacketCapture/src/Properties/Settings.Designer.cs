@@ -59,5 +59,20 @@ namespace RalnoVan.PacketCapture.Properties
                 this["trimDataPackets"] = value;
             }
         }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("RealtekDriverSetup.exe")]
+        public string driverSetupPath
+        {
+            get
+            {
+                return ((string)(this["driverSetupPath"]));
+            }
+            set
+            {
+                this["driverSetupPath"] = value;
+            }
+        }
     }
 }

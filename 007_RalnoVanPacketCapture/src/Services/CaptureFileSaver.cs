@@ -1,4 +1,10 @@
 using System.ComponentModel.Composition;
+using System.IO;
+using System.Windows;
+using Microsoft.Win32;
+using RalnoVan.Infrastructure.Enums;
+using RalnoVan.PacketCapture.Events;
+using RalnoVan.PacketCapture.Views;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.Interfaces;
 using RalnoVan.PacketCapture.Interfaces;
@@ -13,6 +19,7 @@ namespace RalnoVan.PacketCapture.Services
     /// </summary>
     [Export(typeof(ICaptureFileSaver))]
     [Export(typeof(CaptureFileSaver))]
+    [Export(typeof(IApplicationCloseHandler))]
     public class CaptureFileSaver : IApplicationCloseHandler, ICaptureFileSaver
     {
         private bool _temporaryFile;
@@ -23,10 +30,40 @@ namespace RalnoVan.PacketCapture.Services
         private bool ItsTemporaryFileActiveFlag { get; set; }
     
 
-        // Saving the capture file is the save prompt's job, which comes with its own issue.
+        [ImportingConstructor]
+        public CaptureFileSaver(IEventAggregator eventAggregator)
+        {
+            _eventAggregator = eventAggregator;
+        }
+
+        /// <summary>
+        /// While the capture file is not saved, asks whether to save it: Yes saves it where the
+        /// user chooses, No lets it go, Cancel (or no place chosen) keeps things as they are.
+        /// </summary>
         public bool CanContinueWithCaptureDestroyingOperation()
         {
-            throw new System.NotImplementedException();
+            if (!ItsTemporaryFileActiveFlag || _handledFlag)
+            {
+                return true;
+            }
+            var prompt = new SaveCapturePromptDialog { Owner = Application.Current.MainWindow };
+            prompt.ShowDialog();
+            if (prompt.ItsSavePromptResultEnum == UserConfirmationResult.Cancel)
+            {
+                return false;
+            }
+            if (prompt.ItsSavePromptResultEnum == UserConfirmationResult.Yes)
+            {
+                var dialog = new SaveFileDialog { FileName = Path.GetFileName(_captureFilePath), DefaultExt = ".pcap", Filter = "Capture files (*.pcap)|*.pcap" };
+                if (dialog.ShowDialog() != true)
+                {
+                    return false;
+                }
+                File.Copy(_captureFilePath, dialog.FileName, true);
+                _eventAggregator.GetEvent<CaptureFileSavedEvent>().Publish(dialog.FileName);
+            }
+            _handledFlag = true;
+            return true;
         }
 
         public bool CanApplicationClose()
@@ -36,17 +73,21 @@ namespace RalnoVan.PacketCapture.Services
 
         public void ReleaseResponsibilityForSavingCurrentCaptureFile()
         {
-            throw new System.NotImplementedException();
+            ItsTemporaryFileActiveFlag = false;
+            _captureFilePath = null;
         }
 
         public void NotifyThatPacketCaptureWasStopped()
         {
-            throw new System.NotImplementedException();
+            _temporaryFile = true;
         }
 
         public void NotifyThatPacketCaptureWasStarted(string filename)
         {
-            throw new System.NotImplementedException();
+            _captureFilePath = filename;
+            _temporaryFile = false;
+            _handledFlag = false;
+            ItsTemporaryFileActiveFlag = true;
         }
     }
 }

@@ -15,5 +15,16 @@ namespace RalnoVan.PacketCapture.Services
         private readonly DeviceMonitor _deviceMonitor;
 
         #endregion
+
+        [ImportingConstructor]
+        public UsbDetectionServiceInitializer(DeviceMonitor deviceMonitor)
+        {
+            _deviceMonitor = deviceMonitor;
+        }
+
+        public void Initialize()
+        {
+            _deviceMonitor.Start();
+        }
     }
 }

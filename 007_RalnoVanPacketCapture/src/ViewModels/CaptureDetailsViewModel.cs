@@ -1,7 +1,10 @@
 using RalnoVan.Infrastructure.Events;
 using System;
 using System.ComponentModel.Composition;
+using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
+using RalnoVan.PacketCapture.Events;
 using CaptureModule.Services;
 using CaptureModule.Interfaces;
 using RalnoVan.Infrastructure.Enums;
@@ -57,7 +60,60 @@ namespace RalnoVan.PacketCapture.ViewModels
         private TimeSpan _duration;
 
         private readonly IProcessInterCommunication _iProcessInterCommunication;
-    
+
+        private string _captureFilePath;
+
+        private DateTime _captureStart;
+
+        [ImportingConstructor]
+        public CaptureDetailsViewModel(IEventAggregator eventAggregator, IProcessInterCommunication processInterCommunication)
+        {
+            _eventAggregator = eventAggregator;
+            _iProcessInterCommunication = processInterCommunication;
+            _eventAggregator.GetEvent<CaptureStartedEvent>().Subscribe(OnCaptureStarted);
+            _captureStopperToken = _eventAggregator.GetEvent<CaptureStoppedEvent>().Subscribe(OnCaptureStopped);
+            _fileSavedToken = _eventAggregator.GetEvent<CaptureFileSavedEvent>().Subscribe(path => _captureFilePath = path);
+        }
+
+        private void OnCaptureStarted(string captureFilePath)
+        {
+            _captureFilePath = captureFilePath;
+            _captureStart = DateTime.Now;
+            ItsCaptureInProgressFlag = true;
+            _durationCancellationTokenSource = new CancellationTokenSource();
+            var token = _durationCancellationTokenSource.Token;
+            Task.Run(async () =>
+            {
+                while (!token.IsCancellationRequested)
+                {
+                    Refresh();
+                    await Task.Delay(1000);
+                }
+            });
+        }
+
+        private void OnCaptureStopped(string captureFilePath)
+        {
+            _durationCancellationTokenSource.Cancel();
+            ItsCaptureInProgressFlag = false;
+            Refresh();
+        }
+
+        /// <summary>
+        /// The packet count, the file's size in KB and the time since the start.
+        /// </summary>
+        private void Refresh()
+        {
+            _lastTotalPackets = ItsTotalPackets;
+            ItsTotalPackets = ItsLivePacketCounter.ItsCapturedPacketCount;
+            _fileSize = File.Exists(_captureFilePath) ? new FileInfo(_captureFilePath).Length : 0;
+            _lastDisplayFileSize = _displayFileSize;
+            _displayFileSize = (_fileSize / OneKB).ToString("N0") + " KB";
+            ItsFileSizeString = _displayFileSize;
+            _duration = DateTime.Now - _captureStart;
+            ItsDurationString = _duration.ToString(@"hh\:mm\:ss");
+            RaisePropertyChanged(string.Empty);
+        }
 
         public void Dispose()
         {

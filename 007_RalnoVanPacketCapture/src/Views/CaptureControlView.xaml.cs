@@ -20,5 +20,12 @@ namespace RalnoVan.PacketCapture.Views
         private bool _packetCaptureDisplayed;
 
         #endregion
+
+        [ImportingConstructor]
+        public CaptureControlView(ViewModels.CaptureControlViewModel viewModel)
+        {
+            InitializeComponent();
+            DataContext = viewModel;
+        }
     }
 }

@@ -5,7 +5,7 @@ using RalnoVan.PacketCapture.ViewModels;
 namespace RalnoVan.PacketCapture.Views
 {
     [Export]
-    public partial class CaptureDetailsView : UserControl
+    public partial class CaptureDetailsView : UserControl, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Set by MEF after construction, so it is null inside the constructor.
@@ -16,5 +16,15 @@ namespace RalnoVan.PacketCapture.Views
         /// Records that content was loaded, so loading is not repeated.
         /// </summary>
         private bool _contentLoadedFlag;
+
+        public CaptureDetailsView()
+        {
+            InitializeComponent();
+        }
+
+        public void OnImportsSatisfied()
+        {
+            DataContext = ItsViewModel;
+        }
     }
 }

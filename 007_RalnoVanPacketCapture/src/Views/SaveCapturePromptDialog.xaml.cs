@@ -12,5 +12,16 @@ namespace RalnoVan.PacketCapture.Views
         public UserConfirmationResult ItsSavePromptResultEnum { get; private set; }
         private bool _contentLoadedFlag;
         private UserConfirmationResult _savePromptResultEnum;
+
+        public SaveCapturePromptDialog()
+        {
+            InitializeComponent();
+        }
+
+        private void OnAnswer(object sender, RoutedEventArgs e)
+        {
+            ItsSavePromptResultEnum = (UserConfirmationResult)((Button)sender).Tag;
+            Close();
+        }
     }
 }

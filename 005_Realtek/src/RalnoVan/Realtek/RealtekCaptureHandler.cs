@@ -38,34 +38,37 @@ namespace RalnoVan.Realtek {
 		/// </summary>
 		public List<CaptureDevice> ItsAdapterList {
 			get {
-				if (ItsCaptureActiveFlag) {
-					return _adapters;
-				}
-				_adapters = new List<CaptureDevice>();
-				if (!_realtekNative.OpenDriver()) {
-					return _adapters;
-				}
-				foreach (var adapterId in _realtekNative.GetAdapters()) {
-					if (!_realtekNative.SetActiveCard(adapterId) || !_realtekNative.SetTwoFourGhzBand()) {
-						continue;
+				lock (_realtekNative) {
+					if (ItsCaptureActiveFlag) {
+						return _adapters;
 					}
-					var channels = _realtekNative.GetChannelsForCurrentBand();
-					var fiveGhz = _realtekNative.SupportsFiveGHz();
-					if (fiveGhz && _realtekNative.SetFiveGhzBand()) {
-						channels.AddRange(_realtekNative.GetChannelsForCurrentBand());
+					_adapters = new List<CaptureDevice>();
+					if (!_realtekNative.OpenDriver()) {
+						return _adapters;
 					}
-					var name = _realtekNative.GetCardName();
-					_adapters.Add(new CaptureDevice {
-						ItsDeviceIndex = adapterId,
-						ItsName = name,
-						ItsDescription = name,
-						ItsMacAddress = _realtekNative.GetMacAddress(),
-						ItsSupportFiveGHzFlag = fiveGhz,
-						ItsSupportedChannels = channels,
-						ItsConfiguredChannel = channels.FirstOrDefault()
-					});
+					foreach (var adapterId in _realtekNative.GetAdapters()) {
+						if (!_realtekNative.SetActiveCard(adapterId) || !_realtekNative.SetTwoFourGhzBand()) {
+							continue;
+						}
+						var channels = _realtekNative.GetChannelsForCurrentBand();
+						var fiveGhz = _realtekNative.SupportsFiveGHz();
+						if (fiveGhz && _realtekNative.SetFiveGhzBand()) {
+							channels.AddRange(_realtekNative.GetChannelsForCurrentBand());
+						}
+						var name = _realtekNative.GetCardName();
+						_adapters.Add(new CaptureDevice {
+							ItsDeviceIndex = adapterId,
+							ItsName = name,
+							ItsDescription = name,
+							ItsMacAddress = _realtekNative.GetMacAddress(),
+							ItsSupportFiveGHzFlag = fiveGhz,
+							ItsSupportedChannels = channels,
+							ItsConfiguredChannel = channels.FirstOrDefault()
+						});
+					}
+					return _adapters;
+			
 				}
-				return _adapters;
 			}
 		}
 
@@ -87,25 +90,28 @@ namespace RalnoVan.Realtek {
 		/// writes the frames to a new pcap file until StopCapture.
 		/// </summary>
 		public bool StartCapture(CaptureDevice device) {
-			if (ItsCaptureActiveFlag || !_realtekNative.OpenDriver() || !_realtekNative.SetActiveCard(device.ItsDeviceIndex)) {
-				return false;
+			lock (_realtekNative) {
+				if (ItsCaptureActiveFlag || !_realtekNative.OpenDriver() || !_realtekNative.SetActiveCard(device.ItsDeviceIndex)) {
+					return false;
+				}
+				var band = device.ItsConfiguredChannel > 14 ? _realtekNative.SetFiveGhzBand() : _realtekNative.SetTwoFourGhzBand();
+				if (!band || !_realtekNative.SetChannel(device.ItsConfiguredChannel) || !_realtekNative.SetBufferSize()) {
+					return false;
+				}
+				_realtekNative.ResetStats();
+				if (!_realtekNative.StartMonitorMode()) {
+					return false;
+				}
+				_captureWriter = new CaptureFileWriter(_captureDirectory, PcapLinkTypeRadiotap);
+				ItsCaptureFileName = _captureWriter.ItsFileName;
+				_packetCounter.Reset();
+				_captureCancellation = new CancellationTokenSource();
+				var token = _captureCancellation.Token;
+				_captureTask = Task.Run(() => CaptureFrames(token));
+				ItsCaptureActiveFlag = true;
+				return true;
+		
 			}
-			var band = device.ItsConfiguredChannel > 14 ? _realtekNative.SetFiveGhzBand() : _realtekNative.SetTwoFourGhzBand();
-			if (!band || !_realtekNative.SetChannel(device.ItsConfiguredChannel) || !_realtekNative.SetBufferSize()) {
-				return false;
-			}
-			_realtekNative.ResetStats();
-			if (!_realtekNative.StartMonitorMode()) {
-				return false;
-			}
-			_captureWriter = new CaptureFileWriter(_captureDirectory, PcapLinkTypeRadiotap);
-			ItsCaptureFileName = _captureWriter.ItsFileName;
-			_packetCounter.Reset();
-			_captureCancellation = new CancellationTokenSource();
-			var token = _captureCancellation.Token;
-			_captureTask = Task.Run(() => CaptureFrames(token));
-			ItsCaptureActiveFlag = true;
-			return true;
 		}
 
 		public void StopCapture() {
