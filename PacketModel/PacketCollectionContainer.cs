@@ -113,7 +113,11 @@ namespace PacketModel
                 ItsAirTimeUs = packet.ItsAirTimeUs,
                 ItsBssid = bssid,
                 ItsTransmitterAddress = packet.ItsMacAddress2,
-                ItsReceiverAddress = packet.ItsMacAddress1
+                ItsReceiverAddress = packet.ItsMacAddress1,
+                ItsRssi = packet.ItsRssi,
+                ItsDataRateMbps = packet.ItsDataRateMbps,
+                ItsTimestampInUs = packet.ItsTimestampInUs,
+                ItsLength = packet.ItsPacketLength
             };
         }
 

@@ -15,4 +15,18 @@ namespace RalnoVan.Infrastructure.Events
     public class PacketsUpdatedEvent : CompositePresentationEvent<EventArgs>
     {
     }
+
+    /// <summary>
+    /// Published when the filters in force change, so the views show the packets that pass.
+    /// </summary>
+    public class FiltersChangedEvent : CompositePresentationEvent<EventArgs>
+    {
+    }
+
+    /// <summary>
+    /// Published when the user picks what the pies and tables group by.
+    /// </summary>
+    public class GroupTypeChangedEvent : CompositePresentationEvent<RalnoVan.WiFi.Enums.GroupType>
+    {
+    }
 }

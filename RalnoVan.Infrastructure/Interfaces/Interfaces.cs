@@ -5,6 +5,7 @@ namespace RalnoVan.Infrastructure.Interfaces
     /// </summary>
     public interface IValidator
     {
+        bool IsValid(string text);
     }
 
     /// <summary>

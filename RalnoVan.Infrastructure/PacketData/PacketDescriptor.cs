@@ -21,6 +21,15 @@ namespace ParserLibInterface
         long ItsBssid { get; }
         long ItsTransmitterAddress { get; }
         long ItsReceiverAddress { get; }
+
+        int ItsRssi { get; }
+        float ItsDataRateMbps { get; }
+        long ItsTimestampInUs { get; }
+
+        /// <summary>
+        /// The frame's length in bytes, without its radio header.
+        /// </summary>
+        uint ItsLength { get; }
     }
 }
 
@@ -40,5 +49,9 @@ namespace PacketData.Model
         public long ItsBssid { get; set; }
         public long ItsTransmitterAddress { get; set; }
         public long ItsReceiverAddress { get; set; }
+        public int ItsRssi { get; set; }
+        public float ItsDataRateMbps { get; set; }
+        public long ItsTimestampInUs { get; set; }
+        public uint ItsLength { get; set; }
     }
 }

@@ -44,6 +44,29 @@ namespace RalnoVan.WiFi
         }
 
         /// <summary>
+        /// Reads six hex pairs separated by colons or dashes, e.g. 00:11:22:AA:BB:CC.
+        /// </summary>
+        public static bool TryParse(string text, out long value)
+        {
+            value = 0;
+            var parts = (text ?? string.Empty).Trim().Split(':', '-');
+            var bytes = new byte[6];
+            if (parts.Length != 6)
+            {
+                return false;
+            }
+            for (var i = 0; i < 6; i++)
+            {
+                if (parts[i].Length != 2 || !byte.TryParse(parts[i], System.Globalization.NumberStyles.HexNumber, null, out bytes[i]))
+                {
+                    return false;
+                }
+            }
+            value = ToLong(bytes, 0);
+            return true;
+        }
+
+        /// <summary>
         /// The address as six colon-separated hex pairs, e.g. 00:11:22:AA:BB:CC.
         /// </summary>
         public override string ToString()

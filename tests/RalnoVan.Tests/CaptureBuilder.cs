@@ -43,7 +43,7 @@ namespace RalnoVan.Tests
         }
 
         public CaptureBuilder Frame(byte frameControl, byte flags, long address1, long address2, long address3,
-            byte[] body, int channel, byte radioFlags = 0, byte rate = 108, byte[] radiotapHeader = null)
+            byte[] body, int channel, byte radioFlags = 0, byte rate = 108, byte[] radiotapHeader = null, sbyte rssi = -50)
         {
             var frame = new List<byte> { frameControl, flags, 0x2C, 0x00 };
             foreach (var address in new[] { address1, address2, address3 })
@@ -56,7 +56,7 @@ namespace RalnoVan.Tests
             var radiotap = new List<byte> { 0, 0, 15, 0, 0x2E, 0, 0, 0, radioFlags, rate };
             radiotap.AddRange(BitConverter.GetBytes(frequency));
             radiotap.AddRange(BitConverter.GetBytes((ushort)0x00C0));
-            radiotap.Add(unchecked((byte)-50));
+            radiotap.Add(unchecked((byte)rssi));
             if (radiotapHeader != null)
             {
                 radiotap = new List<byte>(radiotapHeader);

@@ -21,6 +21,14 @@ namespace Filters.Models
 
 		private object tag;
 
+		/// <summary>
+		/// remove takes the tab and its filter away.
+		/// </summary>
+		public FilterElement(System.Action<FilterElement> remove)
+		{
+			ItsRemoveCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(() => remove(this));
+		}
+
 		public FilterElementType ItsFilterElementType
 		{
 			get;

@@ -36,8 +36,8 @@ namespace Filters.Models
 		/// </summary>
 		public bool? ItsFilterSelectedFlag
 		{
-			get;
-			set;
+			get { return superTypeSelectedFlag; }
+			set { SetPropertyAndNotify(nameof(ItsFilterSelectedFlag), ref superTypeSelectedFlag, value); }
 		}
 
 		public IEEE80211FrameSupertypeEnumeration ItsFrameSuperType

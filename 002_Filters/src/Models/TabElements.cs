@@ -19,6 +19,9 @@ namespace Filters.Models
 	/// </summary>
 	public interface IFilterTabHandler
 	{
+		void AddTab(ITabElement tab);
+
+		void RemoveTab(ITabElement tab);
 	}
 
 	/// <summary>

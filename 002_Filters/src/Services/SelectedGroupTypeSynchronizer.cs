@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.Composition;
 using Filters.ViewModels;
 using Infrastructure.Services;
@@ -38,6 +39,37 @@ namespace Filters.Services
 		{
 			get;
 			private set;
+		}
+
+		/// <summary>
+		/// Starts at the group type saved by the last run.
+		/// </summary>
+		[ImportingConstructor]
+		public SelectedGroupTypeSynchronizer(IEventAggregator eventAggregator, IAppSettingsAccessor appSettingsAccessor,
+			IWorkflowStatusProvider workflowStatusProvider, IUnilyticsLogger unilyticsLogger)
+		{
+			itsEventAggregator = eventAggregator;
+			itsAppSettingsAccessor = appSettingsAccessor;
+			itsWorkflowStatusProvider = workflowStatusProvider;
+			itsUnilyticsLogger = unilyticsLogger;
+			GroupType saved;
+			ItsSelectedGroupType = Enum.TryParse((string)itsAppSettingsAccessor.GetSetting(SELECTED_GROUP_TYPE_SETTINGS_KEY), out saved) ? saved : GroupType.Bssid;
+			itsLastPublishedGroupType = ItsSelectedGroupType;
+		}
+
+		/// <summary>
+		/// Keeps and saves the group type, and publishes it when it differs from the last one
+		/// published.
+		/// </summary>
+		public void SelectGroupType(GroupType groupType)
+		{
+			ItsSelectedGroupType = groupType;
+			itsAppSettingsAccessor.SetSetting(SELECTED_GROUP_TYPE_SETTINGS_KEY, groupType.ToString());
+			if (groupType != itsLastPublishedGroupType)
+			{
+				itsLastPublishedGroupType = groupType;
+				itsEventAggregator.GetEvent<GroupTypeChangedEvent>().Publish(groupType);
+			}
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
+using RalnoVan.Infrastructure.Events;
 using Filters.Models;
 using RalnoVan.Infrastructure.ViewModels;
 
@@ -22,6 +23,26 @@ namespace Filters.ViewModels
 		{
 			get;
 			set;
+		}
+
+		/// <summary>
+		/// A new capture removes every tab.
+		/// </summary>
+		[ImportingConstructor]
+		public FilterTabsViewModel(IEventAggregator eventAggregator)
+		{
+			ItsFilterElements = new ObservableCollection<ITabElement>();
+			eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => ItsFilterElements.Clear());
+		}
+
+		public void AddTab(ITabElement tab)
+		{
+			ItsFilterElements.Add(tab);
+		}
+
+		public void RemoveTab(ITabElement tab)
+		{
+			ItsFilterElements.Remove(tab);
 		}
 	}
 }

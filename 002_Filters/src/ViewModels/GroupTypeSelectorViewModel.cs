@@ -29,5 +29,27 @@ namespace Filters.ViewModels
 			get;
 			private set;
 		}
+
+		/// <summary>
+		/// The group type shown as chosen; choosing one runs ItsGroupTypeSelectedCommand.
+		/// </summary>
+		public GroupType ItsSelectedGroupType
+		{
+			get { return itsSelectedGroupType; }
+			set { ItsGroupTypeSelectedCommand.Execute(value); }
+		}
+
+		[ImportingConstructor]
+		public GroupTypeSelectorViewModel(IEventAggregator eventAggregator, SelectedGroupTypeSynchronizer selectedGroupTypeSynchronizer)
+		{
+			itsEventAggregator = eventAggregator;
+			itsSelectedGroupTypeSynchronizer = selectedGroupTypeSynchronizer;
+			itsSelectedGroupType = selectedGroupTypeSynchronizer.ItsSelectedGroupType;
+			ItsGroupTypeSelectedCommand = new DelegateCommand<object>(groupType =>
+			{
+				itsSelectedGroupType = (GroupType)groupType;
+				itsSelectedGroupTypeSynchronizer.SelectGroupType(itsSelectedGroupType);
+			});
+		}
 	}
 }

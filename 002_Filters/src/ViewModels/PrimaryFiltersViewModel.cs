@@ -1,4 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Filters.Services;
+using Microsoft.Practices.Prism.Commands;
+using PacketModel;
 using System.ComponentModel.Composition;
 using System.Windows.Input;
 using Filters.Interfaces;
@@ -127,10 +133,17 @@ namespace Filters.ViewModels
 			set;
 		}
 
+		/// <summary>
+		/// Invalid packets pass while set.
+		/// </summary>
 		public bool ItsShowInvalidPacketsFlag
 		{
-			get;
-			set;
+			get { return itsShowInvalidPacketsFlag; }
+			set
+			{
+				itsShowInvalidPacketsFlag = value;
+				itsPacketsFilterService.ItsShowInvalidPacketsFlag = value;
+			}
 		}
 
 		public ICommand ItsSsidOrVendorFilterCommand
@@ -159,6 +172,106 @@ namespace Filters.ViewModels
 		{
 			get;
 			set;
+		}
+
+		private readonly WiFiAccessPointContainer itsAccessPoints;
+
+		private FilterElement itsChannelFilter;
+
+		[ImportingConstructor]
+		public PrimaryFiltersViewModel(IEventAggregator eventAggregator, IFilterTabHandler tabHandler, IPacketCollectionContainer container,
+			IWorkflowStatusProvider workflowStatusProvider, IUnilyticsLogger unilyticsLogger, IPacketsFilterService packetsFilterService,
+			WiFiAccessPointContainer accessPoints)
+		{
+			itsEventAggregator = eventAggregator;
+			itsTabHandler = tabHandler;
+			itsContainer = container;
+			itsWorkflowStatusProvider = workflowStatusProvider;
+			itsUnilyticsLogger = unilyticsLogger;
+			itsPacketsFilterService = packetsFilterService;
+			itsAccessPoints = accessPoints;
+			ItsMacAddressValidator = new MacAddressValidator();
+			ItsChannelFilterCommand = new DelegateCommand(FilterChannels);
+			ItsChannelDropDownViewModel = new FilterDropDownViewModel { ItsCommand = ItsChannelFilterCommand };
+			ItsMacFilterCommand = new DelegateCommand<object>(request => FilterBy(FilterElementType.MacAddress, request, ItsMacAddressValidator));
+			ItsSsidOrVendorFilterCommand = new DelegateCommand<object>(request => FilterBy(FilterElementType.SsidOrVendor, request, null));
+			ItsRssiFilterCommand = new DelegateCommand<object>(request => FilterBy(FilterElementType.Rssi, request, null));
+			ItsDataRateFilterCommand = new DelegateCommand<object>(request => FilterBy(FilterElementType.DataRate, request, null));
+			itsEventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => OnPacketsUpdated());
+		}
+
+		/// <summary>
+		/// The loaded capture's channels, all checked, and its access points as suggestions.
+		/// </summary>
+		private void OnPacketsUpdated()
+		{
+			ItsChannelDropDownViewModel.ItsDropDownList = new ObservableCollection<SelectableItem>(itsContainer.ItsPackets
+				.Select(packet => packet.ItsChannel).Distinct().OrderBy(channel => channel)
+				.Select(channel => new SelectableItem { ItsValue = channel.ToString(), ItsSelectedState = true }));
+			ItsChannelDropDownViewModel.ItsDropDownEnabled = ItsChannelDropDownViewModel.ItsDropDownList.Count > 0;
+			ItsSsidOrVendorList = itsAccessPoints.ItsAccessPoints.Select(accessPoint => accessPoint.ItsSsid).Where(ssid => !string.IsNullOrEmpty(ssid)).Distinct().ToList();
+			ItsMacAddressList = itsAccessPoints.ItsAccessPoints.Select(accessPoint => accessPoint.ItsBssid.ToString()).ToList();
+			RaisePropertyChanged(string.Empty);
+		}
+
+		/// <summary>
+		/// The request is the typed text and whether the filter keeps (true) or drops what matches;
+		/// text the validator refuses adds no filter.
+		/// </summary>
+		private void FilterBy(FilterElementType type, object request, IValidator validator)
+		{
+			var textAndOption = (Tuple<string, bool>)request;
+			if (validator == null || validator.IsValid(textAndOption.Item1))
+			{
+				AddFilter(type, textAndOption.Item1, textAndOption.Item2);
+			}
+		}
+
+		private void AddFilter(FilterElementType type, string query, bool inclusive)
+		{
+			var element = new FilterElement(RemoveFilter) { ItsFilterElementType = type, ItsQueryString = query, ItsInclusiveFilterFlag = inclusive };
+			if (!itsPacketsFilterService.ApplyFilter(element, type, inclusive, query))
+			{
+				return;
+			}
+			itsTabHandler.AddTab(element);
+			switch (type)
+			{
+				case FilterElementType.Channel:
+					itsChannelFilter = element;
+					break;
+				case FilterElementType.MacAddress:
+					ItsMacFilterElement = itsMacAddressFilter = element;
+					break;
+				case FilterElementType.SsidOrVendor:
+					ItsSsidOrVendorFilterElement = itsSsidOrVendorFilter = element;
+					break;
+				case FilterElementType.Rssi:
+					ItsRssiFilterElement = itsRssiFilter = element;
+					break;
+				case FilterElementType.DataRate:
+					ItsDataRateFilterElement = itsDataRateFilter = element;
+					break;
+			}
+		}
+
+		private void RemoveFilter(FilterElement element)
+		{
+			itsTabHandler.RemoveTab(element);
+			itsPacketsFilterService.RemoveFilter(element);
+		}
+
+		/// <summary>
+		/// One channel filter, of the channels checked, in place of the last one.
+		/// </summary>
+		private void FilterChannels()
+		{
+			if (itsChannelFilter != null)
+			{
+				RemoveFilter(itsChannelFilter);
+			}
+			var channels = ItsChannelDropDownViewModel.ItsDropDownList.Where(item => item.ItsSelectedState).Select(item => item.ItsValue).ToList();
+			AddFilter(FilterElementType.Channel, string.Join(",", channels), true);
 		}
 	}
 }

@@ -15,8 +15,23 @@ namespace Filters.Views
 
 		public string LabelText
 		{
-			get;
-			set;
+			get { return (string)GetValue(LabelTextProperty); }
+			set { SetValue(LabelTextProperty, value); }
+		}
+
+		static FilterDropDown()
+		{
+			LabelTextProperty = DependencyProperty.Register("LabelText", typeof(string), typeof(FilterDropDown));
+		}
+
+		public FilterDropDown()
+		{
+			InitializeComponent();
+		}
+
+		private void OnDropDownClick(object sender, RoutedEventArgs e)
+		{
+			_dropDownFilterPopup.IsOpen = !_dropDownFilterPopup.IsOpen;
 		}
 	}
 }

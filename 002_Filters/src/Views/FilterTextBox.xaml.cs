@@ -33,26 +33,44 @@ namespace Filters.Views
 
 		public static readonly DependencyProperty ValidatorProperty;
 
+		static FilterTextBox()
+		{
+			CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(object), typeof(FilterTextBox));
+			CommandProperty = DependencyProperty.Register("Command", typeof(ICommand), typeof(FilterTextBox));
+			CommandTargetProperty = DependencyProperty.Register("CommandTarget", typeof(IInputElement), typeof(FilterTextBox));
+			DropDownListProperty = DependencyProperty.Register("DropDownList", typeof(IEnumerable<string>), typeof(FilterTextBox));
+			FirstOptionTextProperty = DependencyProperty.Register("FirstOptionText", typeof(string), typeof(FilterTextBox), new PropertyMetadata("Include"));
+			LabelTextProperty = DependencyProperty.Register("LabelText", typeof(string), typeof(FilterTextBox));
+			SecondOptionTextProperty = DependencyProperty.Register("SecondOptionText", typeof(string), typeof(FilterTextBox), new PropertyMetadata("Exclude"));
+			ShowBoxOnlyProperty = DependencyProperty.Register("ShowBoxOnly", typeof(bool), typeof(FilterTextBox));
+			ValidatorProperty = DependencyProperty.Register("Validator", typeof(IValidator), typeof(FilterTextBox));
+		}
+
+		public FilterTextBox()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Part of ICommandSource, so the control raises Command with CommandParameter against
 		/// CommandTarget.
 		/// </summary>
 		public ICommand Command
 		{
-			get;
-			set;
+			get { return (ICommand)GetValue(CommandProperty); }
+			set { SetValue(CommandProperty, value); }
 		}
 
 		public object CommandParameter
 		{
-			get;
-			set;
+			get { return (object)GetValue(CommandParameterProperty); }
+			set { SetValue(CommandParameterProperty, value); }
 		}
 
 		public IInputElement CommandTarget
 		{
-			get;
-			set;
+			get { return (IInputElement)GetValue(CommandTargetProperty); }
+			set { SetValue(CommandTargetProperty, value); }
 		}
 
 		/// <summary>
@@ -60,26 +78,26 @@ namespace Filters.Views
 		/// </summary>
 		public IEnumerable<string> DropDownList
 		{
-			get;
-			set;
+			get { return (IEnumerable<string>)GetValue(DropDownListProperty); }
+			set { SetValue(DropDownListProperty, value); }
 		}
 
 		public string FirstOptionText
 		{
-			get;
-			set;
+			get { return (string)GetValue(FirstOptionTextProperty); }
+			set { SetValue(FirstOptionTextProperty, value); }
 		}
 
 		public string LabelText
 		{
-			get;
-			set;
+			get { return (string)GetValue(LabelTextProperty); }
+			set { SetValue(LabelTextProperty, value); }
 		}
 
 		public string SecondOptionText
 		{
-			get;
-			set;
+			get { return (string)GetValue(SecondOptionTextProperty); }
+			set { SetValue(SecondOptionTextProperty, value); }
 		}
 
 		/// <summary>
@@ -87,8 +105,8 @@ namespace Filters.Views
 		/// </summary>
 		public bool ShowBoxOnly
 		{
-			get;
-			set;
+			get { return (bool)GetValue(ShowBoxOnlyProperty); }
+			set { SetValue(ShowBoxOnlyProperty, value); }
 		}
 
 		/// <summary>
@@ -96,8 +114,28 @@ namespace Filters.Views
 		/// </summary>
 		public IValidator Validator
 		{
-			get;
-			set;
+			get { return (IValidator)GetValue(ValidatorProperty); }
+			set { SetValue(ValidatorProperty, value); }
+		}
+
+		/// <summary>
+		/// Enter raises Command with the text and whether the first option (keep what matches) is
+		/// chosen, once Validator accepts the text.
+		/// </summary>
+		private void OnSearchKeyDown(object sender, KeyEventArgs e)
+		{
+			var text = searchTextBox.Text;
+			if (e.Key != Key.Enter || Command == null || (Validator != null && !Validator.IsValid(text)))
+			{
+				return;
+			}
+			Command.Execute(System.Tuple.Create(text, additiveRadioBtn.IsChecked == true));
+			searchTextBox.Clear();
+		}
+
+		private void OnSuggestionChosen(object sender, SelectionChangedEventArgs e)
+		{
+			searchTextBox.Text = (string)((ComboBox)sender).SelectedItem;
 		}
 	}
 }

@@ -6,21 +6,33 @@ namespace Filters.Views
 	/// The channel, MAC address, SSID or vendor, RSSI and data rate filters; bound to
 	/// PrimaryFiltersViewModel by FiltersView.
 	/// </summary>
-	public class PrimaryFiltersView : UserControl
+	public partial class PrimaryFiltersView : UserControl
 	{
+		public PrimaryFiltersView()
+		{
+			InitializeComponent();
+		}
 	}
 
 	/// <summary>
 	/// The frame type filter tree; bound to SubframeFilterViewModel by FiltersView.
 	/// </summary>
-	public class SubframeFilterView : UserControl
+	public partial class SubframeFilterView : UserControl
 	{
+		public SubframeFilterView()
+		{
+			InitializeComponent();
+		}
 	}
 
 	/// <summary>
 	/// The tabs of the filters in force; bound to FilterTabsViewModel by FiltersView.
 	/// </summary>
-	public class FilterTabsView : UserControl
+	public partial class FilterTabsView : UserControl
 	{
+		public FilterTabsView()
+		{
+			InitializeComponent();
+		}
 	}
 }

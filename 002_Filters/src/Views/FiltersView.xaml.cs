@@ -6,7 +6,7 @@ using Filters.ViewModels;
 namespace Filters.Views
 {
 	[Export]
-	public partial class FiltersView : UserControl
+	public partial class FiltersView : UserControl, IPartImportsSatisfiedNotification
 	{
 		/// <summary>
 		/// Each child view model is imported by MEF; the private setters keep them out of reach of
@@ -38,6 +38,20 @@ namespace Filters.Views
 		{
 			get;
 			set;
+		}
+
+		public FiltersView()
+		{
+			InitializeComponent();
+		}
+
+		public void OnImportsSatisfied()
+		{
+			groupTypeSelectorView.DataContext = GroupTypeSelectorViewModel;
+			filterControlsView.DataContext = PrimaryFiltersViewModel;
+			showInvalidCheckBox.DataContext = PrimaryFiltersViewModel;
+			subframeFilterView.DataContext = SubframeFilterViewModel;
+			filterTabsView.DataContext = FilterTabsViewModel;
 		}
 	}
 }

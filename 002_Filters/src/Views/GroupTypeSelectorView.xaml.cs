@@ -19,5 +19,10 @@ namespace Filters.Views
 			private get;
 			set;
 		}
+
+		public GroupTypeSelectorView()
+		{
+			InitializeComponent();
+		}
 	}
 }

@@ -62,6 +62,21 @@ namespace RalnoVan.PacketCapture.Properties
 
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Bssid")]
+        public string _selectedGroupType
+        {
+            get
+            {
+                return ((string)(this["_selectedGroupType"]));
+            }
+            set
+            {
+                this["_selectedGroupType"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("RealtekDriverSetup.exe")]
         public string driverSetupPath
         {
