@@ -56,8 +56,8 @@ namespace SharedVisualizationModule
         private Infrastructure.Enums.TreepieTypeEnum _treepieType;
 
         public ArcData ItsArcData { get; private set; }
-        public double ItsCenterX { get; set; }
-        public double ItsCenterY { get; set; }
+        public double ItsCenterX { get => (double)GetValue(CenterXProperty); set => SetValue(CenterXProperty, value); }
+        public double ItsCenterY { get => (double)GetValue(CenterYProperty); set => SetValue(CenterYProperty, value); }
         public int ItsClientCount { get; }
         public virtual Color ItsColor { get; }
         public int ItsDepthFromPrecious { get; }
@@ -65,16 +65,16 @@ namespace SharedVisualizationModule
         public virtual bool ItsDrawFlag { get; }
         public virtual bool ItsHasRootTokenInLineageFlag { get; }
         public virtual bool ItsHasTorchInLineageFlag { get; }
-        public double ItsInnerRadius { get; set; }
+        public double ItsInnerRadius { get => (double)GetValue(InnerRadiusProperty); set => SetValue(InnerRadiusProperty, value); }
         public virtual bool ItsIsSelectableFlag { get; }
-        public double ItsOuterRadius { get; set; }
-        public double ItsPercentage { get; private set; }
+        public double ItsOuterRadius { get => (double)GetValue(OuterRadiusProperty); set => SetValue(OuterRadiusProperty, value); }
+        public double ItsPercentage { get => (double)GetValue(PercentageProperty); private set => SetValue(PercentageProperty, value); }
         public Visibility ItsSsidInfoVisibility { get; }
 
         public GroupType ItsSelectedGroupType { get; set; }
 
-        public virtual double ItsStartAngle { get; set; }
-        public virtual double ItsWedgeAngle { get; set; }
+        public virtual double ItsStartAngle { get => (double)GetValue(StartAngleProperty); set => SetValue(StartAngleProperty, value); }
+        public virtual double ItsWedgeAngle { get => (double)GetValue(WedgeAngleProperty); set => SetValue(WedgeAngleProperty, value); }
         public Infrastructure.Enums.TreepieTypeEnum ItsTreepieType { get; set; }
 
         /// <summary>

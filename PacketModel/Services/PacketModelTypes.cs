@@ -1,4 +1,13 @@
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Linq;
+using Infrastructure.Enums;
+using ParserLibInterface;
+using RalnoVan.Shared.CoreWiFi;
+using RalnoVan.WiFi;
+using RalnoVan.WiFi.Enums;
 
 namespace PacketModel.Services
 {
@@ -12,8 +21,116 @@ namespace PacketModel.Services
     /// <summary>
     /// Sorts the packets into time buckets for the time slider.
     /// </summary>
+    [Export]
     public class PacketBucketsGenerator
     {
+        /// <summary>
+        /// The packets in bucketCount buckets of equal time from the first packet to the last.
+        /// </summary>
+        public IList<PacketTimeBucket> Generate(IReadOnlyList<IPacketDescriptor> packets, int bucketCount)
+        {
+            if (packets.Count == 0)
+            {
+                return new List<PacketTimeBucket>();
+            }
+            var start = packets.Min(packet => packet.ItsTimestampInUs);
+            var width = Math.Max(1, (packets.Max(packet => packet.ItsTimestampInUs) - start + 1 + bucketCount - 1) / bucketCount);
+            var buckets = Enumerable.Range(0, bucketCount).Select(i => new PacketTimeBucket { ItsStartTimeUs = start + i * width, ItsDurationUs = width }).ToList();
+            foreach (var packet in packets)
+            {
+                var bucket = buckets[(int)((packet.ItsTimestampInUs - start) / width)];
+                bucket.ItsPacketCount++;
+                bucket.ItsBytes += packet.ItsLength;
+                bucket.ItsAirTimeUs += packet.ItsAirTimeUs;
+            }
+            return buckets;
+        }
+    }
+
+    /// <summary>
+    /// The packets of one group of a group type: one BSSID, client, ESSID, radio (channel) or
+    /// frame type; the pies' arcs and the tables' rows.
+    /// </summary>
+    public class PacketGroup
+    {
+        private static readonly Dictionary<GroupType, GroupType> itsNextGroupTypes = new Dictionary<GroupType, GroupType>
+        {
+            { GroupType.Bssid, GroupType.Client },
+            { GroupType.Essid, GroupType.Bssid },
+            { GroupType.Radio, GroupType.Bssid },
+            { GroupType.Client, GroupType.Subframe },
+            { GroupType.Subframe, GroupType.Bssid }
+        };
+
+        public GroupType ItsGroupType { get; private set; }
+        public string ItsName { get; private set; }
+        public List<IPacketDescriptor> ItsPackets { get; private set; }
+
+        /// <summary>
+        /// The access point of a BSSID, or of a client's first packet; null when none was seen.
+        /// </summary>
+        public WiFiAccessPoint ItsAccessPoint { get; private set; }
+
+        public long ItsBytes => ItsPackets.Sum(packet => (long)packet.ItsLength);
+        public long ItsAirTimeUs => ItsPackets.Sum(packet => (long)packet.ItsAirTimeUs);
+        public double ItsAverageRssi => ItsPackets.Average(packet => packet.ItsRssi);
+        public string ItsChannels => string.Join(",", ItsPackets.Select(packet => packet.ItsChannel).Distinct().OrderBy(channel => channel));
+
+        /// <summary>
+        /// What a drilled-into group of this type is split by.
+        /// </summary>
+        public GroupType ItsNextGroupType => itsNextGroupTypes[ItsGroupType];
+
+        /// <summary>
+        /// The group's size by the pies' measure: packets, bytes or airtime in microseconds.
+        /// </summary>
+        public double Measure(TreepieTypeEnum measure)
+        {
+            return measure == TreepieTypeEnum.Packets ? ItsPackets.Count : measure == TreepieTypeEnum.Bytes ? ItsBytes : ItsAirTimeUs;
+        }
+
+        /// <summary>
+        /// The packets grouped by the group type, largest group first.
+        /// </summary>
+        public static List<PacketGroup> GroupBy(IEnumerable<IPacketDescriptor> packets, GroupType groupType, IEnumerable<WiFiAccessPoint> accessPoints)
+        {
+            var byBssid = accessPoints.ToDictionary(accessPoint => accessPoint.ItsBssid.ItsValue);
+            Func<long, WiFiAccessPoint> accessPointOf = bssid => byBssid.TryGetValue(bssid, out var accessPoint) ? accessPoint : null;
+            Func<IPacketDescriptor, string> name;
+            switch (groupType)
+            {
+                case GroupType.Bssid:
+                    name = packet => new MacAddress(packet.ItsBssid).ToString();
+                    break;
+                case GroupType.Client:
+                    name = packet => new MacAddress(ClientOf(packet)).ToString();
+                    break;
+                case GroupType.Essid:
+                    name = packet => accessPointOf(packet.ItsBssid)?.ItsSsid ?? "(unknown)";
+                    break;
+                case GroupType.Radio:
+                    name = packet => "Channel " + packet.ItsChannel;
+                    break;
+                default:
+                    name = packet => packet.ItsFrameSubType.ToString();
+                    break;
+            }
+            return packets.GroupBy(name).Select(group => new PacketGroup
+            {
+                ItsGroupType = groupType,
+                ItsName = group.Key,
+                ItsPackets = group.ToList(),
+                ItsAccessPoint = groupType == GroupType.Bssid || groupType == GroupType.Client ? accessPointOf(group.First().ItsBssid) : null
+            }).OrderByDescending(group => group.ItsPackets.Count).ThenBy(group => group.ItsName).ToList();
+        }
+
+        /// <summary>
+        /// The station of a frame: its sender, unless that is the BSSID or missing.
+        /// </summary>
+        private static long ClientOf(IPacketDescriptor packet)
+        {
+            return packet.ItsTransmitterAddress != packet.ItsBssid && packet.ItsTransmitterAddress != 0 ? packet.ItsTransmitterAddress : packet.ItsReceiverAddress;
+        }
     }
 }
 
@@ -24,6 +141,11 @@ namespace PacketModel
     /// </summary>
     public class PacketTimeBucket
     {
+        public long ItsStartTimeUs { get; set; }
+        public long ItsDurationUs { get; set; }
+        public int ItsPacketCount { get; set; }
+        public long ItsBytes { get; set; }
+        public long ItsAirTimeUs { get; set; }
     }
 
     /// <summary>

@@ -122,6 +122,11 @@ namespace RalnoVan.Infrastructure
     /// </summary>
     public class TimeRangeBase
     {
+        /// <summary>
+        /// Where the window starts and ends, as shares of the capture's time, from 0 to 1.
+        /// </summary>
+        public double ItsStart { get; set; }
+        public double ItsEnd { get; set; }
     }
 }
 

@@ -30,5 +30,11 @@ namespace Filters.Interfaces
 		/// Only packets of these frame types pass, and those of types the tree does not hold.
 		/// </summary>
 		void ApplyFrameTypes(IEnumerable<IEEE80211FrameTypeEnumeration> frameTypes);
+
+		/// <summary>
+		/// Only packets captured from startUs to endUs pass; long.MinValue and long.MaxValue bring
+		/// back the whole capture.
+		/// </summary>
+		void ApplyTimeRange(long startUs, long endUs);
 	}
 }

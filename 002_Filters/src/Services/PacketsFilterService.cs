@@ -59,6 +59,10 @@ namespace Filters.Services
 
 		private bool itsShowInvalidPacketsFlag;
 
+		private long itsStartUs = long.MinValue;
+
+		private long itsEndUs = long.MaxValue;
+
 		[ImportingConstructor]
 		public PacketsFilterService(IEventAggregator eventAggregator, IPacketCollectionContainer container, WiFiAccessPointContainer accessPoints)
 		{
@@ -70,6 +74,8 @@ namespace Filters.Services
 			{
 				itsFilters.Clear();
 				itsFrameTypes = null;
+				itsStartUs = long.MinValue;
+				itsEndUs = long.MaxValue;
 			});
 			itsEventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => Apply());
 		}
@@ -110,6 +116,13 @@ namespace Filters.Services
 			Apply();
 		}
 
+		public void ApplyTimeRange(long startUs, long endUs)
+		{
+			itsStartUs = startUs;
+			itsEndUs = endUs;
+			Apply();
+		}
+
 		/// <summary>
 		/// A parent of the frame type tree is checked when all its children are, unchecked when
 		/// none is, and neither otherwise.
@@ -130,6 +143,7 @@ namespace Filters.Services
 		{
 			IEEE80211FrameTypeEnumeration frameType;
 			return (packet.ItsValidFlag || itsShowInvalidPacketsFlag)
+				&& packet.ItsTimestampInUs >= itsStartUs && packet.ItsTimestampInUs <= itsEndUs
 				&& (itsFrameTypes == null || !itsTreeFrameTypes.TryGetValue(packet.ItsFrameSubType, out frameType) || itsFrameTypes.Contains(frameType))
 				&& itsFilters.Values.All(passes => passes(packet));
 		}

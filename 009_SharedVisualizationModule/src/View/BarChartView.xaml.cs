@@ -6,6 +6,7 @@ using SharedVisualizationModule.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
@@ -97,5 +98,40 @@ namespace SharedVisualizationModule.View
         /// Filled by composition, so it is null until the parts have been composed.
         /// </summary>
         [Import] private BarChartViewModel itsViewModel;
+
+        public BarChartView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Rescales the bars to the new height.
+        /// </summary>
+        private static void BarChartHeightChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var chart = (BarChartView)d;
+            var bars = chart.DisplayableDataCollection;
+            double height;
+            if (bars != null && bars.Count > 0 && double.TryParse(chart.BarChartHeight, out height))
+            {
+                var max = bars.Max(bar => bar.ItsActualValue);
+                foreach (var bar in bars)
+                {
+                    bar.ItsScaledValue = max > 0 ? bar.ItsActualValue / max * height : 0;
+                }
+                chart.DisplayableDataCollection = new ObservableCollection<BarChartBar>(bars);
+            }
+        }
+
+        /// <summary>
+        /// One bar a key of the dictionary, with its value.
+        /// </summary>
+        private static void DataDictionaryChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var chart = (BarChartView)d;
+            chart.DisplayableDataCollection = new ObservableCollection<BarChartBar>((chart.DataDictionary ?? new Dictionary<double, double>())
+                .OrderBy(pair => pair.Key).Select(pair => new BarChartBar { ItsKey = pair.Key, ItsActualValue = pair.Value, ItsUnitLabel = chart.UnitLabel }));
+            BarChartHeightChanged(d, e);
+        }
     }
 }

@@ -6,7 +6,7 @@ using SharedVisualizationModule.ViewModel;
 namespace SharedVisualizationModule.View
 {
     [Export(typeof(IHeaderTabElement))]
-    public partial class BreadcrumbUserControl : UserControl, IHeaderTabElement, ITabElement
+    public partial class BreadcrumbUserControl : UserControl, IHeaderTabElement, ITabElement, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Free slot the tab host uses to identify this element.
@@ -14,5 +14,15 @@ namespace SharedVisualizationModule.View
         public object ItsTag { get; set; }
 
         [Import] private BreadcrumbViewModel itsViewModel;
+
+        public BreadcrumbUserControl()
+        {
+            InitializeComponent();
+        }
+
+        public void OnImportsSatisfied()
+        {
+            DataContext = itsViewModel;
+        }
     }
 }

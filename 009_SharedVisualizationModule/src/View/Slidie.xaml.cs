@@ -86,5 +86,63 @@ namespace SharedVisualizationModule.View
                 SetValue(TitleProperty, value);
             }
         }
+
+        public TimeRangeBase Range
+        {
+            get { return (TimeRangeBase)GetValue(RangeProperty); }
+            set { SetValue(RangeProperty, value); }
+        }
+
+        public Slidie()
+        {
+            InitializeComponent();
+            SizeChanged += (sender, args) => DrawPresenters();
+        }
+
+        private static void PresentersChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((Slidie)d).DrawPresenters();
+        }
+
+        /// <summary>
+        /// Moves the thumbs to the new window.
+        /// </summary>
+        private static void RangeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var slidie = (Slidie)d;
+            if (slidie.Range != null)
+            {
+                slidie.rangeSlider.RangeStart = slidie.Range.ItsStart;
+                slidie.rangeSlider.RangeEnd = slidie.Range.ItsEnd;
+            }
+        }
+
+        /// <summary>
+        /// Brings the thumbs back to the whole capture.
+        /// </summary>
+        private static void ResetTriggerChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var slidie = (Slidie)d;
+            slidie.rangeSlider.RangeStart = slidie.rangeSlider.Minimum;
+            slidie.rangeSlider.RangeEnd = slidie.rangeSlider.Maximum;
+        }
+
+        /// <summary>
+        /// The presenters' bitmaps stacked under the range slider.
+        /// </summary>
+        private void DrawPresenters()
+        {
+            presenterPanel.Children.Clear();
+            var size = new Size(ActualWidth > 0 ? ActualWidth : 600, 30);
+            foreach (var presenter in Presenters ?? new System.Collections.Generic.List<AbstractPresenter>())
+            {
+                presenterPanel.Children.Add(new System.Windows.Controls.Image { Source = presenter.GetBitmap(size), Stretch = System.Windows.Media.Stretch.Fill, Height = size.Height });
+            }
+        }
+
+        private void OnRangeChangeCompleted(object sender, System.EventArgs e)
+        {
+            Range = new TimeRangeBase { ItsStart = rangeSlider.RangeStart, ItsEnd = rangeSlider.RangeEnd };
+        }
     }
-    }
+}

@@ -8,7 +8,7 @@ using SharedVisualizationModule.ViewModel;
 namespace SharedVisualizationModule.View
 {
     [Export]
-    public partial class SlidieComboView : UserControl, IActiveAware
+    public partial class SlidieComboView : UserControl, IActiveAware, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Prism reads IsActive to know whether this tab is in front; the setter does not raise
@@ -36,6 +36,19 @@ namespace SharedVisualizationModule.View
         /// Import of the pie selector view model; it stays null until composition runs.
         /// </summary>
         [Import] TreepieSelectorViewModel itsTreepieViewModel;
+
+        [Import] BarChartViewModel itsBarChartViewModel;
+
+        public SlidieComboView()
+        {
+            InitializeComponent();
+        }
+
+        public void OnImportsSatisfied()
+        {
+            treepieSelector.DataContext = itsTreepieViewModel;
+            barChart.DataContext = itsBarChartViewModel;
+        }
 
         public event EventHandler IsActiveChanged
         {

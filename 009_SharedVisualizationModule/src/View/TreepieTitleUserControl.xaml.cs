@@ -15,5 +15,10 @@ namespace SharedVisualizationModule.View
             get { return (string) GetValue(TitleProperty); }
             set { SetValue(TitleProperty, value); }
         }
+
+        public TreepieTitleUserControl()
+        {
+            InitializeComponent();
+        }
     }
 }

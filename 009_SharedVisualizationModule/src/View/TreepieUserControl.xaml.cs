@@ -96,16 +96,16 @@ namespace SharedVisualizationModule.View
         #region Properties
         public bool AirTimeInvalidTextVisibilityFlag { get; set; }
 
-        public List<Arc> ArcList { get; set; }
+        public List<Arc> ArcList { get => (List<Arc>)GetValue(ArcListProperty); set => SetValue(ArcListProperty, value); }
 
-        public Arc ArcSelected { get; set; }
+        public Arc ArcSelected { get => (Arc)GetValue(ArcSelectedByLeftClickProperty); set => SetValue(ArcSelectedByLeftClickProperty, value); }
 
         public bool ArcVisibilityFlag { get; set; }
 
-        public bool AtHome { get; set; }
+        public bool AtHome { get => (bool)GetValue(AtHomeProperty); set => SetValue(AtHomeProperty, value); }
 
         public bool ClearOldTreepiesFlag { get; set; }
-        public Arc HighlightedArc { get; set; }
+        public Arc HighlightedArc { get => (Arc)GetValue(ArcSelectedByRightClickProperty); set => SetValue(ArcSelectedByRightClickProperty, value); }
 
         /// <summary>
         /// Distinguishes the large pie from smaller ones; sizing and fonts depend on it.
@@ -114,19 +114,19 @@ namespace SharedVisualizationModule.View
 
         public bool IsVisualizeTreepieFlag { get; set; }
 
-        public Point Origin { get; set; }
+        public Point Origin { get => (Point)GetValue(OriginProperty); set => SetValue(OriginProperty, value); }
 
         public TreepieTypeEnum SelectedTreepie { get; set; }
         public bool SplashTextVisibilityFlag { get; set; }
         public double TextHeaderFontSize { get; set; }
 
-        public string Title { get; set; }
+        public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
 
         public bool TorchTransfered { get; set; }
 
-        public double TreepieRadius { get; set; }
+        public double TreepieRadius { get => (double)GetValue(TreepieRadiusProperty); set => SetValue(TreepieRadiusProperty, value); }
 
-        public bool TreepieTopAlignedFlag { get; set; }
+        public bool TreepieTopAlignedFlag { get => (bool)GetValue(TreepieTopAlignedFlagProperty); set => SetValue(TreepieTopAlignedFlagProperty, value); }
 
         public TreepieTypeEnum TreepieType { get; set; }
 

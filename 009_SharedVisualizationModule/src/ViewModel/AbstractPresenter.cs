@@ -21,5 +21,30 @@ namespace SharedVisualizationModule.ViewModel
         /// Brush for subclasses to paint fills with.
         /// </summary>
         protected SolidColorBrush FillBrush;
+
+        /// <summary>
+        /// What draw draws, as a bitmap of the size.
+        /// </summary>
+        protected static BitmapSource Render(Size size, System.Action<DrawingContext> draw)
+        {
+            var visual = new DrawingVisual();
+            using (var context = visual.RenderOpen())
+            {
+                draw(context);
+            }
+            var bitmap = new RenderTargetBitmap(System.Math.Max(1, (int)size.Width), System.Math.Max(1, (int)size.Height), 96, 96, PixelFormats.Pbgra32);
+            bitmap.Render(visual);
+            bitmap.Freeze();
+            return bitmap;
+        }
+
+        /// <summary>
+        /// Where a time falls across a width, on the time axis the generator last made.
+        /// </summary>
+        protected static double XOf(AxesGenerator axesGenerator, System.DateTime time, double width)
+        {
+            var range = axesGenerator.ItsXAxisDescriptor.ItsTimeDescriptor;
+            return range.ItsRange.Ticks == 0 ? 0 : (double)(time - range.ItsMinValue).Ticks / range.ItsRange.Ticks * width;
+        }
     }
 }

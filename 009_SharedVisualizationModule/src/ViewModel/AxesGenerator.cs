@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace SharedVisualizationModule.ViewModel
 {
@@ -31,6 +32,48 @@ namespace SharedVisualizationModule.ViewModel
         private double AdjustedWidthForLabelsPixels { get; set; }
         private double AdjustedHeightForLabelsPixels { get; set; }
 
+        /// <summary>
+        /// The steps a time axis may take between labels, in milliseconds; longer spans step in
+        /// whole days.
+        /// </summary>
+        private static readonly double[] TIME_STEPS_MS =
+        {
+            10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000, 15000, 30000, 60000, 120000, 300000, 600000,
+            900000, 1800000, 3600000, 7200000, 21600000, 43200000, 86400000
+        };
+
+        /// <summary>
+        /// The time axis from minimum to maximum across widthPixels: the smallest step that gives
+        /// each label CRPE_POINTS_PER_PIXEL_DENSITY pixels and is no less than
+        /// MINIMUM_TIME_VALUE_INTERVAL, with a label at each multiple of the step.
+        /// </summary>
+        public AxisDescriptor GenerateTimeAxis(DateTime minimum, DateTime maximum, double widthPixels)
+        {
+            var labels = Math.Max(1, widthPixels / CRPE_POINTS_PER_PIXEL_DENSITY);
+            var wanted = Math.Max((maximum - minimum).TotalMilliseconds / labels, MINIMUM_TIME_VALUE_INTERVAL);
+            var stepMs = TIME_STEPS_MS.FirstOrDefault(step => step >= wanted);
+            ItsXAxisStepValue = TimeSpan.FromMilliseconds(stepMs > 0 ? stepMs : Math.Ceiling(wanted / 86400000) * 86400000);
+            var format = ItsXAxisStepValue.TotalSeconds < 1 ? "HH:mm:ss.fff" : ItsXAxisStepValue.TotalMinutes < 1 ? "HH:mm:ss" : "HH:mm";
+            var elements = new List<AxisDescriptorElement>();
+            var step = ItsXAxisStepValue.Ticks;
+            for (var ticks = (minimum.Ticks + step - 1) / step * step; ticks <= maximum.Ticks; ticks += step)
+            {
+                elements.Add(new AxisDescriptorElement
+                {
+                    ItsCenterTime = new DateTime(ticks),
+                    ItsLabelString = new DateTime(ticks).ToString(format),
+                    ItsValueStepBetweenLabels = ItsXAxisStepValue.TotalMilliseconds
+                });
+            }
+            ItsXAxisDescriptor = new AxisDescriptor
+            {
+                ItsAxisDescriptorList = elements,
+                ItsLabelPlacment = AxisLabelPlacementEnumeration.Below,
+                ItsTickMarkControl = AxisTickMarkEnumeration.Outside,
+                ItsTimeDescriptor = new TimeDescriptor { ItsMinValue = minimum, ItsMaxValue = maximum }
+            };
+            return ItsXAxisDescriptor;
+        }
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 // ReSharper disable NotResolvedInText
 
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Media;
@@ -56,15 +57,48 @@ namespace SharedVisualizationModule.ViewModel
         public Typeface ItsTypeface { get; protected set; }
     
 
-        // Drawing is the time slider's job, which comes with its own issue.
-        public override void ClearBitmap()
+        /// <summary>
+        /// Frames over time for Packets, bits over time for Bytes, airtime for AirTime.
+        /// </summary>
+        public PacketTimeBucketPresenter(IList<PacketTimeBucket> packetTimeBuckets, TreepieTypeEnum type, Color color)
         {
-            throw new System.NotImplementedException();
+            ItsPacketTimeBucket = packetTimeBuckets;
+            ItsType = type;
+            ItsForeColor = color;
+            FillBrush = new SolidColorBrush(color);
+            FillBrush.Freeze();
+            _bitmaps = new Dictionary<TreepieTypeEnum, BitmapSource>();
         }
 
+        public override void ClearBitmap()
+        {
+            _bitmaps.Clear();
+        }
+
+        /// <summary>
+        /// One bar a bucket, the tallest filling the height.
+        /// </summary>
         public override BitmapSource GetBitmap(Size size)
         {
-            throw new System.NotImplementedException();
+            BitmapSource bitmap;
+            if (_bitmaps.TryGetValue(ItsType, out bitmap) && bitmap.PixelWidth == (int)size.Width && bitmap.PixelHeight == (int)size.Height)
+            {
+                return bitmap;
+            }
+            var values = ItsPacketTimeBucket.Select(bucket => ItsType == TreepieTypeEnum.Packets ? bucket.ItsPacketCount
+                : ItsType == TreepieTypeEnum.Bytes ? bucket.ItsBytes * 8.0 : bucket.ItsAirTimeUs).ToList();
+            var max = values.Count == 0 ? 0 : values.Max();
+            var width = size.Width / System.Math.Max(1, values.Count);
+            bitmap = Render(size, context =>
+            {
+                for (var i = 0; i < values.Count; i++)
+                {
+                    var height = max > 0 ? values[i] / max * size.Height : 0;
+                    context.DrawRectangle(FillBrush, null, new Rect(i * width, size.Height - height, width, height));
+                }
+            });
+            _bitmaps[ItsType] = bitmap;
+            return bitmap;
         }
     }
 }

@@ -36,15 +36,27 @@ namespace SharedVisualizationModule.ViewModel
         private readonly Pen _pen;
     
 
-        // Drawing is the time slider's job, which comes with its own issue.
+        /// <summary>
+        /// Highlights currentTime on the time axis.
+        /// </summary>
+        public SelectedPacketHighlightPresenter(AxesGenerator axesGenerator, DateTime currentTime, Color color)
+        {
+            _axesGenerator = axesGenerator;
+            _currentTime = currentTime;
+            ItsForeColor = color;
+            _pen = new Pen(new SolidColorBrush(color), 2 * NUDGE_FACTOR);
+        }
+
         public override void ClearBitmap()
         {
-            throw new System.NotImplementedException();
+            _bitmapSource = null;
         }
 
         public override BitmapSource GetBitmap(Size size)
         {
-            throw new System.NotImplementedException();
+            var x = XOf(_axesGenerator, _currentTime, size.Width);
+            _bitmapSource = Render(size, context => context.DrawLine(_pen, new Point(x, 0), new Point(x, size.Height)));
+            return _bitmapSource;
         }
     }
 }

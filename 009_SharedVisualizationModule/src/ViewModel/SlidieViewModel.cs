@@ -11,6 +11,7 @@ using System.ComponentModel.Composition;
 using System.Windows.Input;
 using System.Windows;
 using PacketModel;
+using Filters.Interfaces;
 
 namespace SharedVisualizationModule.ViewModel
 {
@@ -59,5 +60,77 @@ namespace SharedVisualizationModule.ViewModel
         public ICommand ItsResetSlidieRangeCommand { get; private set; }
         public bool ItsResetTrigger {get; set;}
         public Size ItsSize { get; set; }
+
+        /// <summary>
+        /// How many time buckets the capture is drawn in.
+        /// </summary>
+        private const int BUCKET_COUNT = 100;
+
+        private readonly IPacketsFilterService _itsPacketsFilterService;
+        private SubscriptionToken _packetsUpdatedSubscriptionToken;
+        private long _firstTimeUs;
+        private long _lastTimeUs;
+        private TimeRangeBase _itsSelectedRange;
+
+        [ImportingConstructor]
+        public SlidieViewModel(IEventAggregator eventAggregator, IPacketCollectionContainer packetCollectionContainer,
+            IAppSettingsAccessor appSettingsAccessor, PacketBucketsGenerator packetBucketGenerator, IPacketsFilterService packetsFilterService)
+        {
+            _itsEventAggregator = eventAggregator;
+            _itsPacketCollectionContainer = packetCollectionContainer;
+            _itsAppSettingsAccessor = appSettingsAccessor;
+            _itsPacketBucketGenerator = packetBucketGenerator;
+            _itsPacketsFilterService = packetsFilterService;
+            _itsAxesGenerator = new AxesGenerator();
+            ItsPresenters = new List<AbstractPresenter>();
+            ItsResetSlidieRangeCommand = new DelegateCommand(() =>
+            {
+                ItsResetTrigger = !ItsResetTrigger;
+                _itsPacketsFilterService.ApplyTimeRange(long.MinValue, long.MaxValue);
+                RaisePropertyChanged(nameof(ItsResetTrigger));
+            });
+            _packetsUpdatedSubscriptionToken = eventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => OnPacketsUpdated());
+        }
+
+        /// <summary>
+        /// The window the user dragged, as shares of the capture's time; the other views show the
+        /// packets captured in it.
+        /// </summary>
+        public TimeRangeBase ItsSelectedRange
+        {
+            get { return _itsSelectedRange; }
+            set
+            {
+                _itsSelectedRange = value;
+                var span = _lastTimeUs - _firstTimeUs;
+                _itsPacketsFilterService.ApplyTimeRange(_firstTimeUs + (long)(value.ItsStart * span), _firstTimeUs + (long)Math.Ceiling(value.ItsEnd * span));
+            }
+        }
+
+        /// <summary>
+        /// The loaded capture in time buckets: frames and bits over time, the time axis, and the
+        /// end of the capture highlighted.
+        /// </summary>
+        private void OnPacketsUpdated()
+        {
+            var packets = _itsPacketCollectionContainer.ItsPackets;
+            var buckets = _itsPacketBucketGenerator.Generate(packets, BUCKET_COUNT);
+            _firstTimeUs = buckets.Count == 0 ? 0 : buckets[0].ItsStartTimeUs;
+            _lastTimeUs = buckets.Count == 0 ? 0 : buckets[buckets.Count - 1].ItsStartTimeUs + buckets[buckets.Count - 1].ItsDurationUs;
+            var end = DateTime.UnixEpoch.AddTicks(_lastTimeUs * 10).ToLocalTime();
+            _itsAxesGenerator.GenerateTimeAxis(DateTime.UnixEpoch.AddTicks(_firstTimeUs * 10).ToLocalTime(), end, 600);
+            _itsAxesGeneratorInitializedFlag = true;
+            _itsFramesOverTimePresenter = new PacketTimeBucketPresenter(buckets, Infrastructure.Enums.TreepieTypeEnum.Packets, System.Windows.Media.Colors.SteelBlue);
+            _itsBitsOverTimePresenter = new PacketTimeBucketPresenter(buckets, Infrastructure.Enums.TreepieTypeEnum.Bytes, System.Windows.Media.Colors.SeaGreen);
+            ItsPresenters = new List<AbstractPresenter>
+            {
+                _itsFramesOverTimePresenter,
+                _itsBitsOverTimePresenter,
+                new TickPresenter(_itsAxesGenerator, System.Windows.Media.Colors.Black),
+                new SelectedPacketHighlightPresenter(_itsAxesGenerator, end, System.Windows.Media.Colors.OrangeRed)
+            };
+            ItsResetTrigger = !ItsResetTrigger;
+            RaisePropertyChanged(string.Empty);
+        }
     }
 }

@@ -25,15 +25,38 @@ namespace SharedVisualizationModule.ViewModel
         private readonly Pen _itsLinePen;
     
 
-        // Drawing is the time slider's job, which comes with its own issue.
-        public override void ClearBitmap()
+        public TickPresenter(AxesGenerator axesGenerator, Color color)
         {
-            throw new System.NotImplementedException();
+            _itsAxesGenerator = axesGenerator;
+            ItsForeColor = color;
+            _tickPen = new Pen(new SolidColorBrush(color), 1);
+            _itsLinePen = _tickPen;
         }
 
+        public override void ClearBitmap()
+        {
+            _bitmapSource = null;
+        }
+
+        /// <summary>
+        /// The axis line, a tick and a time label at each step of the time axis for this width.
+        /// </summary>
         public override BitmapSource GetBitmap(Size size)
         {
-            throw new System.NotImplementedException();
+            var range = _itsAxesGenerator.ItsXAxisDescriptor.ItsTimeDescriptor;
+            var axis = _itsAxesGenerator.GenerateTimeAxis(range.ItsMinValue, range.ItsMaxValue, size.Width);
+            _bitmapSource = Render(size, context =>
+            {
+                context.DrawLine(_itsLinePen, new Point(0, STARTING_Y), new Point(size.Width, STARTING_Y));
+                foreach (var label in axis.ItsAxisDescriptorList)
+                {
+                    var x = XOf(_itsAxesGenerator, label.ItsCenterTime, size.Width);
+                    context.DrawLine(_tickPen, new Point(x, STARTING_Y), new Point(x, STARTING_Y + TICK_HEIGHT));
+                    context.DrawText(new FormattedText(label.ItsLabelString, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
+                        new Typeface("Segoe UI"), FONT_SIZE / 5, _tickPen.Brush, 1), new Point(x + TIME_LABEL_X_OFFSET / 5, STARTING_Y + TICK_HEIGHT));
+                }
+            });
+            return _bitmapSource;
         }
     }
 }

@@ -12,6 +12,6 @@ namespace SharedVisualizationModule.ViewModel
         private DateTime _itsMinValue;
         public DateTime ItsMaxValue { get; set; }
         public DateTime ItsMinValue { get; set; }
-        public TimeSpan ItsRange { get; }
+        public TimeSpan ItsRange => ItsMaxValue - ItsMinValue;
     }
 }

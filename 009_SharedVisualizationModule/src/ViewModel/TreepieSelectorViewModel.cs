@@ -48,5 +48,39 @@ namespace SharedVisualizationModule.ViewModel
         public bool ItsSelectorsEnabledFlag { get; set; }
         public bool? ItsTimeCheckedFlag { get; set; }
         public ICommand ItsTimeCheckedHandler { get; set; }
+
+        private SubscriptionToken _itsPacketsUpdatedToken;
+        private SubscriptionToken _itsClearAllDataToken;
+
+        [ImportingConstructor]
+        public TreepieSelectorViewModel(IEventAggregator eventAggregator)
+        {
+            _itsEventAggregator = eventAggregator;
+            ItsPacketsCheckedHandler = new DelegateCommand(() => Select(TreepieTypeEnum.Packets));
+            ItsBytesCheckedHandler = new DelegateCommand(() => Select(TreepieTypeEnum.Bytes));
+            ItsTimeCheckedHandler = new DelegateCommand(() => Select(TreepieTypeEnum.AirTime));
+            ItsPacketsCheckedFlag = true;
+            ItsBytesCheckedFlag = ItsTimeCheckedFlag = false;
+            _itsPacketsUpdatedToken = eventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => EnableSelectors(true));
+            _itsClearAllDataToken = eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => EnableSelectors(false));
+        }
+
+        /// <summary>
+        /// Checks the measure alone and asks the pies to show it.
+        /// </summary>
+        private void Select(TreepieTypeEnum measure)
+        {
+            ItsPacketsCheckedFlag = measure == TreepieTypeEnum.Packets;
+            ItsBytesCheckedFlag = measure == TreepieTypeEnum.Bytes;
+            ItsTimeCheckedFlag = measure == TreepieTypeEnum.AirTime;
+            RaisePropertyChanged(string.Empty);
+            _itsEventAggregator.GetEvent<Events.RequestChangeMainTreepieEvent>().Publish(measure);
+        }
+
+        private void EnableSelectors(bool enabled)
+        {
+            ItsSelectorsEnabledFlag = enabled;
+            RaisePropertyChanged(nameof(ItsSelectorsEnabledFlag));
+        }
     }
 }

@@ -1,5 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Filters.Interfaces;
+using PacketModel;
+using PacketModel.Services;
+using SharedVisualizationModule.Events;
 using System.ComponentModel.Composition;
 using System.Threading;
 using System.Windows;
@@ -84,16 +89,164 @@ namespace SharedVisualizationModule.ViewModel
         private bool _itsVisualizeTreepieFlag;
 
         public bool ItsArcVisibilityFlag { get; set; }
-        public bool ItsAtHomeFlag { get; set; }
+
+        /// <summary>
+        /// Setting it goes home: the top pie only, with nothing selected.
+        /// </summary>
+        public bool ItsAtHomeFlag
+        {
+            get { return _itsAtHomeFlag; }
+            set
+            {
+                if (value)
+                {
+                    GoBackTo(0);
+                }
+            }
+        }
         public bool ItsClearOldTreepiesInViewFlag { get; set; }
         public Arc ItsHighlightedArc { get; set; }
-        public Arc ItsSelectedArc { get; set; }
-        public TreepieTypeEnum ItsSelectedTreepie { get; set; }
+        /// <summary>
+        /// Selecting an arc of the last pie drills into it: the next pie splits its group by the
+        /// next kind.
+        /// </summary>
+        public Arc ItsSelectedArc
+        {
+            get { return _itsSelectedArc; }
+            set
+            {
+                var arc = value as GroupArc;
+                if (arc == null || ItsTreepies.Count == 0 || !ItsTreepies[ItsTreepies.Count - 1].ItsArcList.Contains(arc))
+                {
+                    return;
+                }
+                _itsSelectedArc = arc;
+                _itsPath.Add(arc.ItsGroup);
+                _itsAtHomeFlag = false;
+                _itsTorchTransferedFlag = !_itsTorchTransferedFlag;
+                Rebuild();
+            }
+        }
+
+        /// <summary>
+        /// The measure that sizes the arcs; changing it redraws the pies.
+        /// </summary>
+        public TreepieTypeEnum ItsSelectedTreepie
+        {
+            get { return _itsSelectedTreepie; }
+            set
+            {
+                _itsSelectedTreepie = value;
+                Rebuild();
+            }
+        }
         public bool ItsSplashTextVisibilityFlag { get; set; }
         public ICommand ItsSwitchCommand { get; private set; }
-        public bool ItsTorchTransferedFlag { get; set; }
+        public bool ItsTorchTransferedFlag { get { return _itsTorchTransferedFlag; } set { _itsTorchTransferedFlag = value; } }
         public double ItsTreepieRadius { get; set; }
         public List<TreepieBaseViewModel> ItsTreepies { get; private set; }
         public bool ItsVisualizeTreepieFlag { get; set; }
+
+        /// <summary>
+        /// The pies below the top one.
+        /// </summary>
+        public List<TreepieBaseViewModel> ItsDrillTreepies => ItsTreepies.Skip(1).ToList();
+
+        private readonly IPacketsFilterService _itsPacketsFilterService;
+        private readonly WiFiAccessPointContainer _itsAccessPoints;
+        private SubscriptionToken _itsGroupTypeChangedToken;
+        private SubscriptionToken _itsRequestChangeMainTreepieToken;
+
+        /// <summary>
+        /// The groups drilled into, from the top pie down.
+        /// </summary>
+        private readonly List<PacketGroup> _itsPath = new List<PacketGroup>();
+
+        [ImportingConstructor]
+        public TreepieViewModel(IEventAggregator eventAggregator, IAppSettingsAccessor appSettingsAccessor,
+            IPacketCollectionContainer packetCollectionContainer, SelectedGroupTypeSynchronizer selectedGroupTypeSynchronizer,
+            IWorkflowStatusProvider workflowStatusProvider, IUnilyticsLogger unilyticsLogger, IPacketsFilterService packetsFilterService,
+            WiFiAccessPointContainer accessPoints)
+        {
+            _itsEventAggregator = eventAggregator;
+            _itsAppSettingsAccessor = appSettingsAccessor;
+            _itsPacketCollectionContainer = packetCollectionContainer;
+            _selectedGroupTypeSynchronizer = selectedGroupTypeSynchronizer;
+            _itsWorkflowStatusProvider = workflowStatusProvider;
+            _itsUnilyticsLogger = unilyticsLogger;
+            _itsPacketsFilterService = packetsFilterService;
+            _itsAccessPoints = accessPoints;
+            _itsAtHomeFlag = true;
+            ItsTreepieRadius = 120;
+            ItsArcVisibilityFlag = ItsVisualizeTreepieFlag = true;
+            ItsTreepies = new List<TreepieBaseViewModel>();
+            ItsSwitchCommand = new DelegateCommand<object>(measure => ItsSelectedTreepie = (TreepieTypeEnum)measure);
+            _itsSelectedFilterChangedToken = eventAggregator.GetEvent<FiltersChangedEvent>().Subscribe(args => Rebuild());
+            _itsClearAllDataToken = eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => GoBackTo(0));
+            _itsGroupTypeChangedToken = eventAggregator.GetEvent<GroupTypeChangedEvent>().Subscribe(args => GoBackTo(0));
+            _itsRequestChangeMainTreepieToken = eventAggregator.GetEvent<RequestChangeMainTreepieEvent>().Subscribe(measure => ItsSelectedTreepie = measure);
+            Rebuild();
+        }
+
+        /// <summary>
+        /// Back to the pie at the level, dropping the selections below it.
+        /// </summary>
+        public void GoBackTo(int level)
+        {
+            _itsPath.RemoveRange(level, _itsPath.Count - level);
+            _itsAtHomeFlag = level == 0;
+            _itsSelectedArc = null;
+            Rebuild();
+        }
+
+        /// <summary>
+        /// The top pie of the packets that pass the filters, grouped by the selected group type,
+        /// then one pie per group drilled into.
+        /// </summary>
+        private void Rebuild()
+        {
+            var packets = (IEnumerable<ParserLibInterface.IPacketDescriptor>)_itsPacketsFilterService.ItsFilteredPackets;
+            var groupType = _selectedGroupTypeSynchronizer.ItsSelectedGroupType;
+            var treepies = new List<TreepieBaseViewModel> { Treepie("All", PacketGroup.GroupBy(packets, groupType, _itsAccessPoints.ItsAccessPoints)) };
+            foreach (var group in _itsPath)
+            {
+                treepies.Add(Treepie(group.ItsName, PacketGroup.GroupBy(group.ItsPackets, group.ItsNextGroupType, _itsAccessPoints.ItsAccessPoints)));
+            }
+            ItsTreepies = treepies;
+            ItsSplashTextVisibilityFlag = _itsPacketCollectionContainer.ItsPackets.Count == 0;
+            RaisePropertyChanged(string.Empty);
+        }
+
+        /// <summary>
+        /// One arc a group, sized by its share of the measure; the groups below TINY_CHUNK_ANGLE
+        /// are one AggregateArc.
+        /// </summary>
+        private TreepieBaseViewModel Treepie(string title, List<PacketGroup> groups)
+        {
+            var total = groups.Sum(group => group.Measure(_itsSelectedTreepie));
+            var arcs = new List<Arc>();
+            double preceding = 0, tiny = 0;
+            var tinyData = new ArcData();
+            foreach (var group in groups)
+            {
+                var share = total > 0 ? group.Measure(_itsSelectedTreepie) / total : 0;
+                var data = new ArcData { ItsPacketCount = group.ItsPackets.Count, ItsBytes = group.ItsBytes, ItsTime = group.ItsAirTimeUs };
+                if (share * 360 < Arc.TINY_CHUNK_ANGLE)
+                {
+                    tiny += share;
+                    tinyData.ItsPacketCount += data.ItsPacketCount;
+                    tinyData.ItsBytes += data.ItsBytes;
+                    tinyData.ItsTime += data.ItsTime;
+                    continue;
+                }
+                arcs.Add(new GroupArc(group, arcs.Count, preceding, share, data));
+                preceding += share;
+            }
+            if (tiny > 0)
+            {
+                arcs.Add(new AggregateArc(preceding, tiny, tinyData, _itsSelectedTreepie));
+            }
+            return new TreepieBaseViewModel { ItsTitle = title, ItsArcList = arcs, ItsTreepieType = _itsSelectedTreepie };
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace SharedVisualizationModule.ViewModel
             _itsDisposedFlag = true;
             foreach (var token in new[] { _itsClearAllDataToken, _itsNewApFoundToken, _itsPacketsUpdatedToken, _itsChangeAppModeToken,
                 _itsChangePacketSourceModeToken, _itsAirTimeCalculatedToken, _itsSelectedFilterChangedToken, _itsResetTriggerToken,
-                _itsWorkflowStatusToken })
+                _itsWorkflowStatusToken, _itsGroupTypeChangedToken, _itsRequestChangeMainTreepieToken })
             {
                 token?.Dispose();
             }
@@ -29,6 +29,8 @@ namespace SharedVisualizationModule.ViewModel
             _itsSelectedFilterChangedToken?.Dispose();
             _itsNewApFoundToken?.Dispose();
             _itsChangePacketSourceModeToken?.Dispose();
+            _itsPacketsUpdatedToken?.Dispose();
+            _itsClearAllDataToken?.Dispose();
         }
     }
 
@@ -39,6 +41,7 @@ namespace SharedVisualizationModule.ViewModel
             _changeAppModeSubscriptionToken?.Dispose();
             _changeSlidieTabSubscriptionToken?.Dispose();
             _resetTriggerSubscriptionToken?.Dispose();
+            _packetsUpdatedSubscriptionToken?.Dispose();
         }
     }
 

@@ -8,7 +8,7 @@ using RalnoVan.ReportBuilder.Models;
 namespace VisualizeModule.Views
 {
     [Export]
-    public partial class TreepiesView : IReportDelegate, IReportControlsHost
+    public partial class TreepiesView : IReportDelegate, IReportControlsHost, IPartImportsSatisfiedNotification
     {
         #region Public Variables
 
@@ -19,8 +19,24 @@ namespace VisualizeModule.Views
         [Import]
         private TreepieViewModel ViewModel { set; get; }
 
+        /// <summary>
+        /// The breadcrumb of the pies, above them.
+        /// </summary>
+        [Import]
+        private Filters.Models.IHeaderTabElement ItsBreadcrumb { set { breadcrumbHost.Content = value; } }
+
         #endregion
 
         #endregion Public Variables
+
+        public TreepiesView()
+        {
+            InitializeComponent();
+        }
+
+        public void OnImportsSatisfied()
+        {
+            DataContext = ViewModel;
+        }
     }
 }
