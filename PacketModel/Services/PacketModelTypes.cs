@@ -16,6 +16,21 @@ namespace PacketModel.Services
     /// </summary>
     public class DateRange
     {
+        public DateTime ItsStart { get; set; }
+        public DateTime ItsEnd { get; set; }
+
+        /// <summary>
+        /// From the first packet's time to the last one's; both at the epoch when there is none.
+        /// </summary>
+        public static DateRange Of(IReadOnlyCollection<IPacketDescriptor> packets)
+        {
+            Func<long, DateTime> time = us => DateTime.UnixEpoch.AddTicks(us * 10).ToLocalTime();
+            return new DateRange
+            {
+                ItsStart = time(packets.Count == 0 ? 0 : packets.Min(packet => packet.ItsTimestampInUs)),
+                ItsEnd = time(packets.Count == 0 ? 0 : packets.Max(packet => packet.ItsTimestampInUs))
+            };
+        }
     }
 
     /// <summary>
@@ -64,6 +79,14 @@ namespace PacketModel.Services
 
         public GroupType ItsGroupType { get; private set; }
         public string ItsName { get; private set; }
+
+        /// <summary>
+        /// The name the tables and the selection show: an access point's alias, or ItsName.
+        /// </summary>
+        public string ItsDisplayName { get; set; }
+        public int ItsPacketCount => ItsPackets.Count;
+        public string ItsSsid => ItsAccessPoint?.ItsSsid;
+        public string ItsAccessPointName => ItsAccessPoint?.ItsBssid.ToString();
         public List<IPacketDescriptor> ItsPackets { get; private set; }
 
         /// <summary>
@@ -119,9 +142,19 @@ namespace PacketModel.Services
             {
                 ItsGroupType = groupType,
                 ItsName = group.Key,
+                ItsDisplayName = group.Key,
                 ItsPackets = group.ToList(),
                 ItsAccessPoint = groupType == GroupType.Bssid || groupType == GroupType.Client ? accessPointOf(group.First().ItsBssid) : null
             }).OrderByDescending(group => group.ItsPackets.Count).ThenBy(group => group.ItsName).ToList();
+        }
+
+        /// <summary>
+        /// The rows ordered by the named property.
+        /// </summary>
+        public static List<PacketGroup> Sort(IEnumerable<PacketGroup> rows, string property, bool descending)
+        {
+            var getter = typeof(PacketGroup).GetProperty(property);
+            return (descending ? rows.OrderByDescending(getter.GetValue) : rows.OrderBy(getter.GetValue)).ToList();
         }
 
         /// <summary>
@@ -151,8 +184,49 @@ namespace PacketModel
     /// <summary>
     /// The names the user gave access points.
     /// </summary>
+    [Export]
     public class ApAliasService
     {
+        /// <summary>
+        /// The setting that holds the aliases, as JSON from BSSID to alias.
+        /// </summary>
+        public const string AP_ALIASES_SETTINGS_KEY = "apAliases";
+
+        private readonly RalnoVan.Infrastructure.Interfaces.IAppSettingsAccessor _settings;
+
+        [ImportingConstructor]
+        public ApAliasService(RalnoVan.Infrastructure.Interfaces.IAppSettingsAccessor settings)
+        {
+            _settings = settings;
+        }
+
+        /// <summary>
+        /// The alias given the BSSID, or null.
+        /// </summary>
+        public string GetAlias(long bssid)
+        {
+            string alias;
+            return Aliases().TryGetValue(bssid.ToString(), out alias) ? alias : null;
+        }
+
+        /// <summary>
+        /// Stores the alias for the BSSID; an empty one removes it.
+        /// </summary>
+        public void SetAlias(long bssid, string alias)
+        {
+            var aliases = Aliases();
+            aliases.Remove(bssid.ToString());
+            if (!string.IsNullOrWhiteSpace(alias))
+            {
+                aliases[bssid.ToString()] = alias.Trim();
+            }
+            _settings.SetSetting(AP_ALIASES_SETTINGS_KEY, System.Text.Json.JsonSerializer.Serialize(aliases));
+        }
+
+        private Dictionary<string, string> Aliases()
+        {
+            return System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>((string)_settings.GetSetting(AP_ALIASES_SETTINGS_KEY) ?? "{}");
+        }
     }
 
     /// <summary>

@@ -41,6 +41,37 @@ namespace RalnoVan.Tests
         }
 
         [Fact]
+        public async Task TableRowsAddUpSortAndFollowTheFiltersAndAliasesLast()
+        {
+            using var container = await FilterTests.Load();
+            var filters = container.GetExportedValue<Filters.Interfaces.IPacketsFilterService>();
+            var accessPoints = container.GetExportedValue<WiFiAccessPointContainer>().ItsAccessPoints;
+            foreach (var groupType in Enum.GetValues<GroupType>())
+            {
+                var rows = PacketGroup.GroupBy(filters.ItsFilteredPackets, groupType, accessPoints);
+                Assert.Equal(filters.ItsFilteredPackets.Count, rows.Sum(row => row.ItsPacketCount));
+                Assert.Equal(filters.ItsFilteredPackets.Sum(packet => (long)packet.ItsLength), rows.Sum(row => row.ItsBytes));
+            }
+
+            var bssids = PacketGroup.GroupBy(filters.ItsFilteredPackets, GroupType.Bssid, accessPoints);
+            var names = new[] { "00:00:00:00:00:00", "00:11:22:33:44:01", "00:11:22:33:44:06" };
+            Assert.Equal(names, PacketGroup.Sort(bssids, "ItsName", false).Select(row => row.ItsName));
+            Assert.Equal(names.Reverse(), PacketGroup.Sort(bssids, "ItsName", true).Select(row => row.ItsName));
+            Assert.Equal(new long[] { 24, 178, 178 }, PacketGroup.Sort(bssids, "ItsBytes", false).Select(row => row.ItsBytes));
+            Assert.Equal(new[] { "One", "Six", null }, bssids.Select(row => row.ItsSsid));
+            filters.ApplyFilter(new object(), Filters.Models.FilterElementType.Channel, true, "6");
+            Assert.Equal(new[] { "00:11:22:33:44:06" }, PacketGroup.GroupBy(filters.ItsFilteredPackets, GroupType.Bssid, accessPoints).Select(row => row.ItsName));
+
+            var six = CaptureBuilder.Mac(6);
+            new ApAliasService(new RalnoVan.PacketCapture.PacketCaptureSettingsAccessor()).SetAlias(six, " Lobby ");
+            var aliases = new ApAliasService(new RalnoVan.PacketCapture.PacketCaptureSettingsAccessor());
+            Assert.Equal("Lobby", aliases.GetAlias(six));
+            Assert.Null(aliases.GetAlias(CaptureBuilder.Mac(1)));
+            aliases.SetAlias(six, "");
+            Assert.Null(new ApAliasService(new RalnoVan.PacketCapture.PacketCaptureSettingsAccessor()).GetAlias(six));
+        }
+
+        [Fact]
         public void TheTimeAxisStepsLeaveEachLabelItsRoom()
         {
             var start = new DateTime(2026, 12, 14, 10, 0, 0);

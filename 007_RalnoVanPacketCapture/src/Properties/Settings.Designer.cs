@@ -62,6 +62,21 @@ namespace RalnoVan.PacketCapture.Properties
 
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("{}")]
+        public string apAliases
+        {
+            get
+            {
+                return ((string)(this["apAliases"]));
+            }
+            set
+            {
+                this["apAliases"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("Bssid")]
         public string _selectedGroupType
         {

@@ -8,4 +8,12 @@ namespace SharedVisualizationModule.Events
     public class RequestChangeMainTreepieEvent : CompositePresentationEvent<Infrastructure.Enums.TreepieTypeEnum>
     {
     }
+
+    /// <summary>
+    /// The group the user picked, by an arc of the pies or a row of the tables; the active
+    /// selection shows it.
+    /// </summary>
+    public class NodeSelectedEvent : CompositePresentationEvent<PacketModel.Services.PacketGroup>
+    {
+    }
 }

@@ -9,7 +9,7 @@ using System.Windows.Controls.Primitives;
 namespace SharedVisualizationModule.View
 {
     [Export]
-    public partial class BssidAssociatedDataTableView
+    public partial class BssidAssociatedDataTableView : IPartImportsSatisfiedNotification
     {
         #region Variabled and Properties
 
@@ -26,6 +26,13 @@ namespace SharedVisualizationModule.View
         private string _sortColumnName;
 
         [Import] private AssociatedDataTableViewModel itsViewModel;
+
+        public void OnImportsSatisfied()
+        {
+            var grid = AssociatedDataTables.Create(itsViewModel, true);
+            _itsBssidGridSettingsHandler = new DataGridSettingsHandler(grid, itsViewModel.ItsBssidColumnStates);
+            Content = grid;
+        }
 
         #endregion
     }

@@ -17,7 +17,7 @@ namespace SharedVisualizationModule.View
     /// Interaction logic for ClientAssociatedDataTableView.xaml
     /// </summary>
     [Export]
-    public partial class ClientAssociatedDataTableView
+    public partial class ClientAssociatedDataTableView : IPartImportsSatisfiedNotification
     {
         #region Properties
         /// <summary>
@@ -30,6 +30,13 @@ namespace SharedVisualizationModule.View
         private string _sortColumnName;
 
         [Import] private AssociatedDataTableViewModel itsViewModel;
+
+        public void OnImportsSatisfied()
+        {
+            var grid = AssociatedDataTables.Create(itsViewModel, true);
+            itsDataGridSettingsHandler = new DataGridSettingsHandler(grid, itsViewModel.ItsClientColumnStates);
+            Content = grid;
+        }
         #endregion
     }
 }

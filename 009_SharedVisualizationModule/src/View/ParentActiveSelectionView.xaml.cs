@@ -19,7 +19,7 @@ namespace SharedVisualizationModule.View
     /// Interaction logic for ParentActiveSelectionView.xaml
     /// </summary>
     [Export]
-    public partial class ParentActiveSelectionView : IReportControlsHost
+    public partial class ParentActiveSelectionView : IReportControlsHost, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Reuses the child views' properties so bindings set on the parent reach the matching
@@ -75,5 +75,33 @@ namespace SharedVisualizationModule.View
         private ParentActiveSelectionViewModel itsViewModel { get; set; }
 
         #endregion
+
+        public ParentActiveSelectionView()
+        {
+            _itsBssidActiveSelectionView = new BssidActiveSelectionView();
+            _itsClientActiveSelectionView = new ClientActiveSelectionView();
+            _itsEssidActiveSelectionView = new EssidActiveSelectionView();
+            _itsRadioActiveSelectionView = new RadioActiveSelectionView();
+            _itsRootActiveSelectionView = new RootActiveSelectionView();
+        }
+
+        public void OnImportsSatisfied()
+        {
+            DataContext = itsViewModel;
+            ShowNode();
+            itsViewModel.PropertyChanged += (sender, args) => ShowNode();
+        }
+
+        /// <summary>
+        /// The selection view of the picked node's kind, or the whole capture's with none.
+        /// </summary>
+        private void ShowNode()
+        {
+            var node = itsViewModel.ItsSelectedNodeViewModel;
+            var groupType = node == null ? (GroupType?)null : node.ItsSelectedGroupType;
+            Content = groupType == null ? _itsRootActiveSelectionView : groupType == GroupType.Bssid ? _itsBssidActiveSelectionView
+                : groupType == GroupType.Client ? _itsClientActiveSelectionView : groupType == GroupType.Essid ? _itsEssidActiveSelectionView
+                : groupType == GroupType.Radio ? _itsRadioActiveSelectionView : (object)new SubframeActiveSelectionView();
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace SharedVisualizationModule.View
     /// Interaction logic for ParentAssociatedDataTableView.xaml
     /// </summary>
     [Export]
-    public partial class ParentAssociatedDataTableView : IReportControlsHost
+    public partial class ParentAssociatedDataTableView : IReportControlsHost, IPartImportsSatisfiedNotification
     {
         /// <summary>
         /// Typed as object so any list can be bound; the child table views interpret it.
@@ -68,5 +68,21 @@ namespace SharedVisualizationModule.View
         private SelectedGroupTypeSynchronizer _selectedGroupTypeItsChangedHandler;
 
         #endregion
+
+        public void OnImportsSatisfied()
+        {
+            ShowTable();
+            itsViewModel.PropertyChanged += (sender, args) => ShowTable();
+        }
+
+        /// <summary>
+        /// The table of the selected group type.
+        /// </summary>
+        private void ShowTable()
+        {
+            var groupType = itsViewModel.ItsSelectedGroupType;
+            Content = groupType == GroupType.Bssid ? _itsBssidTableView : groupType == GroupType.Client ? _itsClientTableView
+                : groupType == GroupType.Essid ? _itsEssidTableView : groupType == GroupType.Radio ? (object)_itsRadioTableView : _itsSubframeTableView;
+        }
     }
 }

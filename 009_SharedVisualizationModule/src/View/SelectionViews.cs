@@ -11,6 +11,11 @@ namespace SharedVisualizationModule.View
     {
         public static readonly DependencyProperty BssidNodeProperty = DependencyProperty.Register(
             "BssidNode", typeof(object), typeof(BssidActiveSelectionView), new FrameworkPropertyMetadata(null));
+
+        public BssidActiveSelectionView()
+        {
+            Content = SelectionLines.Node(true);
+        }
     }
 
     /// <summary>
@@ -20,6 +25,11 @@ namespace SharedVisualizationModule.View
     {
         public static readonly DependencyProperty ClientNodeProperty = DependencyProperty.Register(
             "ClientNode", typeof(object), typeof(ClientActiveSelectionView), new FrameworkPropertyMetadata(null));
+
+        public ClientActiveSelectionView()
+        {
+            Content = SelectionLines.Node(true);
+        }
     }
 
     /// <summary>
@@ -29,6 +39,11 @@ namespace SharedVisualizationModule.View
     {
         public static readonly DependencyProperty SubframeNodeProperty = DependencyProperty.Register(
             "SubframeNode", typeof(object), typeof(SubframeActiveSelectionView), new FrameworkPropertyMetadata(null));
+
+        public SubframeActiveSelectionView()
+        {
+            Content = SelectionLines.Node(false);
+        }
     }
 
     /// <summary>
@@ -36,6 +51,10 @@ namespace SharedVisualizationModule.View
     /// </summary>
     public class EssidActiveSelectionView : UserControl
     {
+        public EssidActiveSelectionView()
+        {
+            Content = SelectionLines.Node(false);
+        }
     }
 
     /// <summary>
@@ -43,6 +62,10 @@ namespace SharedVisualizationModule.View
     /// </summary>
     public class RadioActiveSelectionView : UserControl
     {
+        public RadioActiveSelectionView()
+        {
+            Content = SelectionLines.Node(false);
+        }
     }
 
     /// <summary>
@@ -50,6 +73,11 @@ namespace SharedVisualizationModule.View
     /// </summary>
     public class RootActiveSelectionView : UserControl
     {
+        public RootActiveSelectionView()
+        {
+            Content = SelectionLines.Create("Start", "ItsRootNodeViewModel.ItsDateRange.ItsStart", "End", "ItsRootNodeViewModel.ItsDateRange.ItsEnd",
+                "Airtime unknown for some packets", "ItsRootNodeViewModel.ItsAirTimeIsInvalid");
+        }
     }
 
     /// <summary>
@@ -58,6 +86,13 @@ namespace SharedVisualizationModule.View
     [Export]
     public class EssidAssociatedDataTableView : UserControl
     {
+        [ImportingConstructor]
+        public EssidAssociatedDataTableView(SharedVisualizationModule.ViewModel.AssociatedDataTableViewModel viewModel)
+        {
+            var grid = AssociatedDataTables.Create(viewModel, false);
+            new RalnoVan.Infrastructure.Windows.Services.DataGridSettingsHandler(grid, viewModel.ItsSubframeColumnStates);
+            Content = grid;
+        }
     }
 
     /// <summary>
@@ -66,6 +101,13 @@ namespace SharedVisualizationModule.View
     [Export]
     public class RadioAssociatedDataTableView : UserControl
     {
+        [ImportingConstructor]
+        public RadioAssociatedDataTableView(SharedVisualizationModule.ViewModel.AssociatedDataTableViewModel viewModel)
+        {
+            var grid = AssociatedDataTables.Create(viewModel, false);
+            new RalnoVan.Infrastructure.Windows.Services.DataGridSettingsHandler(grid, viewModel.ItsSubframeColumnStates);
+            Content = grid;
+        }
     }
 
     /// <summary>
@@ -74,6 +116,13 @@ namespace SharedVisualizationModule.View
     [Export]
     public class SubframeAssociatedDataTableView : UserControl
     {
+        [ImportingConstructor]
+        public SubframeAssociatedDataTableView(SharedVisualizationModule.ViewModel.AssociatedDataTableViewModel viewModel)
+        {
+            var grid = AssociatedDataTables.Create(viewModel, false);
+            new RalnoVan.Infrastructure.Windows.Services.DataGridSettingsHandler(grid, viewModel.ItsSubframeColumnStates);
+            Content = grid;
+        }
         public static readonly DependencyProperty SubframeListProperty = DependencyProperty.Register(
             "SubframeList", typeof(object), typeof(SubframeAssociatedDataTableView), new FrameworkPropertyMetadata(null));
     }

@@ -28,5 +28,12 @@ namespace SharedVisualizationModule.ViewModel
         public IMacAddress ItsBssid { get; set; }
         public string ItsNewAlias { get; set; }
         public ICommand ItsEditCompletedCommandHandler { get; set; }
+
+        [ImportingConstructor]
+        public AliasWindowViewModel(ApAliasService alias)
+        {
+            _alias = alias;
+            ItsFinishedAliasEditingCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(() => _alias.SetAlias(ItsBssid.ItsValue, ItsNewAlias));
+        }
     }
 }

@@ -1,5 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Filters.Interfaces;
+using Microsoft.Practices.Prism.Commands;
+using PacketModel.Services;
+using SharedVisualizationModule.Events;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
@@ -81,5 +86,114 @@ namespace SharedVisualizationModule.ViewModel
         public int ItsSelectedIndex { get; set; }
         public ICommand ItsSelectionChangedCommandHandler { get; private set; }
         public ICommand ItsSortOrderChangedCommandHandler { get; private set; }
+
+        /// <summary>
+        /// The table's rows: the packets that pass the filters, grouped by the selected group type.
+        /// </summary>
+        public List<PacketGroup> ItsRows { get; private set; }
+
+        private readonly IPacketsFilterService _packetsFilterService;
+        private readonly WiFiAccessPointContainer _accessPoints;
+        private readonly ApAliasService _aliases;
+        private readonly AliasWindowViewModel _aliasWindowViewModel;
+
+        [ImportingConstructor]
+        public AssociatedDataTableViewModel(IEventAggregator eventAggregator, IPacketCollectionContainer packetCollectionContainer,
+            IAppSettingsAccessor appSettingsAccessor, SelectedGroupTypeSynchronizer selectedGroupTypeSynchronizer,
+            IPacketsFilterService packetsFilterService, WiFiAccessPointContainer accessPoints, ApAliasService aliases,
+            AliasWindowViewModel aliasWindowViewModel)
+        {
+            _eventAggregator = eventAggregator;
+            _packetCollectionContainer = packetCollectionContainer;
+            _appSettingsAccessor = appSettingsAccessor;
+            _selectedGroupTypeSynchronizer = selectedGroupTypeSynchronizer;
+            _packetsFilterService = packetsFilterService;
+            _accessPoints = accessPoints;
+            _aliases = aliases;
+            _aliasWindowViewModel = aliasWindowViewModel;
+            ItsBssidColumnStates = new Dictionary<string, bool>();
+            ItsClientColumnStates = new Dictionary<string, bool>();
+            ItsSubframeColumnStates = new Dictionary<string, bool>();
+            ItsSelectionChangedCommandHandler = new DelegateCommand<object>(Select);
+            ItsMouseDoubleClickCommandHandler = new DelegateCommand<object>(Select);
+            ItsSortOrderChangedCommandHandler = new DelegateCommand<object>(column => Sort((DataGridColumn)column));
+            ItsEditAliasCommandHandler = new DelegateCommand<object>(row => EditAlias((PacketGroup)row));
+            _selectedNodeViewModelChangedSub = eventAggregator.GetEvent<FiltersChangedEvent>().Subscribe(args => Rebuild());
+            _requestOpenSelectedAPActiveDetailsViewSub = eventAggregator.GetEvent<GroupTypeChangedEvent>().Subscribe(args => Rebuild());
+            _requestOpenSelectedClientActiveDetailsViewSub = eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => Rebuild());
+            Rebuild();
+        }
+
+        private void Rebuild()
+        {
+            ItsSelectedGroupType = _selectedGroupTypeSynchronizer.ItsSelectedGroupType;
+            var rows = PacketGroup.GroupBy(_packetsFilterService.ItsFilteredPackets, ItsSelectedGroupType, _accessPoints.ItsAccessPoints);
+            foreach (var row in rows.Where(row => row.ItsGroupType == GroupType.Bssid))
+            {
+                row.ItsDisplayName = _aliases.GetAlias(row.ItsPackets[0].ItsBssid) ?? row.ItsName;
+            }
+            var sortColumn = ItsSelectedGroupType == GroupType.Bssid ? _currentBssidSortColumn
+                : ItsSelectedGroupType == GroupType.Client ? _currentClientSortColumn : _currentSubframeSortColumn;
+            ItsRows = sortColumn == null ? rows : PacketGroup.Sort(rows, sortColumn.SortMemberPath, sortColumn.SortDirection == ListSortDirection.Descending);
+            RaisePropertyChanged(string.Empty);
+        }
+
+        /// <summary>
+        /// The row becomes the active selection, as an arc of the pies does.
+        /// </summary>
+        private void Select(object row)
+        {
+            if (row is PacketGroup)
+            {
+                _eventAggregator.GetEvent<NodeSelectedEvent>().Publish((PacketGroup)row);
+            }
+        }
+
+        /// <summary>
+        /// Sorts by the clicked column, the other way round when it is the column sorted by; each
+        /// table keeps its own column and direction.
+        /// </summary>
+        private void Sort(DataGridColumn column)
+        {
+            var bssid = ItsSelectedGroupType == GroupType.Bssid;
+            var client = ItsSelectedGroupType == GroupType.Client;
+            var current = bssid ? _currentBssidSortColumn : client ? _currentClientSortColumn : _currentSubframeSortColumn;
+            var direction = current == column && column.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
+            column.SortDirection = direction;
+            if (bssid)
+            {
+                _lastBssidSortColumn = _currentBssidSortColumn;
+                _lastBssidSortDirection = _currentBssidSortDirection;
+                _currentBssidSortColumn = column;
+                _currentBssidSortDirection = direction;
+            }
+            else if (client)
+            {
+                _currentClientSortColumn = column;
+                _currentClientSortDirection = direction;
+            }
+            else
+            {
+                _currentSubframeSortColumn = column;
+                _currentSubframeSortDirection = direction;
+            }
+            Rebuild();
+        }
+
+        /// <summary>
+        /// Opens the alias editor for the row's BSSID, then shows the alias.
+        /// </summary>
+        private void EditAlias(PacketGroup row)
+        {
+            if (row?.ItsAccessPoint == null)
+            {
+                return;
+            }
+            _aliasWindowViewModel.ItsBssid = row.ItsAccessPoint.ItsBssid;
+            _aliasWindowViewModel.ItsCurrentAlias = _aliases.GetAlias(row.ItsAccessPoint.ItsBssid.ItsValue);
+            _aliasWindowViewModel.ItsNewAlias = _aliasWindowViewModel.ItsCurrentAlias;
+            new AliasWindow { DataContext = _aliasWindowViewModel }.ShowDialog();
+            Rebuild();
+        }
     }
 }

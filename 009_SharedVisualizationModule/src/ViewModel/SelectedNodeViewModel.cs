@@ -27,5 +27,19 @@ namespace SharedVisualizationModule.ViewModel
         private ICommand _itsSelectApCommand;
         private bool _itsSelectionEnabledFlag;
         private GroupType _itsSelectedGroupType;
+
+        /// <summary>
+        /// The picked group; selectAccessPoint selects its access point.
+        /// </summary>
+        public SelectedNodeViewModel(PacketModel.Services.PacketGroup group, System.Action<WiFiAccessPoint> selectAccessPoint)
+        {
+            ItsGroup = group;
+            ItsSelectedGroupType = group.ItsGroupType;
+            ItsAccessPoint = group.ItsAccessPoint;
+            ItsSelectionEnabledFlag = group.ItsAccessPoint != null && group.ItsGroupType != GroupType.Bssid;
+            ItsSelectApCommand = new DelegateCommand(() => selectAccessPoint(ItsAccessPoint), () => ItsSelectionEnabledFlag);
+        }
+
+        public PacketModel.Services.PacketGroup ItsGroup { get; private set; }
     }
 }

@@ -125,6 +125,7 @@ namespace SharedVisualizationModule.ViewModel
                 _itsAtHomeFlag = false;
                 _itsTorchTransferedFlag = !_itsTorchTransferedFlag;
                 Rebuild();
+                _itsEventAggregator.GetEvent<NodeSelectedEvent>().Publish(arc.ItsGroup);
             }
         }
 
