@@ -44,8 +44,11 @@ namespace PacketModel
             get { return _packets; }
         }
 
+        public string ItsCaptureFilePath { get; private set; }
+
         public async Task LoadAsync(string captureFilePath)
         {
+            ItsCaptureFilePath = captureFilePath;
             _eventAggregator.GetEvent<ClearAllDataEvent>().Publish(EventArgs.Empty);
             _packets = new List<IPacketDescriptor>();
             _accessPoints.ItsAccessPoints.Clear();

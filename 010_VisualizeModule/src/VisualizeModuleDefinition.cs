@@ -17,6 +17,8 @@ using System.Windows;
 using VisualizeModule.ViewModels;
 using VisualizeModule.Views;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("RalnoVan.Tests")]
+
 namespace VisualizeModule
 {
     /// <summary>
@@ -72,6 +74,42 @@ namespace VisualizeModule
         /// </summary>
         private bool _resamplingFileStarting;
 
+        private readonly PacketModel.Interfaces.IPacketCollectionContainer _packetCollectionContainer;
+
+        private readonly SubscriptionToken _captureStoppedToken;
+
+        /// <summary>
+        /// A stopped capture's file is loaded into the packet model.
+        /// </summary>
+        [ImportingConstructor]
+        internal VisualizeModuleDefinition(IEventAggregator eventAggregator, PacketModel.Interfaces.IPacketCollectionContainer packetCollectionContainer,
+            VisualizeDashboardViewModel visualizeDashboardViewModel)
+        {
+            _eventAggregator = eventAggregator;
+            _packetCollectionContainer = packetCollectionContainer;
+            _visualizeDashboardViewModel = visualizeDashboardViewModel;
+            _captureStoppedToken = eventAggregator.GetEvent<RalnoVan.PacketCapture.Events.CaptureStoppedEvent>().Subscribe(OnCaptureStopped);
+        }
+
+        /// <summary>
+        /// A file that cannot be read ends the load with a message that says so.
+        /// </summary>
+        private async void OnCaptureStopped(string captureFilePath)
+        {
+            _resamplingFileStarting = true;
+            try
+            {
+                var load = _packetCollectionContainer.LoadAsync(captureFilePath);
+                _resamplingFileStarting = false;
+                await load;
+            }
+            catch (Exception exception)
+            {
+                _visualizeDashboardViewModel.ItsLoadErrorMessage = "The capture file could not be read: " + exception.Message;
+            }
+            _resamplingFileStarting = false;
+        }
+
         /// <summary>
         /// The two dashboards into the workflow tabs, and the views into their regions.
         /// </summary>
@@ -90,11 +128,9 @@ namespace VisualizeModule
             _regionManager.AddToRegion(AnalyzeDashboardRegionNames.AnalyzeObservationsRegion, _channelObservationsView);
         }
 
-        /// <summary>
-        /// Holds no subscription or cancellation source of its own yet.
-        /// </summary>
         public void Dispose()
         {
+            _captureStoppedToken.Dispose();
         }
     }
 }

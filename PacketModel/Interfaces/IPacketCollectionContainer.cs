@@ -12,6 +12,11 @@ namespace PacketModel.Interfaces
         IReadOnlyList<IPacketDescriptor> ItsPackets { get; }
 
         /// <summary>
+        /// The capture file last loaded, or being loaded.
+        /// </summary>
+        string ItsCaptureFilePath { get; }
+
+        /// <summary>
         /// Replaces the packets and access points held with those of the capture file.
         /// </summary>
         Task LoadAsync(string captureFilePath);

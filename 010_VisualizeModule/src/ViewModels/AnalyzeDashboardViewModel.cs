@@ -45,6 +45,20 @@ namespace VisualizeModule.ViewModels
 
         private string _titlebarModifier;
 
+        [ImportingConstructor]
+        public AnalyzeDashboardViewModel(IEventAggregator eventAggregator, PacketModel.Interfaces.IPacketCollectionContainer packetCollectionContainer)
+        {
+            _EventAggregator = eventAggregator;
+            eventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => CanBecomeActive(packetCollectionContainer.ItsPackets.Count > 0));
+            eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => CanBecomeActive(false));
+        }
+
+        private void CanBecomeActive(bool canBecomeActive)
+        {
+            ItsCanBecomeActiveFlag = canBecomeActive;
+            RaisePropertyChanged(nameof(ItsCanBecomeActiveFlag));
+        }
+
         #endregion
 
         #endregion

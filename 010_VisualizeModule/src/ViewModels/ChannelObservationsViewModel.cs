@@ -62,8 +62,37 @@ namespace VisualizeModule.ViewModels
         /// <summary>
         /// Holds no subscription or cancellation source of its own yet.
         /// </summary>
+        private readonly SubscriptionToken _analyzeStartedToken;
+
+        [ImportingConstructor]
+        public ChannelObservationsViewModel(AnalyzerService analyzerService, IEventAggregator eventAggregator)
+        {
+            _analyzerService = analyzerService;
+            _eventAggregator = eventAggregator;
+            ItsChannelObservationReports = new ObservableCollection<ChannelObservationReport>();
+            _analyzeStartedToken = eventAggregator.GetEvent<RalnoVan.Analyzer.AnalyzeStartedEvent>().Subscribe(args =>
+            {
+                ItsProgressFlag = true;
+                RaisePropertyChanged(nameof(ItsProgressFlag));
+            });
+            _analyzerService.ChannelObservationReportsAvailableEvent += OnReportsAvailable;
+        }
+
+        /// <summary>
+        /// The reports of the starred access points; none when nothing is starred.
+        /// </summary>
+        private void OnReportsAvailable(object sender, ObservationReportEventArgs args)
+        {
+            ItsChannelObservationReports = new ObservableCollection<ChannelObservationReport>(args.ItsReports);
+            ItsHasSelectedAccessPointsFlag = args.ItsReports.Count > 0;
+            ItsProgressFlag = false;
+            RaisePropertyChanged(string.Empty);
+        }
+
         public void Dispose()
         {
+            _analyzeStartedToken.Dispose();
+            _analyzerService.ChannelObservationReportsAvailableEvent -= OnReportsAvailable;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Threading;
@@ -77,8 +78,45 @@ namespace VisualizeModule.ViewModels
         /// <summary>
         /// Holds no subscription or cancellation source of its own yet.
         /// </summary>
+        private readonly SubscriptionToken[] _subscriptions;
+
+        [ImportingConstructor]
+        public FileDetailsViewModel(IEventAggregator eventAggregator, IPacketCollectionContainer packetCollectionContainer, IUnilyticsLogger unilyticsLogger)
+        {
+            _eventAggregator = eventAggregator;
+            _packetCollectionContainer = packetCollectionContainer;
+            _unilyticsLogger = unilyticsLogger;
+            _subscriptions = new[]
+            {
+                eventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => Show(_packetCollectionContainer.ItsPackets)),
+                eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => Show(new List<IPacketDescriptor>()))
+            };
+        }
+
+        /// <summary>
+        /// The loaded capture's file, channels, packets and time; nothing for no packets.
+        /// </summary>
+        private void Show(IReadOnlyList<IPacketDescriptor> packets)
+        {
+            var loaded = packets.Count > 0;
+            Func<long, DateTime> time = us => DateTime.UnixEpoch.AddTicks(us * 10).ToLocalTime();
+            ItsFilePath = loaded ? _packetCollectionContainer.ItsCaptureFilePath : null;
+            ItsFilename = loaded ? System.IO.Path.GetFileName(ItsFilePath) : null;
+            ItsFileType = loaded ? "pcap" : null;
+            ItsFormattedChannels = loaded ? string.Join(", ", packets.Select(packet => packet.ItsChannel).Distinct().OrderBy(channel => channel)) : null;
+            ItsFormattedInvalidPacketsPercentage = loaded ? (100.0 * packets.Count(packet => !packet.ItsValidFlag) / packets.Count).ToString("0.#") + " %" : null;
+            ItsFormattedPacketCount = loaded ? packets.Count.ToString("N0") : null;
+            ItsStartTime = loaded ? time(packets.Min(packet => packet.ItsTimestampInUs)).ToString("G") : null;
+            ItsTimeLength = loaded ? TimeSpan.FromTicks((packets.Max(packet => packet.ItsTimestampInUs) - packets.Min(packet => packet.ItsTimestampInUs)) * 10).ToString(@"hh\:mm\:ss\.fff") : null;
+            RaisePropertyChanged(string.Empty);
+        }
+
         public void Dispose()
         {
+            foreach (var subscription in _subscriptions)
+            {
+                subscription.Dispose();
+            }
         }
     }
 }

@@ -98,8 +98,38 @@ namespace VisualizeModule.ViewModels
         /// <summary>
         /// Holds no subscription or cancellation source of its own yet.
         /// </summary>
+        private readonly SubscriptionToken _packetsUpdatedToken;
+
+        [ImportingConstructor]
+        public NetworkListViewModel(AnalyzerService analyzerService, IEventAggregator eventAggregator, WiFiAccessPointContainer wiFiAccessPointContainer,
+            SelectedGroupTypeSynchronizer selectedGroupTypeSynchronizer, IUnilyticsLogger unilyticsLogger)
+        {
+            _analyzerService = analyzerService;
+            _eventAggregator = eventAggregator;
+            _wiFiAccessPointContainer = wiFiAccessPointContainer;
+            _selectedGroupTypeSynchronizer = selectedGroupTypeSynchronizer;
+            _unilyticsLogger = unilyticsLogger;
+            ItsSearchEventTimeDelay = new Duration(TimeSpan.FromMilliseconds(300));
+            ItsSearchCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(Search);
+            ItsApStarredCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(accessPoint =>
+                ((WiFiAccessPoint)accessPoint).ItsSelectedFlag = !((WiFiAccessPoint)accessPoint).ItsSelectedFlag);
+            _packetsUpdatedToken = eventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => Search());
+            Search();
+        }
+
+        /// <summary>
+        /// The loaded access points whose SSID or BSSID holds ItsSearchText, sorted.
+        /// </summary>
+        private void Search()
+        {
+            _lastWiFiSortedList = _wiFiAccessPointContainer.Search(ItsSearchText);
+            ItsFilteredAccessPointCollection = new ObservableCollection<WiFiAccessPoint>(_lastWiFiSortedList);
+            RaisePropertyChanged(nameof(ItsFilteredAccessPointCollection));
+        }
+
         public void Dispose()
         {
+            _packetsUpdatedToken.Dispose();
         }
     }
 }

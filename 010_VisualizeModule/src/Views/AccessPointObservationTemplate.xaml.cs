@@ -38,5 +38,10 @@ namespace VisualizeModule.Views
         #endregion
 
         #endregion Public Variables
+
+        public AccessPointObservationTemplate()
+        {
+            InitializeComponent();
+        }
     }
 }

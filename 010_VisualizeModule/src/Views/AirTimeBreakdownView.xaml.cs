@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Media;
 using System.Diagnostics.CodeAnalysis;
 using RalnoVan.ReportBuilder.Models;
 
@@ -36,5 +37,32 @@ namespace VisualizeModule.Views
         #endregion
 
         #endregion Public Variables
+
+        public AirTimeBreakdownView()
+        {
+            InitializeComponent();
+            DataContextChanged += (sender, args) => DrawPie();
+        }
+
+        /// <summary>
+        /// The selected networks' management, control and data shares and the other networks'
+        /// share as wedges of one pie.
+        /// </summary>
+        private void DrawPie()
+        {
+            PieChart.Children.Clear();
+            var data = DataContext as RalnoVan.Analyzer.Models.AirTimeBreakdownData;
+            if (data == null || !data.ItsPercentagesArePossibleFlag)
+            {
+                return;
+            }
+            var start = -90.0;
+            foreach (var (percent, color) in new[] { (data.ItsManagementPercent, Colors.SteelBlue), (data.ItsControlPercent, Colors.DarkOrange),
+                (data.ItsDataPercent, Colors.SeaGreen), (data.ItsOtherNetworksPercent, Colors.Gray) })
+            {
+                PieChart.Children.Add(new Pie { ItsRadius = 50, ItsStartAngle = start, ItsWedgeAngle = System.Math.Min(percent * 3.6, 359.99), Fill = new SolidColorBrush(color) });
+                start += percent * 3.6;
+            }
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace VisualizeModule.Views
     [Export(typeof(IWorkflowTabView))]
     [ViewSortHint("05")]
     [Export(typeof(AnalyzeDashboardView))]
-    public partial class AnalyzeDashboardView : IWorkflowTabView, IActiveAware
+    public partial class AnalyzeDashboardView : IWorkflowTabView, IActiveAware, IPartImportsSatisfiedNotification
     {
         #region Public Variables
 
@@ -38,6 +38,12 @@ namespace VisualizeModule.Views
         public AnalyzeDashboardView()
         {
             InitializeComponent();
+        }
+
+        public void OnImportsSatisfied()
+        {
+            _analyzeDashboardViewModel = _viewModel;
+            DataContext = _viewModel;
         }
 
         #region Private Variables

@@ -7,7 +7,7 @@ using VisualizeModule.ViewModels;
 namespace VisualizeModule.Views
 {
     [Export]
-    public partial class ChannelObservationsView : UserControl
+    public partial class ChannelObservationsView : UserControl, IPartImportsSatisfiedNotification
     {
         #region DependencyProperties
 
@@ -31,5 +31,15 @@ namespace VisualizeModule.Views
         #endregion
 
         #endregion Public Variables
+
+        public ChannelObservationsView()
+        {
+            InitializeComponent();
+        }
+
+        public void OnImportsSatisfied()
+        {
+            DataContext = ViewModel;
+        }
     }
 }

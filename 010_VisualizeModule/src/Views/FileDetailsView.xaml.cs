@@ -14,9 +14,19 @@ using Microsoft.Practices.Prism.Regions;
 namespace VisualizeModule.Views
 {
     [Export]
-    public partial class FileDetailsView : IReportControlsHost
+    public partial class FileDetailsView : IPartImportsSatisfiedNotification, IReportControlsHost
     {
         [Import]
         private FileDetailsViewModel ViewModel { set; get; }
+
+        public FileDetailsView()
+        {
+            InitializeComponent();
+        }
+
+        public void OnImportsSatisfied()
+        {
+            DataContext = ViewModel;
+        }
     }
 }

@@ -28,6 +28,11 @@ namespace VisualizeModule.Views
 
         #endregion
 
+        public override DataTemplate SelectTemplate(object item, DependencyObject container)
+        {
+            return item is ObservationTableReport ? ItsTableTemplate : ItsDefaultTemplate;
+        }
+
         #endregion Public Variables
     }
 }
