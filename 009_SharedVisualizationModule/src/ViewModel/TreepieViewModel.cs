@@ -107,8 +107,8 @@ namespace SharedVisualizationModule.ViewModel
         public bool ItsClearOldTreepiesInViewFlag { get; set; }
         public Arc ItsHighlightedArc { get; set; }
         /// <summary>
-        /// Selecting an arc of the last pie drills into it: the next pie splits its group by the
-        /// next kind.
+        /// Selecting an arc drills into it: the next pie splits its group by the next kind, in
+        /// place of the pies below the arc's.
         /// </summary>
         public Arc ItsSelectedArc
         {
@@ -116,11 +116,13 @@ namespace SharedVisualizationModule.ViewModel
             set
             {
                 var arc = value as GroupArc;
-                if (arc == null || ItsTreepies.Count == 0 || !ItsTreepies[ItsTreepies.Count - 1].ItsArcList.Contains(arc))
+                var level = ItsTreepies.FindIndex(treepie => treepie.ItsArcList.Contains(arc));
+                if (arc == null || level < 0)
                 {
                     return;
                 }
                 _itsSelectedArc = arc;
+                _itsPath.RemoveRange(level, _itsPath.Count - level);
                 _itsPath.Add(arc.ItsGroup);
                 _itsAtHomeFlag = false;
                 _itsTorchTransferedFlag = !_itsTorchTransferedFlag;

@@ -59,9 +59,6 @@ namespace VisualizeModule.ViewModels
 
     
 
-        /// <summary>
-        /// Holds no subscription or cancellation source of its own yet.
-        /// </summary>
         private readonly SubscriptionToken _analyzeStartedToken;
 
         [ImportingConstructor]

@@ -75,9 +75,6 @@ namespace VisualizeModule.ViewModels
         #endregion
     
 
-        /// <summary>
-        /// Holds no subscription or cancellation source of its own yet.
-        /// </summary>
         private readonly SubscriptionToken[] _subscriptions;
 
         [ImportingConstructor]

@@ -95,9 +95,6 @@ namespace VisualizeModule.ViewModels
         #endregion Private Variables
     
 
-        /// <summary>
-        /// Holds no subscription or cancellation source of its own yet.
-        /// </summary>
         private readonly SubscriptionToken _packetsUpdatedToken;
 
         [ImportingConstructor]

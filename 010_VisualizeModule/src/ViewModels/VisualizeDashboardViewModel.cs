@@ -73,9 +73,6 @@ namespace VisualizeModule.ViewModels
         #endregion
     
 
-        /// <summary>
-        /// Holds no subscription or cancellation source of its own yet.
-        /// </summary>
         private readonly SubscriptionToken[] _subscriptions;
 
         [ImportingConstructor]

@@ -80,9 +80,6 @@ namespace VisualizeModule.Views
             DataContext = _viewModel;
         }
 
-        /// <summary>
-        /// Holds no subscription or cancellation source of its own yet.
-        /// </summary>
         public void Dispose()
         {
         }
