@@ -24,12 +24,19 @@ namespace PacketModel.Services
         /// </summary>
         public static DateRange Of(IReadOnlyCollection<IPacketDescriptor> packets)
         {
-            Func<long, DateTime> time = us => DateTime.UnixEpoch.AddTicks(us * 10).ToLocalTime();
             return new DateRange
             {
-                ItsStart = time(packets.Count == 0 ? 0 : packets.Min(packet => packet.ItsTimestampInUs)),
-                ItsEnd = time(packets.Count == 0 ? 0 : packets.Max(packet => packet.ItsTimestampInUs))
+                ItsStart = TimeOf(packets.Count == 0 ? 0 : packets.Min(packet => packet.ItsTimestampInUs)),
+                ItsEnd = TimeOf(packets.Count == 0 ? 0 : packets.Max(packet => packet.ItsTimestampInUs))
             };
+        }
+
+        /// <summary>
+        /// A capture timestamp, in microseconds since 1970 UTC, as local time.
+        /// </summary>
+        public static DateTime TimeOf(long timestampInUs)
+        {
+            return DateTime.UnixEpoch.AddTicks(timestampInUs * 10).ToLocalTime();
         }
     }
 
@@ -221,6 +228,17 @@ namespace PacketModel
                 aliases[bssid.ToString()] = alias.Trim();
             }
             _settings.SetSetting(AP_ALIASES_SETTINGS_KEY, System.Text.Json.JsonSerializer.Serialize(aliases));
+        }
+
+        /// <summary>
+        /// A BSSID group shows its access point's alias in place of the BSSID, when it has one.
+        /// </summary>
+        public void ShowAlias(Services.PacketGroup group)
+        {
+            if (group.ItsGroupType == GroupType.Bssid)
+            {
+                group.ItsDisplayName = GetAlias(group.ItsPackets[0].ItsBssid) ?? group.ItsName;
+            }
         }
 
         private Dictionary<string, string> Aliases()

@@ -128,10 +128,7 @@ namespace SharedVisualizationModule.ViewModel
         {
             ItsSelectedGroupType = _selectedGroupTypeSynchronizer.ItsSelectedGroupType;
             var rows = PacketGroup.GroupBy(_packetsFilterService.ItsFilteredPackets, ItsSelectedGroupType, _accessPoints.ItsAccessPoints);
-            foreach (var row in rows.Where(row => row.ItsGroupType == GroupType.Bssid))
-            {
-                row.ItsDisplayName = _aliases.GetAlias(row.ItsPackets[0].ItsBssid) ?? row.ItsName;
-            }
+            rows.ForEach(_aliases.ShowAlias);
             var sortColumn = ItsSelectedGroupType == GroupType.Bssid ? _currentBssidSortColumn
                 : ItsSelectedGroupType == GroupType.Client ? _currentClientSortColumn : _currentSubframeSortColumn;
             ItsRows = sortColumn == null ? rows : PacketGroup.Sort(rows, sortColumn.SortMemberPath, sortColumn.SortDirection == ListSortDirection.Descending);

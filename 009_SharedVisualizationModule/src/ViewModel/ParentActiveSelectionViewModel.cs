@@ -59,9 +59,9 @@ namespace SharedVisualizationModule.ViewModel
             var packets = _packetsFilterService.ItsFilteredPackets;
             _presenceTimeRange = DateRange.Of(packets);
             ItsRootNodeViewModel = new RootNodeViewModel(_presenceTimeRange, packets.Any(packet => packet.ItsDataRateMbps == 0));
-            if (group != null && group.ItsGroupType == RalnoVan.WiFi.Enums.GroupType.Bssid)
+            if (group != null)
             {
-                group.ItsDisplayName = _aliases.GetAlias(group.ItsPackets[0].ItsBssid) ?? group.ItsName;
+                _aliases.ShowAlias(group);
             }
             ItsSelectedNodeViewModel = group == null ? null : new SelectedNodeViewModel(group, SelectAccessPoint);
             RaisePropertyChanged(string.Empty);

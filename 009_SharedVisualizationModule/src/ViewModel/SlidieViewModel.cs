@@ -117,8 +117,8 @@ namespace SharedVisualizationModule.ViewModel
             var buckets = _itsPacketBucketGenerator.Generate(packets, BUCKET_COUNT);
             _firstTimeUs = buckets.Count == 0 ? 0 : buckets[0].ItsStartTimeUs;
             _lastTimeUs = buckets.Count == 0 ? 0 : buckets[buckets.Count - 1].ItsStartTimeUs + buckets[buckets.Count - 1].ItsDurationUs;
-            var end = DateTime.UnixEpoch.AddTicks(_lastTimeUs * 10).ToLocalTime();
-            _itsAxesGenerator.GenerateTimeAxis(DateTime.UnixEpoch.AddTicks(_firstTimeUs * 10).ToLocalTime(), end, 600);
+            var end = DateRange.TimeOf(_lastTimeUs);
+            _itsAxesGenerator.GenerateTimeAxis(DateRange.TimeOf(_firstTimeUs), end, 600);
             _itsAxesGeneratorInitializedFlag = true;
             _itsFramesOverTimePresenter = new PacketTimeBucketPresenter(buckets, Infrastructure.Enums.TreepieTypeEnum.Packets, System.Windows.Media.Colors.SteelBlue);
             _itsBitsOverTimePresenter = new PacketTimeBucketPresenter(buckets, Infrastructure.Enums.TreepieTypeEnum.Bytes, System.Windows.Media.Colors.SeaGreen);

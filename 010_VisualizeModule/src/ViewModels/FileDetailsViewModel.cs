@@ -96,15 +96,15 @@ namespace VisualizeModule.ViewModels
         private void Show(IReadOnlyList<IPacketDescriptor> packets)
         {
             var loaded = packets.Count > 0;
-            Func<long, DateTime> time = us => DateTime.UnixEpoch.AddTicks(us * 10).ToLocalTime();
+            var range = PacketModel.Services.DateRange.Of(packets);
             ItsFilePath = loaded ? _packetCollectionContainer.ItsCaptureFilePath : null;
             ItsFilename = loaded ? System.IO.Path.GetFileName(ItsFilePath) : null;
             ItsFileType = loaded ? "pcap" : null;
             ItsFormattedChannels = loaded ? string.Join(", ", packets.Select(packet => packet.ItsChannel).Distinct().OrderBy(channel => channel)) : null;
             ItsFormattedInvalidPacketsPercentage = loaded ? (100.0 * packets.Count(packet => !packet.ItsValidFlag) / packets.Count).ToString("0.#") + " %" : null;
             ItsFormattedPacketCount = loaded ? packets.Count.ToString("N0") : null;
-            ItsStartTime = loaded ? time(packets.Min(packet => packet.ItsTimestampInUs)).ToString("G") : null;
-            ItsTimeLength = loaded ? TimeSpan.FromTicks((packets.Max(packet => packet.ItsTimestampInUs) - packets.Min(packet => packet.ItsTimestampInUs)) * 10).ToString(@"hh\:mm\:ss\.fff") : null;
+            ItsStartTime = loaded ? range.ItsStart.ToString("G") : null;
+            ItsTimeLength = loaded ? (range.ItsEnd - range.ItsStart).ToString(@"hh\:mm\:ss\.fff") : null;
             RaisePropertyChanged(string.Empty);
         }
 
