@@ -22,7 +22,7 @@ namespace RalnoVan.Tests
         /// Points the native stand-in at its adapters and source capture, as a device would be
         /// plugged in, and returns the source file's records.
         /// </summary>
-        internal static List<(byte[] Data, uint Length)> Plug(string adaptersVariable, string adapters, string captureVariable)
+        internal static List<(byte[] Data, uint Length, long Time)> Plug(string adaptersVariable, string adapters, string captureVariable)
         {
             var source = PacketEngineTests.TwoAccessPoints().Write(CaptureBuilder.TempPath(".pcap"));
             SetNativeEnvironment(adaptersVariable, adapters, 1);
@@ -30,25 +30,25 @@ namespace RalnoVan.Tests
             return ReadPcap(source).Records;
         }
 
-        internal static (uint LinkType, List<(byte[] Data, uint Length)> Records) ReadPcap(string path)
+        internal static (uint LinkType, List<(byte[] Data, uint Length, long Time)> Records) ReadPcap(string path)
         {
             using (var reader = new BinaryReader(File.OpenRead(path)))
             {
                 reader.ReadBytes(20);
                 var linkType = reader.ReadUInt32();
-                var records = new List<(byte[], uint)>();
+                var records = new List<(byte[], uint, long)>();
                 while (reader.BaseStream.Position < reader.BaseStream.Length)
                 {
-                    reader.ReadBytes(8);
+                    var time = reader.ReadUInt32() * 1000000L + reader.ReadUInt32();
                     var captured = reader.ReadInt32();
                     var original = reader.ReadUInt32();
-                    records.Add((reader.ReadBytes(captured), original));
+                    records.Add((reader.ReadBytes(captured), original, time));
                 }
                 return (linkType, records);
             }
         }
 
-        private static (LivePacketCounter, AirpcapCaptureHandler, List<(byte[] Data, uint Length)>) Capture(bool trim)
+        private static (LivePacketCounter, AirpcapCaptureHandler, List<(byte[] Data, uint Length, long Time)>) Capture(bool trim)
         {
             var source = Plug("AIRPCAP_STUB_ADAPTERS",
                 @"\\.\airpcap_any,Any,00:00:00:00:00:00,1;\\.\airpcap00,AirPcap Nx,00:11:22:33:44:55,1 6 11 36", "AIRPCAP_STUB_CAPTURE");

@@ -101,6 +101,8 @@ namespace RalnoVan.Tests
                 Thread.Sleep(10);
             }
 
+            Assert.Equal(source.Select(r => r.Data), AirpcapCaptureTests.ReadPcap(path).Records.Select(r => r.Data));
+
             viewModel.ItsStopCommand.Execute(null);
             Assert.True(viewModel.ItsStopEnabledFlag);
             Assert.Single(published);

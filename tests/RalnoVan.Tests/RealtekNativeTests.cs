@@ -81,7 +81,9 @@ namespace RalnoVan.Tests
             handler.StopCapture();
 
             Assert.False(handler.ItsCaptureActiveFlag);
-            Assert.Equal(source.Select(r => r.Data), AirpcapCaptureTests.ReadPcap(handler.ItsCaptureFileName).Records.Select(r => r.Data));
+            var written = AirpcapCaptureTests.ReadPcap(handler.ItsCaptureFileName).Records;
+            Assert.Equal(source.Select(r => r.Data), written.Select(r => r.Data));
+            Assert.Equal(source.Select(r => r.Time), written.Select(r => r.Time));
             Assert.Equal(source.Count, counter.ItsCapturedPacketCount);
         }
     }

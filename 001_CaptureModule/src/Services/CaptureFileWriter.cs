@@ -5,7 +5,8 @@ namespace CaptureModule.Services
 {
     /// <summary>
     /// A new pcap capture file in a capture directory, written through frame by frame, so that its
-    /// size on disk grows while the capture runs. Both capture handlers write through it.
+    /// size on disk grows while the capture runs and it can be read meanwhile. Both capture handlers
+    /// write through it.
     /// </summary>
     public sealed class CaptureFileWriter : IDisposable
     {
@@ -15,7 +16,7 @@ namespace CaptureModule.Services
         {
             Directory.CreateDirectory(captureDirectory);
             ItsFileName = Path.Combine(captureDirectory, "capture_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".pcap");
-            itsWriter = new BinaryWriter(File.Create(ItsFileName));
+            itsWriter = new BinaryWriter(new FileStream(ItsFileName, FileMode.Create, FileAccess.Write, FileShare.Read));
             itsWriter.Write(0xA1B2C3D4u);
             itsWriter.Write((ushort)2);
             itsWriter.Write((ushort)4);

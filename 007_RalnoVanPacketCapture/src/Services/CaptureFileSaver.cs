@@ -26,6 +26,7 @@ namespace RalnoVan.PacketCapture.Services
         private readonly IEventAggregator _eventAggregator;
         private string _captureFilePath;
         private bool _handledFlag;
+        private string _savedFilePath;
 
         private bool ItsTemporaryFileActiveFlag { get; set; }
     
@@ -59,16 +60,41 @@ namespace RalnoVan.PacketCapture.Services
                 {
                     return false;
                 }
-                File.Copy(_captureFilePath, dialog.FileName, true);
-                _eventAggregator.GetEvent<CaptureFileSavedEvent>().Publish(dialog.FileName);
+                _savedFilePath = dialog.FileName;
             }
             _handledFlag = true;
             return true;
         }
 
+        /// <summary>
+        /// Closing stops no capture: a capture file that the user saves holds what is written by then.
+        /// </summary>
         public bool CanApplicationClose()
         {
-            return CanContinueWithCaptureDestroyingOperation();
+            if (!CanContinueWithCaptureDestroyingOperation())
+            {
+                return false;
+            }
+            SaveCaptureFile();
+            return true;
+        }
+
+        /// <summary>
+        /// Copies the capture file where the user chose, reading it as the handler may still write it.
+        /// </summary>
+        private void SaveCaptureFile()
+        {
+            if (_savedFilePath == null)
+            {
+                return;
+            }
+            using (var source = new FileStream(_captureFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var target = File.Create(_savedFilePath))
+            {
+                source.CopyTo(target);
+            }
+            _eventAggregator.GetEvent<CaptureFileSavedEvent>().Publish(_savedFilePath);
+            _savedFilePath = null;
         }
 
         public void ReleaseResponsibilityForSavingCurrentCaptureFile()
@@ -80,6 +106,7 @@ namespace RalnoVan.PacketCapture.Services
         public void NotifyThatPacketCaptureWasStopped()
         {
             _temporaryFile = true;
+            SaveCaptureFile();
         }
 
         public void NotifyThatPacketCaptureWasStarted(string filename)

@@ -268,8 +268,7 @@ namespace RalnoVan.PacketCapture.ViewModels
         private void OnCaptureStopped(string captureFilePath)
         {
             ItsStopEnabledFlag = false;
-            ItsConfigurationAvailableFlag = ItsDeviceDetectedFlag;
-            RaiseAllPropertiesChanged();
+            ListDevices();
         }
 
         private void OnFileSaved(string savedFilePath)

@@ -27,6 +27,11 @@ namespace RalnoVan.Realtek {
 		bool SetBufferSize(int bufferSize = 4 * 1024 * 1024);
 		byte[] Read();
 
+		/// <summary>
+		/// The capture time, in microseconds since 1970, of the frame Read returned last.
+		/// </summary>
+		long ItsReadFrameTime { get; }
+
 		bool StartMonitorMode();
 		bool StopMonitorMode();
 	}

@@ -133,8 +133,7 @@ namespace RalnoVan.Realtek {
 					Thread.Sleep(10);
 					continue;
 				}
-				var now = (DateTime.UtcNow - DateTime.UnixEpoch).Ticks / 10;
-				_captureWriter.Write(now, frame, (uint)frame.Length, ItsTrimDataPacketsFlag);
+				_captureWriter.Write(_realtekNative.ItsReadFrameTime, frame, (uint)frame.Length, ItsTrimDataPacketsFlag);
 				_packetCounter.Count();
 			}
 		}

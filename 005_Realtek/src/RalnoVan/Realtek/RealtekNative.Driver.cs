@@ -23,6 +23,7 @@ namespace RalnoVan.Realtek {
 		const short SetBufferSizeBase = 0x0a38;
 
 		public bool OpenDriver() {
+			_driverHandle?.Dispose();
 			_driverHandle = CreateFile(DriverDeviceName, GENERIC_READ | GENERIC_WRITE, 0, IntPtr.Zero, OPEN_EXISTING, 0, IntPtr.Zero);
 			return _driverHandle.DangerousGetHandle().ToInt64() != INVALID_HANDLE && !_driverHandle.IsInvalid;
 		}
@@ -97,6 +98,7 @@ namespace RalnoVan.Realtek {
 			}
 			var header = _buffer + (int)_currentReadStartIndex;
 			var length = (uint)Marshal.ReadInt32(header);
+			ItsReadFrameTime = Marshal.ReadInt64(header + 4);
 			length = Math.Min(length, _currentReadSize - PacketHeaderSize);
 			var frame = new byte[length];
 			Marshal.Copy(header + (int)PacketHeaderSize, frame, 0, (int)length);
@@ -104,6 +106,8 @@ namespace RalnoVan.Realtek {
 			_currentReadSize -= PacketHeaderSize + length;
 			return frame;
 		}
+
+		public long ItsReadFrameTime { get; private set; }
 
 		public bool StartMonitorMode() {
 			return Control(EnableCaptureBase, 1, null);
