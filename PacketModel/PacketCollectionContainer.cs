@@ -117,6 +117,8 @@ namespace PacketModel
                 ItsBssid = bssid,
                 ItsTransmitterAddress = packet.ItsMacAddress2,
                 ItsReceiverAddress = packet.ItsMacAddress1,
+                ItsThirdAddress = packet.ItsMacAddress3,
+                ItsFourthAddress = packet.ItsMacAddress4,
                 ItsRssi = packet.ItsRssi,
                 ItsDataRateMbps = packet.ItsDataRateMbps,
                 ItsTimestampInUs = packet.ItsTimestampInUs,

@@ -93,11 +93,16 @@ namespace PacketModel.Services
         public string ItsDisplayName { get; set; }
         public int ItsPacketCount => ItsPackets.Count;
         public string ItsSsid => ItsAccessPoint?.ItsSsid;
-        public string ItsAccessPointName => ItsAccessPoint?.ItsBssid.ToString();
+        public string ItsAccessPointName => ItsAccessPointAlias ?? ItsAccessPoint?.ItsBssid.ToString();
+
+        /// <summary>
+        /// The alias of the group's access point, shown in place of its BSSID; null when it has none.
+        /// </summary>
+        public string ItsAccessPointAlias { get; set; }
         public List<IPacketDescriptor> ItsPackets { get; private set; }
 
         /// <summary>
-        /// The access point of a BSSID, or of a client's first packet; null when none was seen.
+        /// The access point of a BSSID, or the one whose clients hold a client; null when none was seen.
         /// </summary>
         public WiFiAccessPoint ItsAccessPoint { get; private set; }
 
@@ -126,6 +131,8 @@ namespace PacketModel.Services
         {
             var byBssid = accessPoints.ToDictionary(accessPoint => accessPoint.ItsBssid.ItsValue);
             Func<long, WiFiAccessPoint> accessPointOf = bssid => byBssid.TryGetValue(bssid, out var accessPoint) ? accessPoint : null;
+            var clientAccessPoints = byBssid.Values.SelectMany(accessPoint => accessPoint.ItsClients)
+                .GroupBy(client => client.ItsMacAddress.ToString()).ToDictionary(clients => clients.Key, clients => clients.First().ItsAccessPoint);
             Func<IPacketDescriptor, string> name;
             switch (groupType)
             {
@@ -133,7 +140,7 @@ namespace PacketModel.Services
                     name = packet => new MacAddress(packet.ItsBssid).ToString();
                     break;
                 case GroupType.Client:
-                    name = packet => new MacAddress(ClientOf(packet)).ToString();
+                    name = packet => ClientOf(packet, byBssid);
                     break;
                 case GroupType.Essid:
                     name = packet => accessPointOf(packet.ItsBssid)?.ItsSsid ?? "(unknown)";
@@ -151,7 +158,8 @@ namespace PacketModel.Services
                 ItsName = group.Key,
                 ItsDisplayName = group.Key,
                 ItsPackets = group.ToList(),
-                ItsAccessPoint = groupType == GroupType.Bssid || groupType == GroupType.Client ? accessPointOf(group.First().ItsBssid) : null
+                ItsAccessPoint = groupType == GroupType.Bssid ? accessPointOf(group.First().ItsBssid)
+                    : groupType == GroupType.Client && clientAccessPoints.TryGetValue(group.Key, out var owner) ? owner : null
             }).OrderByDescending(group => group.ItsPackets.Count).ThenBy(group => group.ItsName).ToList();
         }
 
@@ -165,11 +173,36 @@ namespace PacketModel.Services
         }
 
         /// <summary>
-        /// The station of a frame: its sender, unless that is the BSSID or missing.
+        /// The splits of the drilled pies: the packets by the group type, then each group of the
+        /// path, as the packets now hold it, by its next group type. The path ends before a group
+        /// that the packets no longer hold.
         /// </summary>
-        private static long ClientOf(IPacketDescriptor packet)
+        public static List<List<PacketGroup>> Drill(IEnumerable<IPacketDescriptor> packets, GroupType groupType, List<PacketGroup> path, IEnumerable<WiFiAccessPoint> accessPoints)
         {
-            return packet.ItsTransmitterAddress != packet.ItsBssid && packet.ItsTransmitterAddress != 0 ? packet.ItsTransmitterAddress : packet.ItsReceiverAddress;
+            var levels = new List<List<PacketGroup>> { GroupBy(packets, groupType, accessPoints) };
+            for (var level = 0; level < path.Count; level++)
+            {
+                var group = levels[level].FirstOrDefault(candidate => candidate.ItsName == path[level].ItsName);
+                if (group == null)
+                {
+                    path.RemoveRange(level, path.Count - level);
+                    break;
+                }
+                path[level] = group;
+                levels.Add(GroupBy(group.ItsPackets, group.ItsNextGroupType, accessPoints));
+            }
+            return levels;
+        }
+
+        /// <summary>
+        /// The station of a frame: its sender, else its receiver, that is neither an access point
+        /// of the capture nor a group address; "(no client)" when neither is.
+        /// </summary>
+        private static string ClientOf(IPacketDescriptor packet, Dictionary<long, WiFiAccessPoint> accessPoints)
+        {
+            var client = new[] { packet.ItsTransmitterAddress, packet.ItsReceiverAddress }
+                .FirstOrDefault(address => address != 0 && (address & 0x01) == 0 && !accessPoints.ContainsKey(address));
+            return client == 0 ? "(no client)" : new MacAddress(client).ToString();
         }
     }
 }
@@ -231,7 +264,8 @@ namespace PacketModel
         }
 
         /// <summary>
-        /// A BSSID group shows its access point's alias in place of the BSSID, when it has one.
+        /// A group shows its access point's alias in place of the access point's BSSID, and a BSSID
+        /// group in place of its name, when it has one.
         /// </summary>
         public void ShowAlias(Services.PacketGroup group)
         {
@@ -239,6 +273,7 @@ namespace PacketModel
             {
                 group.ItsDisplayName = GetAlias(group.ItsPackets[0].ItsBssid) ?? group.ItsName;
             }
+            group.ItsAccessPointAlias = group.ItsAccessPoint == null ? null : GetAlias(group.ItsAccessPoint.ItsBssid.ItsValue);
         }
 
         private Dictionary<string, string> Aliases()

@@ -21,6 +21,8 @@ namespace ParserLibInterface
         long ItsBssid { get; }
         long ItsTransmitterAddress { get; }
         long ItsReceiverAddress { get; }
+        long ItsThirdAddress { get; }
+        long ItsFourthAddress { get; }
 
         int ItsRssi { get; }
         float ItsDataRateMbps { get; }
@@ -49,6 +51,8 @@ namespace PacketData.Model
         public long ItsBssid { get; set; }
         public long ItsTransmitterAddress { get; set; }
         public long ItsReceiverAddress { get; set; }
+        public long ItsThirdAddress { get; set; }
+        public long ItsFourthAddress { get; set; }
         public int ItsRssi { get; set; }
         public float ItsDataRateMbps { get; set; }
         public long ItsTimestampInUs { get; set; }

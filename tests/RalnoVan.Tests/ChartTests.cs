@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Infrastructure.Enums;
+using Infrastructure.Services;
 using PacketModel;
 using PacketModel.Interfaces;
 using PacketModel.Services;
@@ -38,6 +39,37 @@ namespace RalnoVan.Tests
             Assert.Equal(GroupType.Bssid, essids[1].ItsNextGroupType);
             Assert.Equal(new[] { "00:11:22:33:44:06" }, sixClients.Select(group => group.ItsName));
             Assert.Equal(GroupType.Client, sixClients[0].ItsNextGroupType);
+        }
+
+        [Fact]
+        public async Task ADrilledPieSplitsTheFilteredPacketsOfItsGroupAndEndsWhereTheGroupHasNone()
+        {
+            using var container = await FilterTests.Load();
+            var filters = container.GetExportedValue<Filters.Interfaces.IPacketsFilterService>();
+            var accessPoints = container.GetExportedValue<WiFiAccessPointContainer>().ItsAccessPoints;
+            var path = PacketGroup.GroupBy(filters.ItsFilteredPackets, GroupType.Bssid, accessPoints).Where(group => group.ItsName == "00:11:22:33:44:01").ToList();
+            Assert.Equal(2, path[0].ItsPacketCount);
+
+            filters.ApplyFrameTypes(Enum.GetValues<IEEE80211FrameTypeEnumeration>().Where(type => type != IEEE80211FrameTypeEnumeration.Beacon));
+            var levels = PacketGroup.Drill(filters.ItsFilteredPackets, GroupType.Bssid, path, accessPoints);
+            Assert.Equal(1, path[0].ItsPacketCount);
+            Assert.Equal(new[] { 1 }, levels[1].Select(group => group.ItsPacketCount));
+
+            filters.ApplyFilter(new object(), Filters.Models.FilterElementType.Channel, true, "6");
+            Assert.Single(PacketGroup.Drill(filters.ItsFilteredPackets, GroupType.Bssid, path, accessPoints));
+            Assert.Empty(path);
+        }
+
+        [Fact]
+        public async Task AClientRowHoldsTheFramesOfItsClientUnderTheAccessPointWhoseClientItIs()
+        {
+            using var container = await FilterTests.Load(FilterTests.ClientCapture());
+            var packets = container.GetExportedValue<IPacketCollectionContainer>().ItsPackets;
+            var accessPoints = container.GetExportedValue<WiFiAccessPointContainer>().ItsAccessPoints;
+
+            var clients = PacketGroup.GroupBy(packets, GroupType.Client, accessPoints);
+            Assert.Equal(new[] { ("00:11:22:33:44:20", 4), ("(no client)", 2) }, clients.Select(row => (row.ItsName, row.ItsPacketCount)));
+            Assert.Equal(new[] { "One", null }, clients.Select(row => row.ItsSsid));
         }
 
         [Fact]

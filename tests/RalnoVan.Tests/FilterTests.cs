@@ -25,25 +25,45 @@ namespace RalnoVan.Tests
         private static readonly long ApOne = CaptureBuilder.Mac(1);
         private static readonly long ApSix = CaptureBuilder.Mac(6);
         private static readonly long Client = CaptureBuilder.Mac(0x20);
+        private static readonly long WiredHost = CaptureBuilder.Mac(0x30);
 
         /// <summary>
         /// Composes the packet model and the filters as the program does, and loads a capture of
         /// six frames: 0 and 1 beacons on channels 1 and 6, 2 data on 1, 3 data on 6 at 1 Mbps and
         /// -80 dBm, 4 data with a bad FCS, 5 an ACK on channel 1.
         /// </summary>
-        internal static async Task<CompositionContainer> Load(params Type[] parts)
+        internal static Task<CompositionContainer> Load(params Type[] parts)
         {
-            var container = new CompositionContainer(new TypeCatalog(parts.Concat(new[] { typeof(PacketsFilterService),
-                typeof(PacketCollectionContainer), typeof(PacketCollector), typeof(PacketRetriever), typeof(WiFiAccessPointContainer),
-                typeof(EventAggregator), typeof(FilterTabsViewModel), typeof(PrimaryFiltersViewModel), typeof(WorkflowStatusProvider),
-                typeof(UnilyticsLogger.UnilyticsLogger), typeof(SelectedGroupTypeSynchronizer), typeof(PacketCaptureSettingsAccessor) })));
-            var capture = new CaptureBuilder()
+            return Load(new CaptureBuilder()
                 .Beacon(ApOne, "One", 1)
                 .Beacon(ApSix, "Six", 6)
                 .Data(ApOne, Client, ApOne, toDs: true, channel: 1)
                 .Frame(0x08, 0x01, ApSix, Client, ApSix, new byte[100], 6, rate: 2, rssi: -80)
                 .Data(ApOne, Client, ApOne, toDs: true, channel: 1, radioFlags: CaptureBuilder.BadFcs)
-                .Frame(0xD4, 0x00, Client, 0, 0, new byte[0], 1);
+                .Frame(0xD4, 0x00, Client, 0, 0, new byte[0], 1), parts);
+        }
+
+        /// <summary>
+        /// A client of access point One on channel 1: 0 a beacon, 1 the client's RTS, 2 to a wired
+        /// host, 3 from it, 4 an ACK to the access point, 5 to the broadcast address.
+        /// </summary>
+        internal static CaptureBuilder ClientCapture()
+        {
+            return new CaptureBuilder()
+                .Beacon(ApOne, "One", 1)
+                .Frame(0xB4, 0x00, ApOne, Client, 0, new byte[0], 1)
+                .Data(ApOne, Client, WiredHost, toDs: true, channel: 1)
+                .Data(Client, ApOne, WiredHost, toDs: false, channel: 1)
+                .Frame(0xD4, 0x00, ApOne, 0, 0, new byte[0], 1)
+                .Data(ApOne, Client, -1L, toDs: true, channel: 1);
+        }
+
+        internal static async Task<CompositionContainer> Load(CaptureBuilder capture, params Type[] parts)
+        {
+            var container = new CompositionContainer(new TypeCatalog(parts.Concat(new[] { typeof(PacketsFilterService),
+                typeof(PacketCollectionContainer), typeof(PacketCollector), typeof(PacketRetriever), typeof(WiFiAccessPointContainer),
+                typeof(EventAggregator), typeof(FilterTabsViewModel), typeof(PrimaryFiltersViewModel), typeof(WorkflowStatusProvider),
+                typeof(UnilyticsLogger.UnilyticsLogger), typeof(SelectedGroupTypeSynchronizer), typeof(PacketCaptureSettingsAccessor) })));
             container.GetExportedValue<PrimaryFiltersViewModel>();
             foreach (var part in parts)
             {
@@ -99,6 +119,19 @@ namespace RalnoVan.Tests
             container.GetExportedValue<IEventAggregator>().GetEvent<ClearAllDataEvent>().Publish(EventArgs.Empty);
             container.GetExportedValue<IEventAggregator>().GetEvent<PacketsUpdatedEvent>().Publish(EventArgs.Empty);
             Assert.Equal(new ulong[] { 0, 1, 2, 3, 4, 5 }, Passing(filters));
+        }
+
+        [Fact]
+        public async Task TheMacAddressFilterKeepsPacketsThatHoldTheAddressInAnyPlace()
+        {
+            using var container = await Load(ClientCapture());
+            var filters = container.GetExportedValue<IPacketsFilterService>();
+
+            filters.ApplyFilter(new object(), FilterElementType.MacAddress, true, "00:11:22:33:44:30");
+            Assert.Equal(new ulong[] { 2, 3 }, Passing(filters));
+            container.GetExportedValue<IEventAggregator>().GetEvent<ClearAllDataEvent>().Publish(EventArgs.Empty);
+            filters.ApplyFilter(new object(), FilterElementType.MacAddress, true, "FF:FF:FF:FF:FF:FF");
+            Assert.Equal(new ulong[] { 0, 5 }, Passing(filters));
         }
 
         [Fact]

@@ -164,7 +164,8 @@ namespace Filters.Services
 					return channels.Contains(-1) ? null : (Func<IPacketDescriptor, bool>)(packet => channels.Contains((int)packet.ItsChannel));
 				case FilterElementType.MacAddress:
 					return MacAddress.TryParse(query, out address)
-						? packet => packet.ItsBssid == address || packet.ItsTransmitterAddress == address || packet.ItsReceiverAddress == address
+						? packet => packet.ItsReceiverAddress == address || packet.ItsTransmitterAddress == address
+							|| packet.ItsThirdAddress == address || packet.ItsFourthAddress == address
 						: (Func<IPacketDescriptor, bool>)null;
 				case FilterElementType.SsidOrVendor:
 					var bssids = new HashSet<long>(itsAccessPoints.ItsAccessPoints

@@ -35,8 +35,8 @@ namespace Filters.ViewModels
 
 		public bool ItsDropDownEnabled
 		{
-			get;
-			set;
+			get { return itsDropDownEnabled; }
+			set { SetPropertyAndNotify(nameof(ItsDropDownEnabled), ref itsDropDownEnabled, value); }
 		}
 
 		/// <summary>
@@ -50,8 +50,8 @@ namespace Filters.ViewModels
 
 		public ObservableCollection<SelectableItem> ItsDropDownList
 		{
-			get;
-			set;
+			get { return itsDropDownList; }
+			set { SetPropertyAndNotify(nameof(ItsDropDownList), ref itsDropDownList, value); }
 		}
 	}
 }

@@ -32,6 +32,7 @@ namespace SharedVisualizationModule.View
         {
             var grid = new DataGrid { AutoGenerateColumns = false, IsReadOnly = true };
             grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(nameof(viewModel.ItsRows)) { Source = viewModel });
+            grid.SetBinding(Selector.SelectedIndexProperty, new Binding(nameof(viewModel.ItsSelectedIndex)) { Source = viewModel });
             var columns = withAccessPoint
                 ? new[] { "Name", "ItsDisplayName", "SSID", "ItsSsid", "Access point", "ItsAccessPointName" }
                 : new[] { "Name", "ItsDisplayName" };

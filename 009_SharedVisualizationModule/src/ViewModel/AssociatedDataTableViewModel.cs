@@ -57,6 +57,9 @@ namespace SharedVisualizationModule.ViewModel
         private int _selectedIndex;
         private SubscriptionToken _selectedNodeViewModelChangedSub;
         private SubscriptionToken _selectionTabUpdatedSub;
+        private SubscriptionToken _filtersChangedSub;
+        private SubscriptionToken _groupTypeChangedSub;
+        private SubscriptionToken _clearAllDataSub;
         /// <summary>
         /// Two separate token sources, so one background job can be cancelled without the other.
         /// </summary>
@@ -118,9 +121,10 @@ namespace SharedVisualizationModule.ViewModel
             ItsMouseDoubleClickCommandHandler = new DelegateCommand<object>(Select);
             ItsSortOrderChangedCommandHandler = new DelegateCommand<object>(column => Sort((DataGridColumn)column));
             ItsEditAliasCommandHandler = new DelegateCommand<object>(row => EditAlias((PacketGroup)row));
-            _selectedNodeViewModelChangedSub = eventAggregator.GetEvent<FiltersChangedEvent>().Subscribe(args => Rebuild());
-            _requestOpenSelectedAPActiveDetailsViewSub = eventAggregator.GetEvent<GroupTypeChangedEvent>().Subscribe(args => Rebuild());
-            _requestOpenSelectedClientActiveDetailsViewSub = eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => Rebuild());
+            _selectedNodeViewModelChangedSub = eventAggregator.GetEvent<NodeSelectedEvent>().Subscribe(OnNodeSelected);
+            _filtersChangedSub = eventAggregator.GetEvent<FiltersChangedEvent>().Subscribe(args => Rebuild());
+            _groupTypeChangedSub = eventAggregator.GetEvent<GroupTypeChangedEvent>().Subscribe(args => Rebuild());
+            _clearAllDataSub = eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => Rebuild());
             Rebuild();
         }
 
@@ -131,8 +135,24 @@ namespace SharedVisualizationModule.ViewModel
             rows.ForEach(_aliases.ShowAlias);
             var sortColumn = ItsSelectedGroupType == GroupType.Bssid ? _currentBssidSortColumn
                 : ItsSelectedGroupType == GroupType.Client ? _currentClientSortColumn : _currentSubframeSortColumn;
-            ItsRows = sortColumn == null ? rows : PacketGroup.Sort(rows, sortColumn.SortMemberPath, sortColumn.SortDirection == ListSortDirection.Descending);
+            var sortDirection = ItsSelectedGroupType == GroupType.Bssid ? _currentBssidSortDirection
+                : ItsSelectedGroupType == GroupType.Client ? _currentClientSortDirection : _currentSubframeSortDirection;
+            ItsRows = sortColumn == null ? rows : PacketGroup.Sort(rows, sortColumn.SortMemberPath, sortDirection == ListSortDirection.Descending);
+            ItsSelectedIndex = -1;
             RaisePropertyChanged(string.Empty);
+            if (sortColumn != null)
+            {
+                sortColumn.SortDirection = sortDirection;
+            }
+        }
+
+        /// <summary>
+        /// A node of the table's group type, picked in the pies or the table, selects its row.
+        /// </summary>
+        private void OnNodeSelected(PacketGroup group)
+        {
+            ItsSelectedIndex = group.ItsGroupType == ItsSelectedGroupType ? ItsRows.FindIndex(row => row.ItsName == group.ItsName) : -1;
+            RaisePropertyChanged(nameof(ItsSelectedIndex));
         }
 
         /// <summary>
@@ -155,8 +175,8 @@ namespace SharedVisualizationModule.ViewModel
             var bssid = ItsSelectedGroupType == GroupType.Bssid;
             var client = ItsSelectedGroupType == GroupType.Client;
             var current = bssid ? _currentBssidSortColumn : client ? _currentClientSortColumn : _currentSubframeSortColumn;
-            var direction = current == column && column.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
-            column.SortDirection = direction;
+            var currentDirection = bssid ? _currentBssidSortDirection : client ? _currentClientSortDirection : _currentSubframeSortDirection;
+            var direction = current == column && currentDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
             if (bssid)
             {
                 _lastBssidSortColumn = _currentBssidSortColumn;

@@ -48,6 +48,7 @@ namespace SharedVisualizationModule.ViewModel
             _aliases = aliases;
             _dateChangedSub = eventAggregator.GetEvent<FiltersChangedEvent>().Subscribe(args => Show(null));
             _selectionTabUpdatedSub = eventAggregator.GetEvent<NodeSelectedEvent>().Subscribe(Show);
+            eventAggregator.GetEvent<GroupTypeChangedEvent>().Subscribe(args => Show(null));
             Show(null);
         }
 

@@ -204,18 +204,15 @@ namespace SharedVisualizationModule.ViewModel
 
         /// <summary>
         /// The top pie of the packets that pass the filters, grouped by the selected group type,
-        /// then one pie per group drilled into.
+        /// then one pie per group drilled into, of its packets that pass them.
         /// </summary>
         private void Rebuild()
         {
             var packets = (IEnumerable<ParserLibInterface.IPacketDescriptor>)_itsPacketsFilterService.ItsFilteredPackets;
             var groupType = _selectedGroupTypeSynchronizer.ItsSelectedGroupType;
-            var treepies = new List<TreepieBaseViewModel> { Treepie("All", PacketGroup.GroupBy(packets, groupType, _itsAccessPoints.ItsAccessPoints)) };
-            foreach (var group in _itsPath)
-            {
-                treepies.Add(Treepie(group.ItsName, PacketGroup.GroupBy(group.ItsPackets, group.ItsNextGroupType, _itsAccessPoints.ItsAccessPoints)));
-            }
-            ItsTreepies = treepies;
+            var levels = PacketGroup.Drill(packets, groupType, _itsPath, _itsAccessPoints.ItsAccessPoints);
+            ItsTreepies = levels.Select((groups, level) => Treepie(level == 0 ? "All" : _itsPath[level - 1].ItsName, groups)).ToList();
+            _itsAtHomeFlag = _itsPath.Count == 0;
             ItsSplashTextVisibilityFlag = _itsPacketCollectionContainer.ItsPackets.Count == 0;
             RaisePropertyChanged(string.Empty);
         }

@@ -63,6 +63,9 @@ namespace SharedVisualizationModule.ViewModel
             _requestOpenSelectedClientActiveDetailsViewSub?.Dispose();
             _selectedNodeViewModelChangedSub?.Dispose();
             _selectionTabUpdatedSub?.Dispose();
+            _filtersChangedSub?.Dispose();
+            _groupTypeChangedSub?.Dispose();
+            _clearAllDataSub?.Dispose();
             _syncTokenSource?.Cancel();
             _syncTokenSource?.Dispose();
             _tcs?.Cancel();
