@@ -49,9 +49,9 @@ namespace PacketModel
         public async Task LoadAsync(string captureFilePath)
         {
             ItsCaptureFilePath = captureFilePath;
-            _eventAggregator.GetEvent<ClearAllDataEvent>().Publish(EventArgs.Empty);
             _packets = new List<IPacketDescriptor>();
             _accessPoints.ItsAccessPoints.Clear();
+            _eventAggregator.GetEvent<ClearAllDataEvent>().Publish(EventArgs.Empty);
 
             DeleteDatabase();
             var databasePath = _databasePath = Path.Combine(Path.GetTempPath(), Path.GetFileName(captureFilePath) + "." + Guid.NewGuid().ToString("N") + ".db");

@@ -79,6 +79,11 @@ namespace VisualizeModule
         private readonly SubscriptionToken _captureStoppedToken;
 
         /// <summary>
+        /// One load at a time: a capture stopped during a load is loaded after it.
+        /// </summary>
+        private readonly System.Threading.SemaphoreSlim _loading = new System.Threading.SemaphoreSlim(1);
+
+        /// <summary>
         /// A stopped capture's file is loaded into the packet model.
         /// </summary>
         [ImportingConstructor]
@@ -96,6 +101,7 @@ namespace VisualizeModule
         /// </summary>
         private async void OnCaptureStopped(string captureFilePath)
         {
+            await _loading.WaitAsync();
             _resamplingFileStarting = true;
             try
             {
@@ -108,6 +114,7 @@ namespace VisualizeModule
                 _visualizeDashboardViewModel.ItsLoadErrorMessage = "The capture file could not be read: " + exception.Message;
             }
             _resamplingFileStarting = false;
+            _loading.Release();
         }
 
         /// <summary>
@@ -124,6 +131,7 @@ namespace VisualizeModule
             _regionManager.AddToRegion(VisualizeDashboardRegionNames.VisualizeRingInfoRegion, _sharedViewsLoader.ItsActiveSelectionView);
             _regionManager.AddToRegion(VisualizeDashboardRegionNames.VisualizeDataTableRegion, _sharedViewsLoader.ItsAssociatedDataTableView);
             _regionManager.AddToRegion(AnalyzeDashboardRegionNames.AnalyzeFileInfoRegion, _fileDetailsView);
+            _regionManager.AddToRegion(AnalyzeDashboardRegionNames.AnalyzeProgressViewRegion, new global::Infrastructure.Views.ProgressView());
             _regionManager.AddToRegion(AnalyzeDashboardRegionNames.AnalyzeNetworksTableRegion, _networkListView);
             _regionManager.AddToRegion(AnalyzeDashboardRegionNames.AnalyzeObservationsRegion, _channelObservationsView);
         }

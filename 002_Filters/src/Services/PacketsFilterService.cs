@@ -76,6 +76,7 @@ namespace Filters.Services
 				itsFrameTypes = null;
 				itsStartUs = long.MinValue;
 				itsEndUs = long.MaxValue;
+				Apply();
 			});
 			itsEventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => Apply());
 		}

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.Composition;
 using RalnoVan.Infrastructure.Events;
 using RalnoVan.Infrastructure.ViewModels;
@@ -15,6 +16,12 @@ namespace VisualizeModule.ViewModels
 
         public bool ItsCanBecomeActiveFlag { get; set; }
         public string ItsTabTag { get; set; }
+
+        /// <summary>
+        /// The load's progress out of 100, while ItsProcessingActiveFlag.
+        /// </summary>
+        public Tuple<int, int> ProgressRange { get; private set; }
+        public bool ItsProcessingActiveFlag { get { return _processingActiveFlag; } }
 
         public string ItsTitle
         {
@@ -46,9 +53,16 @@ namespace VisualizeModule.ViewModels
         private string _titlebarModifier;
 
         [ImportingConstructor]
-        public AnalyzeDashboardViewModel(IEventAggregator eventAggregator, PacketModel.Interfaces.IPacketCollectionContainer packetCollectionContainer)
+        public AnalyzeDashboardViewModel(IEventAggregator eventAggregator, PacketModel.Interfaces.IPacketCollectionContainer packetCollectionContainer,
+            global::Infrastructure.ViewModels.ProcessingProgressNotifier progressNotifier)
         {
             _EventAggregator = eventAggregator;
+            progressNotifier.PropertyChanged += (sender, args) =>
+            {
+                _processingActiveFlag = progressNotifier.ItsActiveFlag;
+                ProgressRange = Tuple.Create((int)(progressNotifier.ItsValue * 100), 100);
+                RaisePropertyChanged(string.Empty);
+            };
             eventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => CanBecomeActive(packetCollectionContainer.ItsPackets.Count > 0));
             eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => CanBecomeActive(false));
         }

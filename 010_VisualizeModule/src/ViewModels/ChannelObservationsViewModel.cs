@@ -73,6 +73,7 @@ namespace VisualizeModule.ViewModels
                 RaisePropertyChanged(nameof(ItsProgressFlag));
             });
             _analyzerService.ChannelObservationReportsAvailableEvent += OnReportsAvailable;
+            eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => OnReportsAvailable(this, new ObservationReportEventArgs(new ChannelObservationReport[0])));
         }
 
         /// <summary>

@@ -111,6 +111,7 @@ namespace VisualizeModule.ViewModels
             ItsApStarredCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(accessPoint =>
                 ((WiFiAccessPoint)accessPoint).ItsSelectedFlag = !((WiFiAccessPoint)accessPoint).ItsSelectedFlag);
             _packetsUpdatedToken = eventAggregator.GetEvent<PacketsUpdatedEvent>().Subscribe(args => Search());
+            eventAggregator.GetEvent<ClearAllDataEvent>().Subscribe(args => Search());
             Search();
         }
 
