@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Threading.Tasks;
@@ -149,6 +150,7 @@ namespace RalnoVan.Tests
             var viewModel = container.GetExportedValue<PrimaryFiltersViewModel>();
 
             Assert.Equal(new[] { "1", "6" }, viewModel.ItsChannelDropDownViewModel.ItsDropDownList.Select(item => item.ItsValue));
+            container.SatisfyImportsOnce(viewModel.ItsChannelDropDownViewModel);
             Assert.Equal(new[] { "One", "Six" }, viewModel.ItsSsidOrVendorList);
             Assert.False(viewModel.ItsMacAddressValidator.IsValid("00:11:22:33:44"));
             viewModel.ItsMacFilterCommand.Execute(Tuple.Create("00:11:22:33:44:zz", true));

@@ -19,7 +19,7 @@ namespace Filters.ViewModels
 		/// Filled by MEF after construction, so the field is still null while the constructor runs.
 		/// </summary>
 		[Import]
-		private readonly IEventAggregator itsEventAggregator;
+		private IEventAggregator itsEventAggregator;
 
 		private bool itsDropDownEnabled;
 
