@@ -5,6 +5,8 @@ using Microsoft.Practices.Prism.Modularity;
 using RalnoVan.Infrastructure.Windows.Bootup;
 using RalnoVan.Infrastructure.Windows.Services;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("RalnoVan.Tests")]
+
 namespace RalnoVan.PacketCapture
 {
     [RalnoVanModuleAttribute(typeof(PacketCaptureModuleDefinition),

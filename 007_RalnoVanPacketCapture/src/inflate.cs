@@ -130,6 +130,8 @@ internal sealed class Inflater
                     this.endOfBlock = false;
                     break;
 			    }
+			    default:
+				throw new InvalidDataException();
 			}
             this.position = this.reader.Position;
 			return true;
@@ -368,9 +370,9 @@ internal sealed class Inflater
 
 		internal void ReadBytes(byte[] buffer, int offset, int count)
 		{
-			int read = stream.Read(buffer, offset, count);
+			stream.ReadExactly(buffer, offset, count);
 
-			this.Position += (read * 8);
+			this.Position += (count * 8);
 		}
 	}
 
@@ -398,7 +400,7 @@ internal sealed class Inflater
 		{
 			TotalWritten += count;
 			if (count >= windowSize) {
-				Array.Copy(data, pos, buffer, 0, windowSize);
+				Array.Copy(data, pos + count - windowSize, buffer, 0, windowSize);
 				writePos = 0;
 				return;
 			}

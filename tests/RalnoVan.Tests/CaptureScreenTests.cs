@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -140,6 +141,15 @@ namespace RalnoVan.Tests
             Assert.Equal("Realtek 8812AU", viewModel.ItsCaptureDeviceList.Single().ItsName);
             Assert.True(viewModel.ItsDeviceDetectedFlag);
             Assert.Null(viewModel.ItsNoConfigurableDeviceHeader);
+        }
+
+        [Fact]
+        public void TheInflaterCopiesAStoredBlockAndFailsWhenItIsCutShort()
+        {
+            var output = new MemoryStream();
+            Inflater.Decompress(new MemoryStream(new byte[] { 0x03, 0x44, 0xE2, 1, 2, 3 }), output);
+            Assert.Equal(new byte[] { 1, 2, 3 }, output.ToArray());
+            Assert.Throws<EndOfStreamException>(() => Inflater.Decompress(new MemoryStream(new byte[] { 0x03, 0x4D, 0xE2, 1, 2, 3 }), new MemoryStream()));
         }
     }
 }
