@@ -87,9 +87,6 @@ namespace SharedVisualizationModule.View
             control.VerticalAlignment = control.TreepieTopAlignedFlag ? VerticalAlignment.Top : VerticalAlignment.Center;
         }
 
-        /// <summary>
-        /// Registered on UserControl, so only a pie redraws.
-        /// </summary>
         private static void TreepieTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             (d as TreepieUserControl)?.Redraw();

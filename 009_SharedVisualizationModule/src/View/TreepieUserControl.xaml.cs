@@ -85,12 +85,8 @@ namespace SharedVisualizationModule.View
         public static readonly DependencyProperty TreepieTopAlignedFlagProperty = DependencyProperty.Register("TreepieTopAlignedFlag",
             typeof (bool), typeof (TreepieUserControl), new PropertyMetadata(default(bool), TreepieTopAlignedFlagChanged));
 
-        /// <summary>
-        /// Owner is UserControl, not this class, so the property is registered on every
-        /// UserControl.
-        /// </summary>
         public static readonly DependencyProperty TreepieTypeProperty = DependencyProperty.Register("TreepieType",
-            typeof (TreepieTypeEnum), typeof (UserControl), new PropertyMetadata(default(TreepieTypeEnum), TreepieTypeChanged));
+            typeof (TreepieTypeEnum), typeof (TreepieUserControl), new PropertyMetadata(default(TreepieTypeEnum), TreepieTypeChanged));
         #endregion
 
         #region Properties
