@@ -26,7 +26,7 @@ sealed class GenericMethodBinder : Binder
         for (int i = 0; i < match.Length; i++)
         {
             var fi = match[i];
-            if (fi.GetType().Equals(value.GetType()))
+            if (fi.FieldType.Equals(value?.GetType()))
                 return fi;
         }
         return null;
@@ -107,7 +107,7 @@ sealed class GenericMethodBinder : Binder
         for (int i = 0; i < match.Length; i++)
         {
             var pi = match[i];
-            if (!pi.GetType().Equals(returnType))
+            if (!pi.PropertyType.Equals(returnType))
                 continue;
             var parameters = pi.GetIndexParameters();
             if (!doTypesMatch(parameters, indexes))
@@ -125,7 +125,7 @@ sealed class GenericMethodBinder : Binder
             return false;
         for (int i = 0; (i < pis.Length); i++)
         {
-            if (!pis[i].ParameterType.Equals(args[i].GetType()))
+            if (!pis[i].ParameterType.Equals(args[i]?.GetType()))
                 return false;
         }
         return true;
