@@ -89,7 +89,7 @@ namespace SharedVisualizationModule.View
 
         private static void TreepieTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            (d as TreepieUserControl)?.Redraw();
+            ((TreepieUserControl)d).Redraw();
         }
 
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
