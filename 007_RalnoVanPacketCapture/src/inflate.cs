@@ -61,7 +61,7 @@ internal sealed class Inflater
 
 	public sealed class InflateEngine {
 		private BitReader reader;
-		private ab tables;
+		private HuffmanTrees tables;
 		private bool isFinalBlock;
 		private int storedRemaining;
 		private long blockStart;
@@ -119,14 +119,14 @@ internal sealed class Inflater
 				break;
 			    case 5: // Fixed
 				this.storedRemaining = 0;
-				this.tables = v.id;
+				this.tables = InflaterTables.FixedTrees;
 				this.endOfBlock = false;
 				break;
 			    case 8: { // Dynamic
                     HuffmanEntry[] lengthCodes, distCodes;
                     this.ReadDynamicTables(this.reader, out lengthCodes, out distCodes);
                     this.storedRemaining = 0;
-                    this.tables = v.ik(lengthCodes, distCodes);
+                    this.tables = InflaterTables.BuildTrees(lengthCodes, distCodes);
                     this.endOfBlock = false;
                     break;
 			    }
@@ -155,7 +155,7 @@ internal sealed class Inflater
 					this.CopyRepeat(buffer, ref pos, ref length);
 				
 				while (length > 0) {
-					int symbol = ReadSymbol(this.reader, this.tables.jd);
+					int symbol = ReadSymbol(this.reader, this.tables.LiteralLengthTree);
 					this.endOfBlock = symbol == 256;
 					if (this.endOfBlock)
 						break;
@@ -171,7 +171,7 @@ internal sealed class Inflater
 						continue;
 					
 					int len  = ReadLength(this.reader, symbol);
-					int dist = ReadDistance(this.reader, this.tables.je);
+					int dist = ReadDistance(this.reader, this.tables.DistanceTree);
 					if (dist <= 0 || dist > this.window.windowSize)
 						throw new InvalidDataException();
 					
@@ -241,18 +241,18 @@ internal sealed class Inflater
 		static int ReadLength(BitReader input, int symbol)
 		{
 			int value;
-			int num;
-			v.ik(symbol, out value, out num);
-			if (num > 0)
-				return value + input.ReadBits(num);
+			int extraBits;
+			InflaterTables.LengthBase(symbol, out value, out extraBits);
+			if (extraBits > 0)
+				return value + input.ReadBits(extraBits);
 			return value;
 		}
 		
 		static int ReadDistance(BitReader input, HuffmanNode tree)
 		{
 			int symbol = ReadSymbol(input, tree);
-			int distance = v.ii[symbol];
-			int extraBits = v.ij[symbol];
+			int distance = InflaterTables.DistanceBases[symbol];
+			int extraBits = InflaterTables.DistanceExtraBits[symbol];
 			if (extraBits > 0)
 				return distance + input.ReadBits(extraBits);
 			return distance;
@@ -267,12 +267,12 @@ internal sealed class Inflater
 
             int[] codeLengths = new int[19];
 
-            int[] order = v.ie;
+            int[] order = InflaterTables.CodeLengthOrder;
             for (int i = 0; i < numCodeLengths; ++i) {
                 codeLengths[order[i]] = input.ReadBits(3);
             }
 
-            HuffmanNode tree = v.la(v.ik(codeLengths));
+            HuffmanNode tree = InflaterTables.BuildTree(InflaterTables.CanonicalCodes(codeLengths));
             int[] literalLengths = ReadCodeLengths(input, tree, cCodes + numDistCodes);
 
             lengthCodes = new HuffmanEntry[cCodes];
@@ -280,14 +280,14 @@ internal sealed class Inflater
                 lengthCodes[lc].Value = literalLengths[lc];
             }
 
-            v.ik(lengthCodes);
+            InflaterTables.AssignCodes(lengthCodes);
 
             distanceCodes = new HuffmanEntry[numDistCodes];
             for (int dc = 0; dc < numDistCodes; ++dc) {
                 distanceCodes[dc].Value = literalLengths[dc + cCodes];
             }
 
-            v.ik(distanceCodes);
+            InflaterTables.AssignCodes(distanceCodes);
         }
 
 		static int[] ReadCodeLengths(BitReader input, HuffmanNode tree, int numLengths)

@@ -6,14 +6,14 @@ using System;
 /// <summary>
 /// The literal/length and distance trees of one block.
 /// </summary>
-internal sealed class ab
+internal sealed class HuffmanTrees
 {
-    internal HuffmanNode jd
+    internal HuffmanNode LiteralLengthTree
     {
         get { throw new NotSupportedException(); }
     }
 
-    internal HuffmanNode je
+    internal HuffmanNode DistanceTree
     {
         get { throw new NotSupportedException(); }
     }
@@ -22,49 +22,49 @@ internal sealed class ab
 /// <summary>
 /// The inflater's constant tables and tree builders.
 /// </summary>
-internal static class v
+internal static class InflaterTables
 {
-    internal static ab id
+    internal static HuffmanTrees FixedTrees
     {
         get { throw new NotSupportedException(); }
     }
 
-    internal static int[] ie
+    internal static int[] CodeLengthOrder
     {
         get { throw new NotSupportedException(); }
     }
 
-    internal static int[] ii
+    internal static int[] DistanceBases
     {
         get { throw new NotSupportedException(); }
     }
 
-    internal static int[] ij
+    internal static int[] DistanceExtraBits
     {
         get { throw new NotSupportedException(); }
     }
 
-    internal static ab ik(HuffmanEntry[] lengthCodes, HuffmanEntry[] distanceCodes)
+    internal static HuffmanTrees BuildTrees(HuffmanEntry[] lengthCodes, HuffmanEntry[] distanceCodes)
     {
         throw new NotSupportedException();
     }
 
-    internal static void ik(int symbol, out int value, out int extraBits)
+    internal static void LengthBase(int symbol, out int value, out int extraBits)
     {
         throw new NotSupportedException();
     }
 
-    internal static HuffmanEntry[] ik(int[] codeLengths)
+    internal static HuffmanEntry[] CanonicalCodes(int[] codeLengths)
     {
         throw new NotSupportedException();
     }
 
-    internal static void ik(HuffmanEntry[] codes)
+    internal static void AssignCodes(HuffmanEntry[] codes)
     {
         throw new NotSupportedException();
     }
 
-    internal static HuffmanNode la(HuffmanEntry[] codes)
+    internal static HuffmanNode BuildTree(HuffmanEntry[] codes)
     {
         throw new NotSupportedException();
     }
