@@ -13,7 +13,7 @@ namespace Filters.Models
 
 		private string itsDisplayName;
 
-		private bool? superTypeSelectedFlag;
+		private bool? itsFilterSelectedFlag;
 
 		private IEEE80211FrameSupertypeEnumeration itsIEEE80211FrameSupertype;
 
@@ -36,8 +36,8 @@ namespace Filters.Models
 		/// </summary>
 		public bool? ItsFilterSelectedFlag
 		{
-			get { return superTypeSelectedFlag; }
-			set { SetPropertyAndNotify(nameof(ItsFilterSelectedFlag), ref superTypeSelectedFlag, value); }
+			get { return itsFilterSelectedFlag; }
+			set { SetPropertyAndNotify(nameof(ItsFilterSelectedFlag), ref itsFilterSelectedFlag, value); }
 		}
 
 		public IEEE80211FrameSupertypeEnumeration ItsFrameSuperType
